@@ -1,0 +1,1460 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using std;
+
+unsafe partial class Module1
+{
+    /// <summary>
+    /// Same branch order as DecrementIterator(kb*), reached through aue, auf, aug, auh and auj on
+    /// the node pointer at self+8.
+    /// </summary>
+    internal static unsafe ia* DecrementIterator(ia* self)
+    {
+        ij* parent;
+        if (*aue(*(ij**)((nint)self + 8)) != 0)
+        {
+            *(ij**)((nint)self + 8) = *auh(*(ij**)((nint)self + 8));
+        }
+        else
+        {
+            if (*aue(*auf(*(ij**)((nint)self + 8))) == 0)
+            {
+                *(ij**)((nint)self + 8) = auj(*auf(*(ij**)((nint)self + 8)));
+            }
+            else
+            {
+                while (true)
+                {
+                    parent = *aug(*(ij**)((nint)self + 8));
+                    if (*aue(parent) != 0 || *(ij**)((nint)self + 8) != *auf(parent))
+                        break;
+
+                    *(ij**)((nint)self + 8) = parent;
+                }
+
+                if (*aue(*(ij**)((nint)self + 8)) == 0)
+                    *(ij**)((nint)self + 8) = parent;
+            }
+        }
+
+        ia* result = self;
+        return result;
+    }
+
+    internal static unsafe void Construct(il* self, ie* _Ptr, ie* value)
+    {
+        Construct((ip*)self, _Ptr, ayh(value));
+    }
+
+    internal static unsafe void Construct(il* self, ie* _Ptr, ir* value)
+    {
+        Construct((ip*)self, _Ptr, ayk(value));
+    }
+
+    internal static unsafe void Destroy(jh* self, iz* _Ptr)
+    {
+    }
+
+    internal static unsafe eo* ConstructAllocator(eo* self, jh* other)
+    {
+        return self;
+    }
+
+    internal static unsafe void Destroy(jh* _Al, jb** _Ptr)
+    {
+        DestroyDefault(_Al, _Ptr);
+    }
+
+    internal static unsafe jb** Forward(jb** _Arg)
+    {
+        jb** result = _Arg;
+        return result;
+    }
+
+    internal static unsafe void Construct(jh* _Al, jb** _Ptr, jb** value)
+    {
+        bbo(_Al, _Ptr, Forward(value));
+    }
+
+    internal static unsafe float* KeyOf(ie* _Val)
+    {
+        float* result = (float*)_Val;
+        return result;
+    }
+
+    /// <summary>
+    /// Strict ordering on the float key: equal keys give false both ways, and so does NaN.
+    /// </summary>
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool LessThan(hv* self, float* _Left, float* _Right)
+    {
+        int less;
+        if ((double)*_Left < (double)*_Right)
+        {
+            less = 1;
+        }
+        else
+        {
+            less = 0;
+        }
+
+        bool result = less != 0;
+        return result;
+    }
+
+    internal static unsafe uint MaxElementCount(il* self)
+    {
+        uint result = MaxElementCount((ip*)self);
+        return result;
+    }
+
+    internal static unsafe uint MaxElementCount(ip* _Al)
+    {
+        uint result = MaxElementCountDefault(_Al);
+        return result;
+    }
+
+    internal static unsafe uint MaxElementCountDefault(ip* self)
+    {
+        uint result = 153391689u;
+        return result;
+    }
+
+    internal static unsafe void Construct(ip* _Al, ie* _Ptr, ie* value)
+    {
+        bbp(_Al, _Ptr, ayh(value));
+    }
+
+    internal static unsafe float* Forward(float* _Arg)
+    {
+        float* result = _Arg;
+        return result;
+    }
+
+    internal static unsafe ij* SelectNode(ic* self, ij* _Node, ie* unused)
+    {
+        ij* result = _Node;
+        return result;
+    }
+
+    internal static unsafe hy* Forward(hy* _Arg)
+    {
+        hy* result = _Arg;
+        return result;
+    }
+
+    internal static unsafe bool* Forward(bool* _Arg)
+    {
+        bool* result = _Arg;
+        return result;
+    }
+
+    internal static unsafe hy* Move(hy* _Arg)
+    {
+        hy* result = _Arg;
+        return result;
+    }
+
+    internal static unsafe void Construct(ip* _Al, ie* _Ptr, ir* value)
+    {
+        bbq(_Al, _Ptr, ayk(value));
+    }
+
+    internal static unsafe void DestroyDefault(jh* self, jb** _Ptr)
+    {
+    }
+
+    internal static unsafe float* ForwardFirst(float* _Arg)
+    {
+        float* result = _Arg;
+        return result;
+    }
+
+    /// <summary>
+    /// Stores a copy of the square, so zu must be set before this runs, and later changes to zu do
+    /// not update zq.
+    /// </summary>
+    internal static void InitSquaredEpsilon()
+    {
+        zq = (float)((double)zu * (double)zu);
+    }
+
+    internal static float fabsf(float _X)
+    {
+        // Calls the double overload of fabs, not fabs(float) below, so the two float wrappers do
+        // not recurse into each other.
+        float result = (float)fabs((double)_X);
+        return result;
+    }
+
+    internal static float fabs(float _X)
+    {
+        float result = fabsf(_X);
+        return result;
+    }
+
+    internal static unsafe int JacobiN(float** a, int n, float* w, float** v)
+    {
+        int result = bbz(a, n, w, v);
+        return result;
+    }
+
+    internal static unsafe int JacobiN(double** a, int n, double* w, double** v)
+    {
+        int result = bca(a, n, w, v);
+        return result;
+    }
+
+    internal static void InitSquaredTolerance()
+    {
+        zv = (float)((double)zx * (double)zx);
+    }
+
+    /// <summary>
+    /// Returns x when the values are equal or when either is NaN. max(0f, NaN) therefore yields 0,
+    /// which clamps NaN colour channels in float2rgb.
+    /// </summary>
+    internal static float max(float x, float y)
+    {
+        float larger;
+        if ((double)x < (double)y)
+        {
+            larger = y;
+        }
+        else
+        {
+            larger = x;
+        }
+
+        float result = larger;
+        return result;
+    }
+
+    /// <summary>
+    /// Overwrites *value with the remapped value, so the caller's input changes. An input in [0, 1]
+    /// maps to [0.8, 5.2] via 4.4 * v + 0.8. Blue is full on 1..2, green on 2..4, red on 4..5, each
+    /// ramping over one unit on either side. Example: 0.5 maps to 3.0, giving pure green; 0 maps to
+    /// 0.8, giving blue 0.8 only.
+    /// </summary>
+    internal static unsafe void float2rgb(float* value, float* R, float* G, float* B)
+    {
+        float offset = 0.8f;
+        *value = (float)((6d - 2d * offset) * *value + offset);
+        *R = max(0f, (float)((3d - fabs((float)(*value - 4d)) - fabs((float)(*value - 5d))) / 2d));
+        *G = max(0f, (float)((4d - fabs((float)(*value - 2d)) - fabs((float)(*value - 4d))) / 2d));
+        *B = max(0f, (float)((3d - fabs((float)(*value - 1d)) - fabs((float)(*value - 2d))) / 2d));
+    }
+
+    internal static void InitSquaredRadius()
+    {
+        aaj = (float)((double)aat * (double)aat);
+    }
+
+    internal static unsafe int GetFlagsInteger(FLAGS* self)
+    {
+        int result = *(int*)((nint)self + 12);
+        return result;
+    }
+
+    internal static unsafe void FreeCoords(jy* self)
+    {
+        FreeCoordBuffer((kq*)self);
+    }
+
+    internal static unsafe void DestroyIterator(jz* self)
+    {
+        DestroyIterator((ka*)self);
+    }
+
+    internal static unsafe void DestroyIterator(ka* self)
+    {
+        DestroyIterator((kb*)self);
+    }
+
+    internal static unsafe void DestroyIterator(kb* self)
+    {
+        DestroyIterator((kc*)self);
+    }
+
+    internal static unsafe void DestroyIterator(kc* self)
+    {
+        ajj((_Iterator_base12*)self);
+    }
+
+    /// <summary>
+    /// Bit 0 of flags decides whether the storage itself is freed after ano runs; other bits are
+    /// ignored. When bit 0 is set, the returned pointer refers to freed memory.
+    /// </summary>
+    internal static unsafe void* DeleteImage(dx* self, uint flags)
+    {
+        ano(self);
+        if ((flags & 1u) != 0u)
+        {
+            delete(self);
+        }
+
+        void* result = self;
+        return result;
+    }
+
+    internal static unsafe void DestroyMap(kd* self)
+    {
+        bdg((ke*)self);
+    }
+
+    [SpecialName]
+    internal static unsafe ka* AssignIterator(ka* self, ka* other)
+    {
+        bdc((kb*)self, (kb*)other);
+        return self;
+    }
+
+    [SpecialName]
+    internal static unsafe kc* AssignIterator(kc* self, kc* other)
+    {
+        ajh((_Iterator_base12*)self, (_Iterator_base12*)other);
+        return self;
+    }
+
+    internal static unsafe kf* IteratorValue(jz* self)
+    {
+        kf* result = bdx((ka*)self);
+        return result;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool NotEqual(ka* self, ka* _Right)
+    {
+        int different;
+        if (!bdz(self, _Right))
+        {
+            different = 1;
+        }
+        else
+        {
+            different = 0;
+        }
+
+        bool result = different != 0;
+        return result;
+    }
+
+    internal static unsafe ie* IteratorValue(hy* self)
+    {
+        ie* result = ValueAddress(atn(self));
+        return result;
+    }
+
+    internal static unsafe void DestroyTree(kg* self)
+    {
+        DestroyTree((kh*)self);
+    }
+
+    [SpecialName]
+    internal static unsafe jz* AssignIterator(jz* self, jz* other)
+    {
+        AssignIterator((ka*)self, (ka*)other);
+        return self;
+    }
+
+    internal static unsafe void DestroyTree(kh* self)
+    {
+        bdw((kk*)self);
+    }
+
+    internal static unsafe ke* ConstructTree(ke* self, hv* _Parg, ki* _Al)
+    {
+        ConstructTree((kg*)self, _Parg, _Al);
+        return self;
+    }
+
+    /// <summary>
+    /// bec receives the root before it is reset. Afterwards root, leftmost and rightmost all point
+    /// back at the head and the count at +8 is 0, which is the empty state the iterators and
+    /// TreeMin/TreeMax rely on.
+    /// </summary>
+    internal static unsafe void ClearTree(ke* self)
+    {
+        beh(self, self, 0);
+        bec(self, *Root(self));
+        *Root(self) = *(kj**)((nint)self + 4);
+        *Leftmost(self) = *(kj**)((nint)self + 4);
+        *Rightmost(self) = *(kj**)((nint)self + 4);
+        *(int*)((nint)self + 8) = 0;
+    }
+
+    internal static unsafe kj** Leftmost(ke* self)
+    {
+        kj** result = NodeLeft(*(kj**)((nint)self + 4));
+        return result;
+    }
+
+    internal static unsafe ki* ConstructAllocator(ki* self)
+    {
+        return self;
+    }
+
+    internal static unsafe jz* ConstructIterator(jz* self, kj* _Pnode, kl* _Plist)
+    {
+        ConstructIterator((ka*)self, _Pnode, _Plist);
+        return self;
+    }
+
+    internal static unsafe jz* ConstructIterator(jz* self)
+    {
+        bdy((ka*)self);
+        jz* result = self;
+        return result;
+    }
+
+    internal static unsafe ie* ValueAddress(ie* _Val)
+    {
+        ie* result = avy(_Val);
+        return result;
+    }
+
+    internal static unsafe void DestroyContainer(kl* self)
+    {
+        bvg((_Container_base12*)self);
+    }
+
+    /// <summary>
+    /// Rotation keeps the in-order sequence and changes only links. Root must be read before it is
+    /// overwritten, and pivot's parent must be copied before _Wherenode's parent is set to pivot.
+    /// </summary>
+    internal static unsafe void RotateLeft(ke* self, kj* _Wherenode)
+    {
+        kj* pivot = *NodeRight(_Wherenode);
+        *NodeRight(_Wherenode) = *NodeLeft(pivot);
+        // A nil child is the head node: ClearTree stores the head as the empty root. The head's
+        // parent slot is the root pointer, so writing it here would replace the root.
+        if (*NodeIsNil(*NodeLeft(pivot)) == 0)
+            *NodeParent(*NodeLeft(pivot)) = _Wherenode;
+
+        *NodeParent(pivot) = *NodeParent(_Wherenode);
+        // Compared with the old root before any root update, so the new root is installed exactly
+        // when the rotated node was the root.
+        if (_Wherenode != *Root(self))
+        {
+            if (_Wherenode != *NodeLeft(*NodeParent(_Wherenode)))
+            {
+                *NodeRight(*NodeParent(_Wherenode)) = pivot;
+            }
+            else
+            {
+                *NodeLeft(*NodeParent(_Wherenode)) = pivot;
+            }
+        }
+        else
+        {
+            *Root(self) = pivot;
+        }
+
+        *NodeLeft(pivot) = _Wherenode;
+        *NodeParent(_Wherenode) = pivot;
+    }
+
+    internal static unsafe kj** Rightmost(ke* self)
+    {
+        kj** result = NodeRight(*(kj**)((nint)self + 4));
+        return result;
+    }
+
+    internal static unsafe kj** Root(ke* self)
+    {
+        kj** result = NodeParent(*(kj**)((nint)self + 4));
+        return result;
+    }
+
+    internal static unsafe void RotateRight(ke* self, kj* _Wherenode)
+    {
+        kj* pivot = *NodeLeft(_Wherenode);
+        *NodeLeft(_Wherenode) = *NodeRight(pivot);
+        // The head's parent slot holds the root, so a nil child's parent must not be written, as
+        // in RotateLeft.
+        if (*NodeIsNil(*NodeRight(pivot)) == 0)
+            *NodeParent(*NodeRight(pivot)) = _Wherenode;
+
+        *NodeParent(pivot) = *NodeParent(_Wherenode);
+        if (_Wherenode != *Root(self))
+        {
+            if (_Wherenode != *NodeRight(*NodeParent(_Wherenode)))
+            {
+                *NodeLeft(*NodeParent(_Wherenode)) = pivot;
+            }
+            else
+            {
+                *NodeRight(*NodeParent(_Wherenode)) = pivot;
+            }
+        }
+        else
+        {
+            *Root(self) = pivot;
+        }
+
+        *NodeRight(pivot) = _Wherenode;
+        *NodeParent(_Wherenode) = pivot;
+    }
+
+    internal static unsafe kg* ConstructTree(kg* self, hv* comparator, ki* _Al)
+    {
+        ConstructTree((kh*)self, _Al);
+        return self;
+    }
+
+    internal static unsafe kn* GetNodeAllocator(kk* self, kn* allocator)
+    {
+        ConstructAllocator(allocator);
+        kn* result = allocator;
+        return result;
+    }
+
+    internal static unsafe void Deallocate(kn* self, kj* _Ptr, uint _Count)
+    {
+        Deallocate((kp*)self, _Ptr, _Count);
+    }
+
+    /// <summary>
+    /// Node layout: left at 0, parent at 4, right at 8, colour byte at 12, nil flag at 13, value at
+    /// 16. The value is a float key and an int, 24 bytes in all.
+    /// </summary>
+    internal static unsafe sbyte* NodeColor(kj* _Pnode)
+    {
+        sbyte* result = (sbyte*)((nint)_Pnode + 12);
+        return result;
+    }
+
+    internal static unsafe sbyte* NodeIsNil(kj* _Pnode)
+    {
+        sbyte* result = (sbyte*)((nint)_Pnode + 13);
+        return result;
+    }
+
+    internal static unsafe kj** NodeLeft(kj* _Pnode)
+    {
+        kj** result = (kj**)_Pnode;
+        return result;
+    }
+
+    internal static unsafe kj** NodeParent(kj* _Pnode)
+    {
+        kj** result = (kj**)((nint)_Pnode + 4);
+        return result;
+    }
+
+    internal static unsafe kj** NodeRight(kj* _Pnode)
+    {
+        kj** result = (kj**)((nint)_Pnode + 8);
+        return result;
+    }
+
+    internal static unsafe kf* NodeValue(kj* _Pnode)
+    {
+        kf* result = (kf*)((nint)_Pnode + 16);
+        return result;
+    }
+
+    internal static unsafe kj* TreeMax(kj* _Pnode)
+    {
+        while (*NodeIsNil(*NodeRight(_Pnode)) == 0)
+            _Pnode = *NodeRight(_Pnode);
+
+        kj* result = _Pnode;
+        return result;
+    }
+
+    internal static unsafe kj* TreeMin(kj* _Pnode)
+    {
+        while (*NodeIsNil(*NodeLeft(_Pnode)) == 0)
+            _Pnode = *NodeLeft(_Pnode);
+
+        kj* result = _Pnode;
+        return result;
+    }
+
+    internal static unsafe ka* ConstructIterator(ka* self, kj* _Pnode, kl* _Plist)
+    {
+        bdc((kb*)self, _Pnode, _Plist);
+        return self;
+    }
+
+    internal static unsafe kj* IteratorNode(kb* self)
+    {
+        kj* result = *(kj**)((nint)self + 8);
+        return result;
+    }
+
+    internal static unsafe kh* ConstructTree(kh* self, ki* _Al)
+    {
+        bfa((kk*)self, _Al);
+        return self;
+    }
+
+    internal static unsafe kn* ConstructAllocator(kn* self)
+    {
+        ConstructAllocator((kp*)self);
+        return self;
+    }
+
+    internal static unsafe void Deallocate(kp* self, kj* _Ptr, uint unused)
+    {
+        delete(_Ptr);
+    }
+
+    /// <summary>
+    /// Steps to the in-order successor. An iterator already on the head (end) stays there.
+    /// </summary>
+    internal static unsafe kb* IncrementIterator(kb* self)
+    {
+        kj* parent;
+        if (*NodeIsNil(*(kj**)((nint)self + 8)) != 0)
+        {
+        }
+        else
+        {
+            if (*NodeIsNil(*NodeRight(*(kj**)((nint)self + 8))) == 0)
+            {
+                *(kj**)((nint)self + 8) = TreeMin(*NodeRight(*(kj**)((nint)self + 8)));
+            }
+            else
+            {
+                // Climbs while the current node is its parent's right child. The parent where the
+                // climb stops is the successor, or the head when the start was the largest node.
+                while (true)
+                {
+                    parent = *NodeParent(*(kj**)((nint)self + 8));
+                    if (*NodeIsNil(parent) != 0 || *(kj**)((nint)self + 8) != *NodeRight(parent))
+                        break;
+
+                    *(kj**)((nint)self + 8) = parent;
+                }
+
+                *(kj**)((nint)self + 8) = parent;
+            }
+        }
+
+        kb* result = self;
+        return result;
+    }
+
+    internal static unsafe kc* ConstructIterator(kc* self)
+    {
+        ajh((_Iterator_base12*)self);
+        return self;
+    }
+
+    internal static unsafe kp* ConstructAllocator(kp* self)
+    {
+        return self;
+    }
+
+    internal static unsafe kj* Allocate(kn* self, uint _Count)
+    {
+        kj* result = Allocate((kp*)self, _Count);
+        return result;
+    }
+
+    internal static unsafe kj* Allocate(kp* self, uint _Count)
+    {
+        kj* result = AllocateNodeArray(_Count, null);
+        return result;
+    }
+
+    internal static unsafe void FreeCoordBuffer(kq* self)
+    {
+        bvj(*(int*)self);
+    }
+
+    /// <summary>
+    /// Buffer address at +0, count at +4, coordinates 8 bytes each. The index is not checked
+    /// against CoordCount.
+    /// </summary>
+    internal static unsafe Coord* CoordAt(kq* self, int index)
+    {
+        Coord* result = (Coord*)(*(int*)self + index * 8);
+        return result;
+    }
+
+    internal static unsafe int CoordCount(kq* self)
+    {
+        int result = *(int*)((nint)self + 4);
+        return result;
+    }
+
+    internal static unsafe void SetCoordCount(kq* self, int count)
+    {
+        *(int*)((nint)self + 4) = count;
+    }
+
+    /// <summary>
+    /// Image layout: width at +0, height at +4, pixel buffer address at +8, stored row-major with
+    /// 4-byte pixels. Index = y * width + x. No bounds check is made.
+    /// </summary>
+    internal static unsafe int* Pixel(dx* self, int x, int y)
+    {
+        int* result = (int*)(*(int*)((nint)self + 8) + y * *(int*)self * 4 + x * 4);
+        return result;
+    }
+
+    internal static unsafe dx* Fill(dx* self, int value)
+    {
+        int* cursor = *(int**)((nint)self + 8);
+        // End is one past the last of width * height pixels, so an empty image writes nothing.
+        int* end = (int*)(*(int*)((nint)self + 8) + *(int*)self * *(int*)((nint)self + 4) * 4);
+        while (cursor < end)
+        {
+            *cursor = value;
+            cursor++;
+        }
+
+        dx* result = self;
+        return result;
+    }
+
+    internal static unsafe float* Pixel(cv* self, int x, int y)
+    {
+        float* result = (float*)(*(int*)((nint)self + 8) + y * *(int*)self * 4 + x * 4);
+        return result;
+    }
+
+    internal static unsafe cv* Fill(cv* self, float value)
+    {
+        float* cursor = *(float**)((nint)self + 8);
+        float* end = (float*)(*(int*)((nint)self + 8) + *(int*)self * *(int*)((nint)self + 4) * 4);
+        while (cursor < end)
+        {
+            *cursor = value;
+            cursor++;
+        }
+
+        cv* result = self;
+        return result;
+    }
+
+    /// <summary>
+    /// The old buffer is released before the new one is requested, and the dimensions are copied
+    /// from other first. The new buffer is not filled.
+    /// </summary>
+    internal static unsafe void Reallocate(cv* self, cv* other)
+    {
+        bvj(*(int*)((nint)self + 8));
+        *(int*)self = *(int*)other;
+        *(int*)((nint)self + 4) = *(int*)((nint)other + 4);
+        float* buffer;
+        // A width or height of 0 leaves the buffer null. Assign and Fill then touch no memory.
+        if ((*(int*)self * *(int*)((nint)self + 4) != 0))
+        {
+            uint count = (uint)(*(int*)self * *(int*)((nint)self + 4));
+            uint size;
+            // 1073741823 is the largest count whose byte size, count * 4, fits in a uint. Larger
+            // counts request uint.MaxValue instead of a wrapped, too-small size.
+            if (count <= 1073741823u)
+            {
+                size = count * 4u;
+            }
+            else
+            {
+                size = uint.MaxValue;
+            }
+
+            buffer = (float*)bvk(size);
+        }
+        else
+        {
+            buffer = null;
+        }
+
+        *(float**)((nint)self + 8) = buffer;
+    }
+
+    internal static unsafe jy* ReserveCoords(jy* self, int N)
+    {
+        bfk((kq*)self, N);
+        return self;
+    }
+
+    internal static unsafe void AddCoord(jy* self, Coord coord)
+    {
+        bgt((kq*)self, coord);
+    }
+
+    /// <summary>
+    /// Same reflection as MirroredPixel(cv*), but the elements are 12 bytes wide.
+    /// </summary>
+    internal static unsafe kd* MirroredPixel(jx* self, int x, int y)
+    {
+        int row;
+        int column;
+        if (x < 0)
+        {
+            column = -x;
+        }
+        else
+        {
+            int mirroredX;
+            if (x >= *(int*)self)
+            {
+                mirroredX = *(int*)self * 2 - x - 1;
+            }
+            else
+            {
+                mirroredX = x;
+            }
+
+            column = mirroredX;
+        }
+
+        x = column;
+        if (y < 0)
+        {
+            row = -y;
+        }
+        else
+        {
+            int mirroredY;
+            if (y >= *(int*)((nint)self + 4))
+            {
+                mirroredY = *(int*)((nint)self + 4) * 2 - y - 1;
+            }
+            else
+            {
+                mirroredY = y;
+            }
+
+            row = mirroredY;
+        }
+
+        y = row;
+        kd* result = (kd*)(*(int*)((nint)self + 8) + y * *(int*)self * 12 + x * 12);
+        return result;
+    }
+
+    /// <summary>
+    /// Same row-major layout with 12-byte elements; the coordinates are not checked.
+    /// </summary>
+    internal static unsafe kd* Pixel(jx* self, int x, int y)
+    {
+        kd* result = (kd*)(*(int*)((nint)self + 8) + y * *(int*)self * 12 + x * 12);
+        return result;
+    }
+
+    internal static unsafe kr* MakePair(kr* self, int* _Val1, int* _Val2)
+    {
+        ConstructPair(self, ForwardFirst(_Val1), ForwardSecond(_Val2));
+        kr* result = self;
+        return result;
+    }
+
+    internal static unsafe kf* ConstructPair(kf* self, float* _Val1, int* _Val2)
+    {
+        *(float*)self = *ForwardFirst(_Val1);
+        *(int*)((nint)self + 4) = *ForwardSecond(_Val2);
+        return self;
+    }
+
+    internal static unsafe kf* AddressOf(kf* _Val)
+    {
+        kf* result = _Val;
+        return result;
+    }
+
+    internal static unsafe void Destroy(kn* self, kf* _Ptr)
+    {
+        Destroy((kp*)self, _Ptr);
+    }
+
+    internal static unsafe fj* ConstructAllocator(fj* self, kn* _Right)
+    {
+        ConstructAllocator((eo*)self, (kp*)_Right);
+        return self;
+    }
+
+    internal static unsafe kj** Move(kj** _Val)
+    {
+        kj** result = _Val;
+        return result;
+    }
+
+    internal static unsafe void Destroy(kn* self, kj** _Ptr)
+    {
+        Destroy((kp*)self, _Ptr);
+    }
+
+    internal static unsafe void Construct(kn* self, kj** _Ptr, kj** value)
+    {
+        Construct((kp*)self, _Ptr, Forward(value));
+    }
+
+    /// <summary>
+    /// A count of 0 returns null without reaching bvr. 178956970 is 4294967295 / 24 rounded down,
+    /// the largest count whose 24-byte total still fits in a uint. A larger count is handled like a
+    /// failed allocation.
+    /// </summary>
+    internal static unsafe kj* AllocateNodeArray(uint _Count, kj* unused)
+    {
+        void* memory = null;
+        if (_Count != 0u)
+        {
+            if (178956970u >= _Count)
+                memory = @new(_Count * 24u);
+
+            if (memory == null)
+                bvr();
+        }
+
+        kj* result = (kj*)memory;
+        return result;
+    }
+
+    internal static unsafe void DestroyIterator(ks* self)
+    {
+        DestroyIterator((jz*)self);
+    }
+
+    internal static unsafe int* ForwardFirst(int* _Arg)
+    {
+        int* result = _Arg;
+        return result;
+    }
+
+    internal static unsafe int* ForwardSecond(int* _Arg)
+    {
+        int* result = _Arg;
+        return result;
+    }
+
+    internal static unsafe kr* ConstructPair(kr* self, int* _Val1, int* _Val2)
+    {
+        *(int*)self = *ForwardFirst(_Val1);
+        *(int*)((nint)self + 4) = *ForwardSecond(_Val2);
+        return self;
+    }
+
+    internal static unsafe kr* Forward(kr* _Arg)
+    {
+        kr* result = _Arg;
+        return result;
+    }
+
+    internal static unsafe kf* Forward(kf* _Arg)
+    {
+        kf* result = _Arg;
+        return result;
+    }
+
+    internal static unsafe kf* Move(kf* _Arg)
+    {
+        kf* result = _Arg;
+        return result;
+    }
+
+    internal static unsafe void Destroy(kp* _Al, kf* _Ptr)
+    {
+        DestroyDefault(_Al, _Ptr);
+    }
+
+    internal static unsafe eo* ConstructAllocator(eo* self, kp* other)
+    {
+        return self;
+    }
+
+    internal static unsafe void Destroy(kp* _Al, kj** _Ptr)
+    {
+        DestroyDefault(_Al, _Ptr);
+    }
+
+    internal static unsafe kj** Forward(kj** _Arg)
+    {
+        kj** result = _Arg;
+        return result;
+    }
+
+    internal static unsafe void Construct(kp* _Al, kj** _Ptr, kj** value)
+    {
+        bhx(_Al, _Ptr, Forward(value));
+    }
+
+    internal static unsafe void ReleaseNil(ke* self, _Nil nil)
+    {
+    }
+
+    internal static unsafe float* GetKey(ke* self, kf* _Val)
+    {
+        float* result = KeyOf(_Val);
+        return result;
+    }
+
+    internal static unsafe float* GetKey(ke* self, kj* _Pnode)
+    {
+        float* result = GetKey(self, NodeValue(_Pnode));
+        return result;
+    }
+
+    internal static unsafe hv* GetComparator(kg* self, hv* comparator)
+    {
+        hv* result = comparator;
+        return result;
+    }
+
+    internal static unsafe jz* ConstructEmptyIterator(jz* self)
+    {
+        bhp((ka*)self);
+        jz* result = self;
+        return result;
+    }
+
+    /// <summary>
+    /// Steps an iterator to the in-order predecessor. On the head node (end position), the head's
+    /// right link is the rightmost node, so decrementing end yields the largest key.
+    /// </summary>
+    internal static unsafe kb* DecrementIterator(kb* self)
+    {
+        kj* parent;
+        if (*NodeIsNil(*(kj**)((nint)self + 8)) != 0)
+        {
+            *(kj**)((nint)self + 8) = *NodeRight(*(kj**)((nint)self + 8));
+        }
+        else
+        {
+            if (*NodeIsNil(*NodeLeft(*(kj**)((nint)self + 8))) == 0)
+            {
+                *(kj**)((nint)self + 8) = TreeMax(*NodeLeft(*(kj**)((nint)self + 8)));
+            }
+            else
+            {
+                // Climbs while the current node is its parent's left child. The first ancestor
+                // reached from a right child is the predecessor.
+                while (true)
+                {
+                    parent = *NodeParent(*(kj**)((nint)self + 8));
+                    if (*NodeIsNil(parent) != 0 || *(kj**)((nint)self + 8) != *NodeLeft(parent))
+                        break;
+
+                    *(kj**)((nint)self + 8) = parent;
+                }
+
+                // If the climb stops because the parent is the head, the iterator moves onto the
+                // head.
+                if (*NodeIsNil(*(kj**)((nint)self + 8)) == 0)
+                    *(kj**)((nint)self + 8) = parent;
+            }
+        }
+
+        kb* result = self;
+        return result;
+    }
+
+    internal static unsafe void DestroyDefault(kp* self, kf* _Ptr)
+    {
+    }
+
+    internal static unsafe void DestroyDefault(kp* self, kj** _Ptr)
+    {
+    }
+
+    internal static unsafe float* KeyOf(kf* _Val)
+    {
+        float* result = (float*)_Val;
+        return result;
+    }
+
+    internal static unsafe uint MaxNodeCount(kn* self)
+    {
+        uint result = MaxNodeCount((kp*)self);
+        return result;
+    }
+
+    internal static unsafe uint MaxNodeCount(kp* _Al)
+    {
+        uint result = MaxNodeCountDefault(_Al);
+        return result;
+    }
+
+    /// <summary>
+    /// Same limit as AllocateNodeArray: 178956970 nodes of 24 bytes.
+    /// </summary>
+    internal static unsafe uint MaxNodeCountDefault(kp* self)
+    {
+        uint result = 178956970u;
+        return result;
+    }
+
+    internal static unsafe void Construct(kn* self, kf* _Ptr, kr* value)
+    {
+        Construct((kp*)self, _Ptr, Forward(value));
+    }
+
+    internal static unsafe void ConstructMove(kn* self, kf* _Ptr, kf* value)
+    {
+        ConstructMove((kp*)self, _Ptr, Move(value));
+    }
+
+    internal static unsafe kj* BuyNode(ke* self, _Nil nil, kf* _Val)
+    {
+        kj* result = bir((kh*)self, Forward(_Val));
+        return result;
+    }
+
+    internal static unsafe jz* Forward(jz* _Arg)
+    {
+        jz* result = _Arg;
+        return result;
+    }
+
+    internal static unsafe jz* Move(jz* _Arg)
+    {
+        jz* result = _Arg;
+        return result;
+    }
+
+    internal static unsafe void Construct(kp* _Al, kf* _Ptr, kr* value)
+    {
+        bis(_Al, _Ptr, Forward(value));
+    }
+
+    internal static unsafe kj* SelectNode(ke* self, kj* _Node, kf* unused)
+    {
+        kj* result = _Node;
+        return result;
+    }
+
+    internal static unsafe void ConstructMove(kp* _Al, kf* _Ptr, kf* value)
+    {
+        bit(_Al, _Ptr, Move(value));
+    }
+
+    internal static unsafe void Construct(kn* self, kf* _Ptr, kf* value)
+    {
+        Construct((kp*)self, _Ptr, Forward(value));
+    }
+
+    /// <summary>
+    /// The first int is converted to float by value, not reinterpreted. Values above 2^24 lose
+    /// precision; for example, 16777217 is stored as 16777216.
+    /// </summary>
+    internal static unsafe kf* ConstructPair(kf* self, kr* _Right)
+    {
+        *(float*)self = *ForwardFirst((int*)_Right);
+        *(int*)((nint)self + 4) = *ForwardFirst((int*)((nint)_Right + 4));
+        return self;
+    }
+
+    internal static unsafe void Construct(kp* _Al, kf* _Ptr, kf* value)
+    {
+        bix(_Al, _Ptr, Forward(value));
+    }
+
+    internal static unsafe kf* ConstructPair(kf* self, kf* _Right)
+    {
+        *(float*)self = *Move((float*)_Right);
+        *(int*)((nint)self + 4) = *ForwardFirst((int*)((nint)_Right + 4));
+        return self;
+    }
+
+    internal static unsafe float* Move(float* _Arg)
+    {
+        float* result = _Arg;
+        return result;
+    }
+
+    internal static float powf(float _X, float _Y)
+    {
+        // Calls the double overload of pow; pow(float, float) below does not come back here in a
+        // loop.
+        float result = (float)pow((double)_X, (double)_Y);
+        return result;
+    }
+
+    internal static float pow(float baseValue, float exponent)
+    {
+        float result = powf(baseValue, exponent);
+        return result;
+    }
+
+    internal static void InitSquaredThreshold()
+    {
+        abb = (float)((double)abh * (double)abh);
+    }
+
+    internal static unsafe void DestroyFlags(FLAGS* self)
+    {
+        ano((dx*)self);
+    }
+
+    /// <summary>
+    /// Loops over dt's dimensions, so skel_dt and interp must be at least that size. Every output
+    /// lies in [0, 1].
+    /// </summary>
+    internal static unsafe void compute_skel_dt_interpolation(cv* dt, cv* skel_dt, cv* interp)
+    {
+        int width = Width(dt);
+        int height = Height(dt);
+        for (int y = 0; y < height; y++)
+        {
+            for (int x = 0; x < width; x++)
+            {
+                float distance = *MirroredPixel(dt, x, y);
+                float skeletonDistance = *MirroredPixel(skel_dt, x, y);
+                float ratio;
+                // A zero skeleton distance would divide by zero, so ratio takes its upper bound 1.
+                if (skeletonDistance != 0d)
+                {
+                    ratio = min((float)((double)distance / (double)skeletonDistance), 1f);
+                }
+                else
+                {
+                    ratio = 1f;
+                }
+
+                float complement;
+                // A zero distance would divide by zero, so complement takes its lower bound 0.
+                if (distance != 0d)
+                {
+                    complement = max((float)(1d - (double)skeletonDistance / (double)distance), 0f);
+                }
+                else
+                {
+                    complement = 0f;
+                }
+
+                // Example: distance 4, skeleton distance 2 gives ratio min(2, 1) = 1 and
+                // complement 0.5. The average 0.75 becomes about 0.866 after the square root.
+                // Equal nonzero distances give 0.5, so about 0.707.
+                float average = (float)(0.5 * ((double)ratio + (double)complement));
+                *anq(interp, x, y) = pow(average, 0.5f);
+            }
+        }
+    }
+
+    internal static unsafe int Width(cv* self)
+    {
+        int result = *(int*)self;
+        return result;
+    }
+
+    internal static unsafe int Height(cv* self)
+    {
+        int result = *(int*)((nint)self + 4);
+        return result;
+    }
+
+    /// <summary>
+    /// Reflects coordinates once, with different edge rules on each side. Below 0 the edge pixel is
+    /// not repeated; past the end it is. With width 5: x = -1 reads 1, -2 reads 2, 5 reads 4, 6
+    /// reads 3. Coordinates more than one width outside are not brought back into range.
+    /// </summary>
+    internal static unsafe float* MirroredPixel(cv* self, int x, int y)
+    {
+        int row;
+        int column;
+        if (x < 0)
+        {
+            column = -x;
+        }
+        else
+        {
+            int mirroredX;
+            if (x >= *(int*)self)
+            {
+                mirroredX = *(int*)self * 2 - x - 1;
+            }
+            else
+            {
+                mirroredX = x;
+            }
+
+            column = mirroredX;
+        }
+
+        x = column;
+        if (y < 0)
+        {
+            row = -y;
+        }
+        else
+        {
+            int mirroredY;
+            if (y >= *(int*)((nint)self + 4))
+            {
+                mirroredY = *(int*)((nint)self + 4) * 2 - y - 1;
+            }
+            else
+            {
+                mirroredY = y;
+            }
+
+            row = mirroredY;
+        }
+
+        y = row;
+        float* result = (float*)(*(int*)((nint)self + 8) + y * *(int*)self * 4 + x * 4);
+        return result;
+    }
+
+    /// <summary>
+    /// Reallocates only when width or height differ. Equal dimensions reuse the existing buffer,
+    /// and the pixels are then copied as width * height * 4 bytes.
+    /// </summary>
+    internal static unsafe cv* Assign(cv* self, cv* other)
+    {
+        if (((*(int*)self != *(int*)other || *(int*)((nint)self + 4) != *(int*)((nint)other + 4))))
+            Reallocate(self, other);
+
+        if (((*(int*)self * *(int*)((nint)self + 4) != 0)))
+            memcpy((void*)*(int*)((nint)self + 8), (void*)*(int*)((nint)other + 8), (uint)(*(int*)self * *(int*)((nint)self + 4) * 4));
+
+        cv* result = self;
+        return result;
+    }
+
+    internal static unsafe sbyte* FillChars(sbyte* _First, uint _Count, sbyte _Ch)
+    {
+        sbyte* result = (sbyte*)memset(_First, _Ch, _Count);
+        return result;
+    }
+
+    internal static unsafe sbyte ToChar(int* _Meta)
+    {
+        sbyte result = (sbyte)(*_Meta);
+        return result;
+    }
+
+    /// <summary>
+    /// Goes through byte so characters 0x80..0xFF become 128..255. They can then never match a
+    /// negative sentinel such as -1.
+    /// </summary>
+    internal static unsafe int ToInt(sbyte* _Ch)
+    {
+        int result = (byte)(*_Ch);
+        return result;
+    }
+
+    /// <summary>
+    /// The result never equals ash(). An input equal to it is replaced by 1 when ash() is 0,
+    /// otherwise by 0.
+    /// </summary>
+    internal static unsafe int NotEof(int* _Meta)
+    {
+        int value;
+        if ((*_Meta != ash()))
+        {
+            value = *_Meta;
+        }
+        else
+        {
+            int substitute;
+            if ((ash() == 0))
+                substitute = 1;
+            else
+                substitute = 0;
+
+            value = substitute;
+        }
+
+        int result = value;
+        return result;
+    }
+
+    internal static unsafe void DestroySentry(cr.sentry* self)
+    {
+        bkp((cr._Sentry_base*)self);
+    }
+
+    /// <summary>
+    /// On end of file or error, fgetc returns -1, and *_Byte is left unchanged.
+    /// </summary>
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool ReadByte(sbyte* _Byte, _iobuf* _File)
+    {
+        bool result;
+        int character = fgetc(_File);
+        if (character == -1)
+        {
+            result = false;
+        }
+        else
+        {
+            *_Byte = (sbyte)character;
+            result = true;
+        }
+
+        return result;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool WriteByte(sbyte _Byte, _iobuf* _File)
+    {
+        int written;
+        if (fputc(_Byte, _File) != -1)
+        {
+            written = 1;
+        }
+        else
+        {
+            written = 0;
+        }
+
+        bool result = written != 0;
+        return result;
+    }
+
+    /// <summary>
+    /// Passed as an unsigned byte so a character 0xFF is not turned into -1. ungetc refuses to push
+    /// back -1.
+    /// </summary>
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool UngetByte(sbyte* _Byte, _iobuf* _File)
+    {
+        int pushed;
+        if (ungetc((byte)(*_Byte), _File) != -1)
+        {
+            pushed = 1;
+        }
+        else
+        {
+            pushed = 0;
+        }
+
+        bool result = pushed != 0;
+        return result;
+    }
+
+    internal static void InitSquaredLimit()
+    {
+        afa = (float)((double)afy * (double)afy);
+    }
+
+    internal static unsafe float* FlagsFirstFloat(FLAGS* self)
+    {
+        float* result = (float*)((nint)self + 20);
+        return result;
+    }
+
+    internal static unsafe float* FlagsSecondFloat(FLAGS* self)
+    {
+        float* result = (float*)((nint)self + 28);
+        return result;
+    }
+
+    internal static unsafe void SetLabeling(ModifiedFastMarchingMethod* self, ModifiedFastMarchingMethod.LABELING labeling)
+    {
+        *(int*)((nint)self + 88) = (int)labeling;
+    }
+
+    internal static unsafe void SetOption(ModifiedFastMarchingMethod* self, int option)
+    {
+        *(int*)((nint)self + 80) = option;
+    }
+
+    internal static unsafe void SetMethod(ModifiedFastMarchingMethod* self, ModifiedFastMarchingMethod.METHOD method)
+    {
+        *(int*)((nint)self + 84) = (int)method;
+    }
+
+    internal static unsafe float GetResult(ModifiedFastMarchingMethod* self)
+    {
+        float result = *(float*)((nint)self + 92);
+        return result;
+    }
+};
