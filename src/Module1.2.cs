@@ -6,34 +6,34 @@ using std;
 unsafe partial class Module1
 {
     /// <summary>
-    /// Same branch order as DecrementIterator(kb*), reached through aue, auf, aug, auh and auj on
-    /// the node pointer at self+8.
+    /// Same branch order as DecrementIterator(kb*), reached through NodeIsNil, NodeLeft, NodeParent,
+    /// NodeRight and TreeMax on the node pointer at self+8.
     /// </summary>
     internal static unsafe ia* DecrementIterator(ia* self)
     {
         ij* parent;
-        if (*aue(*(ij**)((nint)self + 8)) != 0)
+        if (*NodeIsNil(*(ij**)((nint)self + 8)) != 0)
         {
-            *(ij**)((nint)self + 8) = *auh(*(ij**)((nint)self + 8));
+            *(ij**)((nint)self + 8) = *NodeRight(*(ij**)((nint)self + 8));
         }
         else
         {
-            if (*aue(*auf(*(ij**)((nint)self + 8))) == 0)
+            if (*NodeIsNil(*NodeLeft(*(ij**)((nint)self + 8))) == 0)
             {
-                *(ij**)((nint)self + 8) = auj(*auf(*(ij**)((nint)self + 8)));
+                *(ij**)((nint)self + 8) = TreeMax(*NodeLeft(*(ij**)((nint)self + 8)));
             }
             else
             {
                 while (true)
                 {
-                    parent = *aug(*(ij**)((nint)self + 8));
-                    if (*aue(parent) != 0 || *(ij**)((nint)self + 8) != *auf(parent))
+                    parent = *NodeParent(*(ij**)((nint)self + 8));
+                    if (*NodeIsNil(parent) != 0 || *(ij**)((nint)self + 8) != *NodeLeft(parent))
                         break;
 
                     *(ij**)((nint)self + 8) = parent;
                 }
 
-                if (*aue(*(ij**)((nint)self + 8)) == 0)
+                if (*NodeIsNil(*(ij**)((nint)self + 8)) == 0)
                     *(ij**)((nint)self + 8) = parent;
             }
         }
@@ -44,12 +44,12 @@ unsafe partial class Module1
 
     internal static unsafe void Construct(il* self, ie* _Ptr, ie* value)
     {
-        Construct((ip*)self, _Ptr, ayh(value));
+        Construct((ip*)self, _Ptr, ForwardMapValue(value));
     }
 
     internal static unsafe void Construct(il* self, ie* _Ptr, ir* value)
     {
-        Construct((ip*)self, _Ptr, ayk(value));
+        Construct((ip*)self, _Ptr, ForwardDistancePair(value));
     }
 
     internal static unsafe void Destroy(jh* self, iz* _Ptr)
@@ -123,7 +123,7 @@ unsafe partial class Module1
 
     internal static unsafe void Construct(ip* _Al, ie* _Ptr, ie* value)
     {
-        bbp(_Al, _Ptr, ayh(value));
+        bbp(_Al, _Ptr, ForwardMapValue(value));
     }
 
     internal static unsafe float* Forward(float* _Arg)
@@ -158,7 +158,7 @@ unsafe partial class Module1
 
     internal static unsafe void Construct(ip* _Al, ie* _Ptr, ir* value)
     {
-        bbq(_Al, _Ptr, ayk(value));
+        bbq(_Al, _Ptr, ForwardDistancePair(value));
     }
 
     internal static unsafe void DestroyDefault(jh* self, jb** _Ptr)
@@ -342,7 +342,7 @@ unsafe partial class Module1
 
     internal static unsafe ie* IteratorValue(hy* self)
     {
-        ie* result = ValueAddress(atn(self));
+        ie* result = ValueAddress(DereferenceMapIterator(self));
         return result;
     }
 
@@ -657,7 +657,7 @@ unsafe partial class Module1
 
     internal static unsafe kj* Allocate(kp* self, uint _Count)
     {
-        kj* result = AllocateNodeArray(_Count, null);
+        kj* result = AllocateNodeArray(_Count, (kj*)null);
         return result;
     }
 
@@ -999,7 +999,7 @@ unsafe partial class Module1
 
     internal static unsafe jz* ConstructEmptyIterator(jz* self)
     {
-        bhp((ka*)self);
+        bdy((ka*)self);
         jz* result = self;
         return result;
     }
@@ -1110,7 +1110,7 @@ unsafe partial class Module1
 
     internal static unsafe void Construct(kp* _Al, kf* _Ptr, kr* value)
     {
-        bis(_Al, _Ptr, Forward(value));
+        ConstructPair(_Ptr, Forward(value));
     }
 
     internal static unsafe kj* SelectNode(ke* self, kj* _Node, kf* unused)
@@ -1121,7 +1121,7 @@ unsafe partial class Module1
 
     internal static unsafe void ConstructMove(kp* _Al, kf* _Ptr, kf* value)
     {
-        bit(_Al, _Ptr, Move(value));
+        ConstructPair(_Ptr, Move(value));
     }
 
     internal static unsafe void Construct(kn* self, kf* _Ptr, kf* value)
@@ -1142,7 +1142,7 @@ unsafe partial class Module1
 
     internal static unsafe void Construct(kp* _Al, kf* _Ptr, kf* value)
     {
-        bix(_Al, _Ptr, Forward(value));
+        ConstructPair(_Ptr, Forward(value));
     }
 
     internal static unsafe kf* ConstructPair(kf* self, kf* _Right)
@@ -1222,7 +1222,7 @@ unsafe partial class Module1
                 // complement 0.5. The average 0.75 becomes about 0.866 after the square root.
                 // Equal nonzero distances give 0.5, so about 0.707.
                 float average = (float)(0.5 * ((double)ratio + (double)complement));
-                *anq(interp, x, y) = pow(average, 0.5f);
+                *Pixel(interp, x, y) = pow(average, 0.5f);
             }
         }
     }
@@ -1331,20 +1331,20 @@ unsafe partial class Module1
     }
 
     /// <summary>
-    /// The result never equals ash(). An input equal to it is replaced by 1 when ash() is 0,
+    /// The result never equals NegativeOne(). An input equal to it is replaced by 1 when NegativeOne() is 0,
     /// otherwise by 0.
     /// </summary>
     internal static unsafe int NotEof(int* _Meta)
     {
         int value;
-        if ((*_Meta != ash()))
+        if ((*_Meta != NegativeOne()))
         {
             value = *_Meta;
         }
         else
         {
             int substitute;
-            if ((ash() == 0))
+            if ((NegativeOne() == 0))
                 substitute = 1;
             else
                 substitute = 0;

@@ -32,7 +32,7 @@ internal static void* bkk(cv* image, uint flags)
 
 internal static void* bkl(FLAGS* mask, uint flags)
 {
-    bjf(mask);
+    DestroyFlags(mask);
     if ((flags & 1u) != 0)
     {
         delete((void*) mask);
@@ -43,22 +43,22 @@ internal static void* bkl(FLAGS* mask, uint flags)
 
 /// <summary>
 /// forig is not read here. Each pixel gets the smaller forward-difference magnitude of the two
-/// contour maps, or 0 once either exceeds half of agj.
+/// contour maps, or 0 once either exceeds half of length.
 /// </summary>
 internal static void comp_grad2(FLAGS* forig, cv* cnt1, cv* cnt2, cv* grad)
 {
-    float threshold = (float) (agj / 2d);
+    float threshold = (float) (length / 2d);
     // Reads column j+1 and row i+1, so cnt1 and cnt2 must be at least one pixel larger than grad
     // in each direction.
-    for (int i = 0; i < alz(grad); i++)
+    for (int i = 0; i < Height(grad); i++)
     {
-        for (int j = 0; j < aly(grad); j++)
+        for (int j = 0; j < Width(grad); j++)
         {
-            float dx1 = *anq(cnt1, j + 1, i) - *anq(cnt1, j, i);
-            float dy1 = *anq(cnt1, j, i + 1) - *anq(cnt1, j, i);
+            float dx1 = *Pixel(cnt1, j + 1, i) - *Pixel(cnt1, j, i);
+            float dy1 = *Pixel(cnt1, j, i + 1) - *Pixel(cnt1, j, i);
             float m1 = Math.Max(Math.Abs(dx1), Math.Abs(dy1));
-            float dx2 = *anq(cnt2, j + 1, i) - *anq(cnt2, j, i);
-            float dy2 = *anq(cnt2, j, i + 1) - *anq(cnt2, j, i);
+            float dx2 = *Pixel(cnt2, j + 1, i) - *Pixel(cnt2, j, i);
+            float dy2 = *Pixel(cnt2, j, i + 1) - *Pixel(cnt2, j, i);
             float m2 = Math.Max(Math.Abs(dx2), Math.Abs(dy2));
             float value;
             // A NaN magnitude fails the comparison and so is treated as not above the threshold.
@@ -66,7 +66,7 @@ internal static void comp_grad2(FLAGS* forig, cv* cnt1, cv* cnt2, cv* grad)
             value = Math.Min(m1, m2);
             else
             value = 0.0f;
-            *anq(grad, j, i) = value;
+            *Pixel(grad, j, i) = value;
         }
     }
 }
@@ -77,14 +77,14 @@ internal static void comp_grad2(FLAGS* forig, cv* cnt1, cv* cnt2, cv* grad)
 /// </summary>
 internal static void comp_grad(FLAGS* forig, cv* cnt, cv* grad)
 {
-    for (int i = 0; i < alz(grad); i++)
+    for (int i = 0; i < Height(grad); i++)
     {
-        for (int j = 0; j < aly(grad); j++)
+        for (int j = 0; j < Width(grad); j++)
         {
             // Forward differences read one pixel beyond grad, so cnt must be at least one pixel
             // wider and taller.
-            float dx = *anq(cnt, j + 1, i) - *anq(cnt, j, i);
-            float dy = *anq(cnt, j, i + 1) - *anq(cnt, j, i);
+            float dx = *Pixel(cnt, j + 1, i) - *Pixel(cnt, j, i);
+            float dy = *Pixel(cnt, j, i + 1) - *Pixel(cnt, j, i);
             float value;
             // The differences are truncated to int before the cyclic distance, so fractional parts
             // are dropped.
@@ -92,7 +92,7 @@ internal static void comp_grad(FLAGS* forig, cv* cnt, cv* grad)
             value = Math.Max(distance((int) dx), distance((int) dy));
             else
             value = 0.0f;
-            *anq(grad, j, i) = value;
+            *Pixel(grad, j, i) = value;
         }
     }
 }
@@ -105,11 +105,11 @@ internal static void comp_grad(FLAGS* forig, cv* cnt, cv* grad)
 internal static void postprocess(cv* grad, cv* skel, float level, int* maximp_pt)
 {
     float max_grad = 0.0f;
-    for (int i = 0; i < alz(grad); i++)
+    for (int i = 0; i < Height(grad); i++)
     {
-        for (int j = 0; j < aly(grad); j++)
+        for (int j = 0; j < Width(grad); j++)
         {
-            float val = *anq(grad, j, i);
+            float val = *Pixel(grad, j, i);
             int mark;
             // float.MaxValue is always marked, even when level is not below it.
             if (val == float.MaxValue)
@@ -118,7 +118,7 @@ internal static void postprocess(cv* grad, cv* skel, float level, int* maximp_pt
             mark = 1;
             else
             mark = 0;
-            *anq(skel, j, i) = mark;
+            *Pixel(skel, j, i) = mark;
             // Strict comparison keeps the first pixel in scan order on ties. Only values above 0
             // can update the point.
             if ((mark == 1) && (val > max_grad))
@@ -667,7 +667,7 @@ internal static std.mb* bmo(std.mb* self, std.mj* _Pnode, std.mn* _Plist)
 
 internal static std.mb* bmq(std.mb* self)
 {
-    bnm((std.mc*) self);
+    bma((std.mc*) self);
     return self;
 }
 
@@ -785,7 +785,7 @@ internal static void boc(int width, int height)
 
 internal static std.mh* boj(std.mh* pair, int* _Val1, cv** _Val2)
 {
-    *(int*) pair = *bgw(_Val1);
+    *(int*) pair = *ForwardInt(_Val1);
     *(cv**) ((byte*) pair + 4) = *bqz(_Val2);
     return pair;
 }

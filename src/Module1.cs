@@ -165,7 +165,7 @@
         }
 
         internal static unsafe bool IsZeroAt(FLAGS* flags, int i, int j) {
-            return *anp((dx*)flags, i, j) == 0;
+            return *Pixel((dx*)flags, i, j) == 0;
         }
 
         /// <summary>
@@ -536,7 +536,7 @@
         }
 
         internal static unsafe std.ij* AllocateNodesBase(std.ip* self, uint _Count) {
-            return AllocateNodeArray(_Count, null);
+            return AllocateNodeArray(_Count, (std.ij*)null);
         }
 
         /// <summary>
@@ -961,7 +961,7 @@
         }
 
         internal static unsafe void DestroyIntMapValueBase(std.jh* _Al, std.iz* _Ptr) {
-            bav(_Al, _Ptr);
+            Destroy(_Al, _Ptr);
         }
 
         internal static unsafe std.it* ForwardIntMapIterator(std.it* _Arg) {
@@ -969,7 +969,7 @@
         }
 
         internal static unsafe std.fj* ConvertIntNodeAllocator(std.fj* self, std.jf* _Right) {
-            baw((std.eo*)self, (std.jh*)_Right);
+            ConstructAllocator((std.eo*)self, (std.jh*)_Right);
             return self;
         }
 
@@ -978,11 +978,11 @@
         }
 
         internal static unsafe void DestroyIntNodePointer(std.jf* self, std.jb** _Ptr) {
-            bax((std.jh*)self, _Ptr);
+            Destroy((std.jh*)self, _Ptr);
         }
 
         internal static unsafe void ConstructIntNodePointer(std.jf* self, std.jb** _Ptr, std.jb** value) {
-            baz((std.jh*)self, _Ptr, bay(value));
+            Construct((std.jh*)self, _Ptr, Forward(value));
         }
 
         internal static unsafe std.jb* AllocateIntNodeArray(uint _Count, std.jb* unused) {
@@ -1000,7 +1000,7 @@
         }
 
         internal static unsafe float* MapKeyOf(std.ic* self, std.ie* _Val) {
-            return bba(_Val);
+            return KeyOf(_Val);
         }
 
         internal static unsafe float* MapNodeKey(std.ic* self, std.ij* _Pnode) {
