@@ -11,17 +11,19 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct jx { }
 [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct iq { }
 // A dx of pixel states first, then int 12, int 16, float 20, float 28.
-[StructLayout(LayoutKind.Sequential, Size = 32)] internal struct FLAGS { }
+[StructLayout(LayoutKind.Sequential, Size = 32)] internal struct FLAGS {
+    internal const int FAR_AWAY = 0, KNOWN = 1, NARROW_BAND = 2, BOUNDARY = 3;
+}
 // A list of Coords: buffer 0, count 4.
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct jy { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct kq { }
 // The C runtime's FILE, opaque.
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct _iobuf { }
-// FLAGS* 0, arrival values cv* 4, narrow band hx 8, iq grid of band iterators 20, failed
-// two-sided updates int 40.
+// FLAGS* 0, arrival values cv* 4, narrow band hx 8, iq grid of band iterators 20, labels U
+// cv* 32 (null but in a ModifiedFastMarchingMethod), failed two-sided updates int 40.
 [StructLayout(LayoutKind.Sequential, Size = 44)] internal struct FastMarchingMethod { }
-// A FastMarchingMethod, then labels U cv* 44, option 80, METHOD 84, LABELING 88, result 92.
+// A FastMarchingMethod, then option 80, METHOD 84, LABELING 88, result 92.
 [StructLayout(LayoutKind.Sequential, Size = 96)] internal struct ModifiedFastMarchingMethod {
-    internal enum METHOD { AVERAGE }
+    internal enum METHOD { UPWIND }
     internal enum LABELING { ARC_LENGTH }
 }

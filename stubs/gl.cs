@@ -26,3 +26,28 @@ internal unsafe partial class Module1
         glutBitmapCharacterNative(address, character);
     }
 }
+
+// What the viewer adds.
+internal unsafe partial class Module1
+{
+    [UnmanagedFunctionPointer(CallingConvention.Cdecl)] internal delegate void DisplayCallback();
+    [UnmanagedFunctionPointer(CallingConvention.Cdecl)] internal delegate void KeyboardCallback(byte key, int x, int y);
+    [UnmanagedFunctionPointer(CallingConvention.Cdecl)] internal delegate void ReshapeCallback(int width, int height);
+
+    [DllImport("opengl32.dll")] internal static extern void glClear(uint mask);
+    [DllImport("opengl32.dll")] internal static extern void glBegin(int mode);
+    [DllImport("opengl32.dll")] internal static extern void glEnd();
+    [DllImport("opengl32.dll")] internal static extern void glColor3f(float red, float green, float blue);
+    [DllImport("opengl32.dll")] internal static extern void glVertex2f(float x, float y);
+    [DllImport("opengl32.dll")] internal static extern void glRasterPos2i(int x, int y);
+    [DllImport("opengl32.dll")] internal static extern void glFlush();
+    [DllImport("opengl32.dll")] internal static extern void glReadPixels(int x, int y, int width, int height, int format, int type, void* pixels);
+    [DllImport("glut32.dll")] internal static extern void glutInit(ref int argc, string[] argv);
+    [DllImport("glut32.dll")] internal static extern void glutInitDisplayMode(uint mode);
+    [DllImport("glut32.dll")] internal static extern void glutInitWindowSize(int width, int height);
+    [DllImport("glut32.dll")] internal static extern int glutCreateWindow(string title);
+    [DllImport("glut32.dll")] internal static extern void glutDisplayFunc(DisplayCallback callback);
+    [DllImport("glut32.dll")] internal static extern void glutKeyboardFunc(KeyboardCallback callback);
+    [DllImport("glut32.dll")] internal static extern void glutReshapeFunc(ReshapeCallback callback);
+    [DllImport("glut32.dll")] internal static extern void glutMainLoop();
+}

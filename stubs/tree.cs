@@ -450,3 +450,211 @@ internal unsafe partial class Module1
         *(long*) _Ptr = *(long*) value;
     }
 }
+
+// multimap<float, Coord>'s insert and erase, with red-black rebalancing: red 0, black 1; the head
+// is black and stands for every nil child.
+internal unsafe partial class Module1
+{
+    /// <summary>
+    /// Inserts after the values with an equal key and returns the new node.
+    /// </summary>
+    internal static ij* InsertEqual(ic* self, ir* value)
+    {
+        il al;
+        hv comparator;
+        ij* head = *(ij**) ((byte*) self + 4);
+        ij* parent = head;
+        bool addLeft = true;
+        for (ij* node = *TreeRoot(self); *NodeIsNil(node) == 0; node = addLeft ? *NodeLeft(node) : *NodeRight(node))
+        {
+            parent = node;
+            addLeft = LessThan(&comparator, (float*) value, MapNodeKey(self, node));
+        }
+        ij* inserted = AllocateNodes(&al, 1u);
+        ConstructNodePointer(&al, NodeLeft(inserted), &head);
+        ConstructNodePointer(&al, NodeParent(inserted), &parent);
+        ConstructNodePointer(&al, NodeRight(inserted), &head);
+        *NodeColor(inserted) = 0;
+        *NodeIsNil(inserted) = 0;
+        Construct(&al, NodeValue(inserted), value);
+        if (parent == head)
+        {
+            *TreeRoot(self) = inserted;
+            *TreeLeftmost(self) = inserted;
+            *TreeRightmost(self) = inserted;
+        }
+        else if (addLeft)
+        {
+            *NodeLeft(parent) = inserted;
+            if (parent == *TreeLeftmost(self))
+                *TreeLeftmost(self) = inserted;
+        }
+        else
+        {
+            *NodeRight(parent) = inserted;
+            if (parent == *TreeRightmost(self))
+                *TreeRightmost(self) = inserted;
+        }
+        *(int*) ((byte*) self + 8) += 1;
+        InsertFixup(self, inserted);
+        return inserted;
+    }
+
+    /// <summary>
+    /// Restores the red-black rules after a red node was linked in: recolours while the uncle is
+    /// red, else rotates once or twice.
+    /// </summary>
+    internal static void InsertFixup(ic* self, ij* node)
+    {
+        while (*NodeColor(*NodeParent(node)) == 0)
+        {
+            ij* parent = *NodeParent(node);
+            ij* grandparent = *NodeParent(parent);
+            bool parentIsLeft = parent == *NodeLeft(grandparent);
+            ij* uncle = parentIsLeft ? *NodeRight(grandparent) : *NodeLeft(grandparent);
+            if (*NodeColor(uncle) == 0)
+            {
+                *NodeColor(parent) = 1;
+                *NodeColor(uncle) = 1;
+                *NodeColor(grandparent) = 0;
+                node = grandparent;
+                continue;
+            }
+            if (parentIsLeft && node == *NodeRight(parent))
+            {
+                node = parent;
+                RotateLeft(self, node);
+            }
+            else if (!parentIsLeft && node == *NodeLeft(parent))
+            {
+                node = parent;
+                RotateRight(self, node);
+            }
+            *NodeColor(*NodeParent(node)) = 1;
+            *NodeColor(grandparent) = 0;
+            if (parentIsLeft)
+                RotateRight(self, grandparent);
+            else
+                RotateLeft(self, grandparent);
+        }
+        *NodeColor(*TreeRoot(self)) = 1;
+    }
+
+    /// <summary>
+    /// Puts child in node's place under node's parent, or as the root.
+    /// </summary>
+    internal static void ReplaceChild(ic* self, ij* node, ij* child)
+    {
+        if (node == *TreeRoot(self))
+            *TreeRoot(self) = child;
+        else if (node == *NodeLeft(*NodeParent(node)))
+            *NodeLeft(*NodeParent(node)) = child;
+        else
+            *NodeRight(*NodeParent(node)) = child;
+    }
+
+    /// <summary>
+    /// Unlinks and frees node. A node with two children is replaced by its successor; the fixup
+    /// starts from the child that took the removed place, whose parent is tracked apart since a
+    /// nil child is the shared head.
+    /// </summary>
+    internal static void Erase(ic* self, ij* node)
+    {
+        il al;
+        ij* child;
+        ij* childParent;
+        sbyte removedColor = *NodeColor(node);
+        if (*NodeIsNil(*NodeLeft(node)) != 0 || *NodeIsNil(*NodeRight(node)) != 0)
+        {
+            child = *NodeIsNil(*NodeLeft(node)) != 0 ? *NodeRight(node) : *NodeLeft(node);
+            childParent = *NodeParent(node);
+            if (*NodeIsNil(child) == 0)
+                *NodeParent(child) = childParent;
+            ReplaceChild(self, node, child);
+            if (*TreeLeftmost(self) == node)
+                *TreeLeftmost(self) = *NodeIsNil(child) != 0 ? childParent : TreeMin(child);
+            if (*TreeRightmost(self) == node)
+                *TreeRightmost(self) = *NodeIsNil(child) != 0 ? childParent : TreeMax(child);
+        }
+        else
+        {
+            ij* successor = TreeMin(*NodeRight(node));
+            removedColor = *NodeColor(successor);
+            child = *NodeRight(successor);
+            childParent = successor;
+            if (successor != *NodeRight(node))
+            {
+                childParent = *NodeParent(successor);
+                if (*NodeIsNil(child) == 0)
+                    *NodeParent(child) = childParent;
+                *NodeLeft(childParent) = child;
+                *NodeRight(successor) = *NodeRight(node);
+                *NodeParent(*NodeRight(node)) = successor;
+            }
+            *NodeLeft(successor) = *NodeLeft(node);
+            *NodeParent(*NodeLeft(node)) = successor;
+            ReplaceChild(self, node, successor);
+            *NodeParent(successor) = *NodeParent(node);
+            *NodeColor(successor) = *NodeColor(node);
+        }
+        if (removedColor == 1)
+            EraseFixup(self, child, childParent);
+        DestroyMapValue(&al, NodeValue(node));
+        DeallocateNode(&al, node, 1u);
+        *(int*) ((byte*) self + 8) -= 1;
+    }
+
+    /// <summary>
+    /// Gives back the black that the removal took from node's path: recolours the sibling, or
+    /// rotates it over the parent.
+    /// </summary>
+    internal static void EraseFixup(ic* self, ij* node, ij* parent)
+    {
+        while (node != *TreeRoot(self) && *NodeColor(node) == 1)
+        {
+            bool isLeft = node == *NodeLeft(parent);
+            ij* sibling = isLeft ? *NodeRight(parent) : *NodeLeft(parent);
+            if (*NodeColor(sibling) == 0)
+            {
+                *NodeColor(sibling) = 1;
+                *NodeColor(parent) = 0;
+                if (isLeft)
+                    RotateLeft(self, parent);
+                else
+                    RotateRight(self, parent);
+                sibling = isLeft ? *NodeRight(parent) : *NodeLeft(parent);
+            }
+            if (*NodeColor(*NodeLeft(sibling)) == 1 && *NodeColor(*NodeRight(sibling)) == 1)
+            {
+                *NodeColor(sibling) = 0;
+                node = parent;
+                parent = *NodeParent(node);
+                continue;
+            }
+            if (isLeft && *NodeColor(*NodeRight(sibling)) == 1)
+            {
+                *NodeColor(*NodeLeft(sibling)) = 1;
+                *NodeColor(sibling) = 0;
+                RotateRight(self, sibling);
+                sibling = *NodeRight(parent);
+            }
+            else if (!isLeft && *NodeColor(*NodeLeft(sibling)) == 1)
+            {
+                *NodeColor(*NodeRight(sibling)) = 1;
+                *NodeColor(sibling) = 0;
+                RotateLeft(self, sibling);
+                sibling = *NodeLeft(parent);
+            }
+            *NodeColor(sibling) = *NodeColor(parent);
+            *NodeColor(parent) = 1;
+            *NodeColor(isLeft ? *NodeRight(sibling) : *NodeLeft(sibling)) = 1;
+            if (isLeft)
+                RotateLeft(self, parent);
+            else
+                RotateRight(self, parent);
+            node = *TreeRoot(self);
+        }
+        if (*NodeIsNil(node) == 0)
+            *NodeColor(node) = 1;
+    }
+}
