@@ -22,8 +22,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static bool alo(FLAGS* forig, int x, int y)
     {
-        int state = *Pixel((dx*) forig, x, y);
-        return state == FLAGS.FAR_AWAY || state == FLAGS.BOUNDARY;
+        return IsZeroAt(forig, x, y) || *Pixel((dx*) forig, x, y) == FLAGS.BOUNDARY;
     }
 
     internal static void ano(dx* self)
@@ -36,12 +35,15 @@ internal unsafe partial class Module1
         bvj(*(int*) ((byte*) self + 8));
     }
 
-    internal static jy* bfk(kq* self, int N)
+    /// <summary>
+    /// Room for N coords, keeping those there.
+    /// </summary>
+    internal static void bfk(kq* self, int N)
     {
+        void* buffer = bvk((uint) N * 8u);
+        memcpy(buffer, *(void**) self, (uint) CoordCount(self) * 8u);
         FreeCoordBuffer(self);
-        *(void**) self = bvk((uint) N * 8u);
-        SetCoordCount(self, 0);
-        return (jy*) self;
+        *(void**) self = buffer;
     }
 
     internal static void bgt(kq* self, Coord coord)
@@ -137,6 +139,23 @@ internal unsafe partial class Module1
         return value;
     }
 
+    /// <summary>
+    /// Reads "P", the kind's digit, width, height and largest value, and the white space after
+    /// them; gives the digit, or -1 when any of them is missing.
+    /// </summary>
+    internal static int ReadNetpbmHeader(_iobuf* file, int* header)
+    {
+        int kind = ReadUnsigned(file) == 'P' ? ReadUnsigned(file) : -1;
+        for (int k = 0; k < 3; k++)
+        {
+            header[k] = ReadHeaderNumber(file);
+            if (header[k] <= 0)
+                kind = -1;
+        }
+        ReadUnsigned(file);
+        return kind;
+    }
+
     internal static cv* NewImage(int width, int height)
     {
         return bln((cv*) @new(12u), width, height);
@@ -165,22 +184,18 @@ internal unsafe partial class Module1
         _iobuf* file = OpenImage(filename);
         if (file == null)
             return null;
-        int kind = ReadUnsigned(file) == 'P' ? ReadUnsigned(file) : -1;
-        int width = ReadHeaderNumber(file);
-        int height = ReadHeaderNumber(file);
-        int maxval = ReadHeaderNumber(file);
-        if ((kind != '5' && kind != '2') || width <= 0 || height <= 0 || maxval <= 0)
+        int* header = stackalloc int[3];
+        int kind = ReadNetpbmHeader(file, header);
+        if (kind != '5' && kind != '2')
             return CloseImage(file, null, false);
-        if (kind == '5')
-            ReadUnsigned(file);
-        cv* img = NewImage(width, height);
+        cv* img = NewImage(header[0], header[1]);
         float* pixel = *(float**) ((byte*) img + 8);
-        for (int k = 0; k < width * height; k++)
+        for (int k = 0; k < header[0] * header[1]; k++)
         {
             int value;
             if (kind == '2')
                 value = ReadHeaderNumber(file);
-            else if (maxval > 255)
+            else if (header[2] > 255)
                 value = ReadUnsigned(file) << 8 | ReadUnsigned(file);
             else
                 value = ReadUnsigned(file);
@@ -199,16 +214,12 @@ internal unsafe partial class Module1
         _iobuf* file = OpenImage(filename);
         if (file == null)
             return null;
-        int kind = ReadUnsigned(file) == 'P' ? ReadUnsigned(file) : -1;
-        int width = ReadHeaderNumber(file);
-        int height = ReadHeaderNumber(file);
-        int maxval = ReadHeaderNumber(file);
-        if (kind != '6' || width <= 0 || height <= 0 || maxval <= 0 || maxval > 255)
+        int* header = stackalloc int[3];
+        if (ReadNetpbmHeader(file, header) != '6' || header[2] > 255)
             return CloseImage(file, null, false);
-        ReadUnsigned(file);
-        cv* img = NewImage(width, height);
+        cv* img = NewImage(header[0], header[1]);
         float* pixel = *(float**) ((byte*) img + 8);
-        for (int k = 0; k < width * height; k++)
+        for (int k = 0; k < header[0] * header[1]; k++)
         {
             int r = ReadUnsigned(file);
             int g = ReadUnsigned(file);
