@@ -40,7 +40,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static void bfk(kq* self, int N)
     {
-        void* buffer = bvk((uint) N * 8u);
+        void* buffer = bvk((uint) Math.Max(N, CoordCount(self)) * 8u);
         memcpy(buffer, *(void**) self, (uint) CoordCount(self) * 8u);
         FreeCoordBuffer(self);
         *(void**) self = buffer;
@@ -274,7 +274,11 @@ internal unsafe partial class Module1
             {
                 int b = ReadUnsigned(file);
                 if (bits == 24)
-                    b = (b + ReadUnsigned(file) + ReadUnsigned(file)) / 3;
+                {
+                    int green = ReadUnsigned(file);
+                    int red = ReadUnsigned(file);
+                    b = red < 0 ? -1 : (b + green + red) / 3;
+                }
                 if (b < 0)
                     return CloseImage(file, img, false);
                 *Pixel(img, x, y) = bits == 8 ? palette[b] : b;

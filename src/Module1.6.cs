@@ -31,8 +31,11 @@ internal unsafe partial class Module1
             Console.Error.WriteLine("cannot read image: " + args[0]);
             return 1;
         }
-        if (args.Length > 1)
-            level = float.Parse(args[1], CultureInfo.InvariantCulture);
+        if (args.Length > 1 && !float.TryParse(args[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out level))
+        {
+            Console.Error.WriteLine("not a level: " + args[1]);
+            return 1;
+        }
         ComputeFields();
         OpenWindow();
         glutMainLoop();

@@ -60,7 +60,7 @@ public unsafe class ImageTests
         { "e.bmp", Bmp(8, 0, Palette, 0, 1, 1, 0, 1, 0, 0, 0), new float[] { 60, 0, 0, 0, 60, 60 } },
         { "f.bmp", Bmp(24, 0, new byte[0], 3, 3, 3, 6, 6, 6, 9, 9, 9, 0, 0, 0, 0, 0, 0, 0, 0, 0, 30, 60, 90, 0, 0, 0), new float[] { 0, 0, 60, 3, 6, 9 } },
         { "g.bmp", Bmp(8, 1, Palette, 0, 1, 1, 0, 1, 0, 0, 0), null },
-        { "h.bmp", Bmp(24, 0, new byte[0], 3, 3, 3), null },
+        { "h.bmp", Bmp(24, 0, new byte[0], 3, 3, 3, 6, 6, 6, 9, 9, 9, 0, 0, 0, 0, 0, 0, 0, 0, 0, 30), null },
         { "i.raw", new byte[] { 1, 2, 3, 4 }, new float[] { 1, 2, 3, 4 } },
         { "j.raw", new byte[] { 1, 2, 3 }, null },
         { "k.ppm", Bytes("P3 1 1 255\n1 2 3"), null },

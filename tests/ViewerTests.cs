@@ -31,4 +31,12 @@ public unsafe class ViewerTests
         Assert.Equal(3f, Module1.level);
         Assert.InRange(SkeletonColoured(pixels, 61 * 41), 1, before - 1);
     }
+
+    [Fact]
+    public void TheStartRefusesALevelThatIsNotANumber()
+    {
+        string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "program-tests-level.pgm");
+        System.IO.File.WriteAllBytes(path, System.Text.Encoding.ASCII.GetBytes("P2 1 1 255\n7"));
+        Assert.Equal(1, Module1.Main(new[] { path, "ten" }));
+    }
 }
