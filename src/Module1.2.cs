@@ -6,78 +6,78 @@ using std;
 unsafe partial class Module1
 {
     /// <summary>
-    /// Same branch order as DecrementIterator(kb*), reached through NodeIsNil, NodeLeft, NodeParent,
+    /// Same branch order as DecrementIterator(FloatIntTreeIterator*), reached through NodeIsNil, NodeLeft, NodeParent,
     /// NodeRight and TreeMax on the node pointer at self+8.
     /// </summary>
-    internal static unsafe ia* DecrementIterator(ia* self)
+    internal static unsafe CoordTreeIterator* DecrementIterator(CoordTreeIterator* self)
     {
-        ij* parent;
-        if (*NodeIsNil(*(ij**)((nint)self + 8)) != 0)
+        CoordNode* parent;
+        if (*NodeIsNil(*(CoordNode**)((nint)self + 8)) != 0)
         {
-            *(ij**)((nint)self + 8) = *NodeRight(*(ij**)((nint)self + 8));
+            *(CoordNode**)((nint)self + 8) = *NodeRight(*(CoordNode**)((nint)self + 8));
         }
         else
         {
-            if (*NodeIsNil(*NodeLeft(*(ij**)((nint)self + 8))) == 0)
+            if (*NodeIsNil(*NodeLeft(*(CoordNode**)((nint)self + 8))) == 0)
             {
-                *(ij**)((nint)self + 8) = TreeMax(*NodeLeft(*(ij**)((nint)self + 8)));
+                *(CoordNode**)((nint)self + 8) = TreeMax(*NodeLeft(*(CoordNode**)((nint)self + 8)));
             }
             else
             {
                 while (true)
                 {
-                    parent = *NodeParent(*(ij**)((nint)self + 8));
-                    if (*NodeIsNil(parent) != 0 || *(ij**)((nint)self + 8) != *NodeLeft(parent))
+                    parent = *NodeParent(*(CoordNode**)((nint)self + 8));
+                    if (*NodeIsNil(parent) != 0 || *(CoordNode**)((nint)self + 8) != *NodeLeft(parent))
                         break;
 
-                    *(ij**)((nint)self + 8) = parent;
+                    *(CoordNode**)((nint)self + 8) = parent;
                 }
 
-                if (*NodeIsNil(*(ij**)((nint)self + 8)) == 0)
-                    *(ij**)((nint)self + 8) = parent;
+                if (*NodeIsNil(*(CoordNode**)((nint)self + 8)) == 0)
+                    *(CoordNode**)((nint)self + 8) = parent;
             }
         }
 
-        ia* result = self;
+        CoordTreeIterator* result = self;
         return result;
     }
 
-    internal static unsafe void Construct(il* self, ie* _Ptr, ie* value)
+    internal static unsafe void Construct(CoordNodeAllocator* self, CoordMapValue* _Ptr, CoordMapValue* value)
     {
-        Construct((ip*)self, _Ptr, ForwardMapValue(value));
+        Construct((CoordNodeAllocatorBase*)self, _Ptr, ForwardMapValue(value));
     }
 
-    internal static unsafe void Construct(il* self, ie* _Ptr, ir* value)
+    internal static unsafe void Construct(CoordNodeAllocator* self, CoordMapValue* _Ptr, DistancePair* value)
     {
-        Construct((ip*)self, _Ptr, ForwardDistancePair(value));
+        Construct((CoordNodeAllocatorBase*)self, _Ptr, ForwardDistancePair(value));
     }
 
-    internal static unsafe void Destroy(jh* self, iz* _Ptr)
+    internal static unsafe void Destroy(IntNodeAllocatorBase* self, IntMapValue* _Ptr)
     {
     }
 
-    internal static unsafe eo* ConstructAllocator(eo* self, jh* other)
+    internal static unsafe ProxyAllocatorBase* ConstructAllocator(ProxyAllocatorBase* self, IntNodeAllocatorBase* other)
     {
         return self;
     }
 
-    internal static unsafe void Destroy(jh* _Al, jb** _Ptr)
+    internal static unsafe void Destroy(IntNodeAllocatorBase* _Al, IntNode** _Ptr)
     {
         DestroyDefault(_Al, _Ptr);
     }
 
-    internal static unsafe jb** Forward(jb** _Arg)
+    internal static unsafe IntNode** Forward(IntNode** _Arg)
     {
-        jb** result = _Arg;
+        IntNode** result = _Arg;
         return result;
     }
 
-    internal static unsafe void Construct(jh* _Al, jb** _Ptr, jb** value)
+    internal static unsafe void Construct(IntNodeAllocatorBase* _Al, IntNode** _Ptr, IntNode** value)
     {
-        bbo(_Al, _Ptr, Forward(value));
+        ConstructPointer(_Al, _Ptr, Forward(value));
     }
 
-    internal static unsafe float* KeyOf(ie* _Val)
+    internal static unsafe float* KeyOf(CoordMapValue* _Val)
     {
         float* result = (float*)_Val;
         return result;
@@ -87,7 +87,7 @@ unsafe partial class Module1
     /// Strict ordering on the float key: equal keys give false both ways, and so does NaN.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool LessThan(hv* self, float* _Left, float* _Right)
+    internal static unsafe bool LessThan(FloatLess* self, float* _Left, float* _Right)
     {
         int less;
         if ((double)*_Left < (double)*_Right)
@@ -103,27 +103,27 @@ unsafe partial class Module1
         return result;
     }
 
-    internal static unsafe uint MaxElementCount(il* self)
+    internal static unsafe uint MaxElementCount(CoordNodeAllocator* self)
     {
-        uint result = MaxElementCount((ip*)self);
+        uint result = MaxElementCount((CoordNodeAllocatorBase*)self);
         return result;
     }
 
-    internal static unsafe uint MaxElementCount(ip* _Al)
+    internal static unsafe uint MaxElementCount(CoordNodeAllocatorBase* _Al)
     {
         uint result = MaxElementCountDefault(_Al);
         return result;
     }
 
-    internal static unsafe uint MaxElementCountDefault(ip* self)
+    internal static unsafe uint MaxElementCountDefault(CoordNodeAllocatorBase* self)
     {
         uint result = 153391689u;
         return result;
     }
 
-    internal static unsafe void Construct(ip* _Al, ie* _Ptr, ie* value)
+    internal static unsafe void Construct(CoordNodeAllocatorBase* _Al, CoordMapValue* _Ptr, CoordMapValue* value)
     {
-        bbp(_Al, _Ptr, ForwardMapValue(value));
+        ConstructValue(_Al, _Ptr, ForwardMapValue(value));
     }
 
     internal static unsafe float* Forward(float* _Arg)
@@ -132,15 +132,15 @@ unsafe partial class Module1
         return result;
     }
 
-    internal static unsafe ij* SelectNode(ic* self, ij* _Node, ie* unused)
+    internal static unsafe CoordNode* SelectNode(CoordTree* self, CoordNode* _Node, CoordMapValue* unused)
     {
-        ij* result = _Node;
+        CoordNode* result = _Node;
         return result;
     }
 
-    internal static unsafe hy* Forward(hy* _Arg)
+    internal static unsafe CoordMapIterator* Forward(CoordMapIterator* _Arg)
     {
-        hy* result = _Arg;
+        CoordMapIterator* result = _Arg;
         return result;
     }
 
@@ -150,18 +150,18 @@ unsafe partial class Module1
         return result;
     }
 
-    internal static unsafe hy* Move(hy* _Arg)
+    internal static unsafe CoordMapIterator* Move(CoordMapIterator* _Arg)
     {
-        hy* result = _Arg;
+        CoordMapIterator* result = _Arg;
         return result;
     }
 
-    internal static unsafe void Construct(ip* _Al, ie* _Ptr, ir* value)
+    internal static unsafe void Construct(CoordNodeAllocatorBase* _Al, CoordMapValue* _Ptr, DistancePair* value)
     {
-        bbq(_Al, _Ptr, ForwardDistancePair(value));
+        ConstructValue(_Al, _Ptr, ForwardDistancePair(value));
     }
 
-    internal static unsafe void DestroyDefault(jh* self, jb** _Ptr)
+    internal static unsafe void DestroyDefault(IntNodeAllocatorBase* self, IntNode** _Ptr)
     {
     }
 
@@ -196,13 +196,13 @@ unsafe partial class Module1
 
     internal static unsafe int JacobiN(float** a, int n, float* w, float** v)
     {
-        int result = bbz(a, n, w, v);
+        int result = JacobiEigen(a, n, w, v);
         return result;
     }
 
     internal static unsafe int JacobiN(double** a, int n, double* w, double** v)
     {
-        int result = bca(a, n, w, v);
+        int result = JacobiEigen(a, n, w, v);
         return result;
     }
 
@@ -257,38 +257,38 @@ unsafe partial class Module1
         return result;
     }
 
-    internal static unsafe void FreeCoords(jy* self)
+    internal static unsafe void FreeCoords(CoordList* self)
     {
-        FreeCoordBuffer((kq*)self);
+        FreeCoordBuffer((CoordListBase*)self);
     }
 
-    internal static unsafe void DestroyIterator(jz* self)
+    internal static unsafe void DestroyIterator(FloatIntMapIterator* self)
     {
-        DestroyIterator((ka*)self);
+        DestroyIterator((FloatIntMapConstIterator*)self);
     }
 
-    internal static unsafe void DestroyIterator(ka* self)
+    internal static unsafe void DestroyIterator(FloatIntMapConstIterator* self)
     {
-        DestroyIterator((kb*)self);
+        DestroyIterator((FloatIntTreeIterator*)self);
     }
 
-    internal static unsafe void DestroyIterator(kb* self)
+    internal static unsafe void DestroyIterator(FloatIntTreeIterator* self)
     {
-        DestroyIterator((kc*)self);
+        DestroyIterator((FloatIntIteratorBase*)self);
     }
 
-    internal static unsafe void DestroyIterator(kc* self)
+    internal static unsafe void DestroyIterator(FloatIntIteratorBase* self)
     {
-        ajj((_Iterator_base12*)self);
+        DestroyIterator((_Iterator_base12*)self);
     }
 
     /// <summary>
-    /// Bit 0 of flags decides whether the storage itself is freed after ano runs; other bits are
+    /// Bit 0 of flags decides whether the storage itself is freed after DestroyImage runs; other bits are
     /// ignored. When bit 0 is set, the returned pointer refers to freed memory.
     /// </summary>
-    internal static unsafe void* DeleteImage(dx* self, uint flags)
+    internal static unsafe void* DeleteImage(IntImage* self, uint flags)
     {
-        ano(self);
+        DestroyImage(self);
         if ((flags & 1u) != 0u)
         {
             delete(self);
@@ -298,36 +298,36 @@ unsafe partial class Module1
         return result;
     }
 
-    internal static unsafe void DestroyMap(kd* self)
+    internal static unsafe void DestroyMap(FloatIntMap* self)
     {
-        bdg((ke*)self);
+        DestroyTree((FloatIntTree*)self);
     }
 
     [SpecialName]
-    internal static unsafe ka* AssignIterator(ka* self, ka* other)
+    internal static unsafe FloatIntMapConstIterator* AssignIterator(FloatIntMapConstIterator* self, FloatIntMapConstIterator* other)
     {
-        bdc((kb*)self, (kb*)other);
+        ConstructIterator((FloatIntTreeIterator*)self, (FloatIntTreeIterator*)other);
         return self;
     }
 
     [SpecialName]
-    internal static unsafe kc* AssignIterator(kc* self, kc* other)
+    internal static unsafe FloatIntIteratorBase* AssignIterator(FloatIntIteratorBase* self, FloatIntIteratorBase* other)
     {
-        ajh((_Iterator_base12*)self, (_Iterator_base12*)other);
+        ConstructIterator((_Iterator_base12*)self, (_Iterator_base12*)other);
         return self;
     }
 
-    internal static unsafe kf* IteratorValue(jz* self)
+    internal static unsafe FloatIntPair* IteratorValue(FloatIntMapIterator* self)
     {
-        kf* result = bdx((ka*)self);
+        FloatIntPair* result = Dereference((FloatIntMapConstIterator*)self);
         return result;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool NotEqual(ka* self, ka* _Right)
+    internal static unsafe bool NotEqual(FloatIntMapConstIterator* self, FloatIntMapConstIterator* _Right)
     {
         int different;
-        if (!bdz(self, _Right))
+        if (!Equal(self, _Right))
         {
             different = 1;
         }
@@ -340,92 +340,92 @@ unsafe partial class Module1
         return result;
     }
 
-    internal static unsafe ie* IteratorValue(hy* self)
+    internal static unsafe CoordMapValue* IteratorValue(CoordMapIterator* self)
     {
-        ie* result = ValueAddress(DereferenceMapIterator(self));
+        CoordMapValue* result = ValueAddress(DereferenceMapIterator(self));
         return result;
     }
 
-    internal static unsafe void DestroyTree(kg* self)
+    internal static unsafe void DestroyTree(FloatIntTreeComp* self)
     {
-        DestroyTree((kh*)self);
+        DestroyTree((FloatIntTreeAlloc*)self);
     }
 
     [SpecialName]
-    internal static unsafe jz* AssignIterator(jz* self, jz* other)
+    internal static unsafe FloatIntMapIterator* AssignIterator(FloatIntMapIterator* self, FloatIntMapIterator* other)
     {
-        AssignIterator((ka*)self, (ka*)other);
+        AssignIterator((FloatIntMapConstIterator*)self, (FloatIntMapConstIterator*)other);
         return self;
     }
 
-    internal static unsafe void DestroyTree(kh* self)
+    internal static unsafe void DestroyTree(FloatIntTreeAlloc* self)
     {
-        bdw((kk*)self);
+        DestroyTreeVal((FloatIntTreeVal*)self);
     }
 
-    internal static unsafe ke* ConstructTree(ke* self, hv* _Parg, ki* _Al)
+    internal static unsafe FloatIntTree* ConstructTree(FloatIntTree* self, FloatLess* _Parg, FloatIntMapAllocator* _Al)
     {
-        ConstructTree((kg*)self, _Parg, _Al);
+        ConstructTree((FloatIntTreeComp*)self, _Parg, _Al);
         return self;
     }
 
     /// <summary>
-    /// bec receives the root before it is reset. Afterwards root, leftmost and rightmost all point
+    /// EraseSubtree receives the root before it is reset. Afterwards root, leftmost and rightmost all point
     /// back at the head and the count at +8 is 0, which is the empty state the iterators and
     /// TreeMin/TreeMax rely on.
     /// </summary>
-    internal static unsafe void ClearTree(ke* self)
+    internal static unsafe void ClearTree(FloatIntTree* self)
     {
-        beh(self, self, 0);
-        bec(self, *Root(self));
-        *Root(self) = *(kj**)((nint)self + 4);
-        *Leftmost(self) = *(kj**)((nint)self + 4);
-        *Rightmost(self) = *(kj**)((nint)self + 4);
+        OrphanIterators(self, self, 0);
+        EraseSubtree(self, *Root(self));
+        *Root(self) = *(FloatIntNode**)((nint)self + 4);
+        *Leftmost(self) = *(FloatIntNode**)((nint)self + 4);
+        *Rightmost(self) = *(FloatIntNode**)((nint)self + 4);
         *(int*)((nint)self + 8) = 0;
     }
 
-    internal static unsafe kj** Leftmost(ke* self)
+    internal static unsafe FloatIntNode** Leftmost(FloatIntTree* self)
     {
-        kj** result = NodeLeft(*(kj**)((nint)self + 4));
+        FloatIntNode** result = NodeLeft(*(FloatIntNode**)((nint)self + 4));
         return result;
     }
 
-    internal static unsafe ki* ConstructAllocator(ki* self)
+    internal static unsafe FloatIntMapAllocator* ConstructAllocator(FloatIntMapAllocator* self)
     {
         return self;
     }
 
-    internal static unsafe jz* ConstructIterator(jz* self, kj* _Pnode, kl* _Plist)
+    internal static unsafe FloatIntMapIterator* ConstructIterator(FloatIntMapIterator* self, FloatIntNode* _Pnode, FloatIntTreeContainer* _Plist)
     {
-        ConstructIterator((ka*)self, _Pnode, _Plist);
+        ConstructIterator((FloatIntMapConstIterator*)self, _Pnode, _Plist);
         return self;
     }
 
-    internal static unsafe jz* ConstructIterator(jz* self)
+    internal static unsafe FloatIntMapIterator* ConstructIterator(FloatIntMapIterator* self)
     {
-        bdy((ka*)self);
-        jz* result = self;
+        ConstructIterator((FloatIntMapConstIterator*)self);
+        FloatIntMapIterator* result = self;
         return result;
     }
 
-    internal static unsafe ie* ValueAddress(ie* _Val)
+    internal static unsafe CoordMapValue* ValueAddress(CoordMapValue* _Val)
     {
-        ie* result = avy(_Val);
+        CoordMapValue* result = AddressOf(_Val);
         return result;
     }
 
-    internal static unsafe void DestroyContainer(kl* self)
+    internal static unsafe void DestroyContainer(FloatIntTreeContainer* self)
     {
-        bvg((_Container_base12*)self);
+        DestroyContainer((_Container_base12*)self);
     }
 
     /// <summary>
     /// Rotation keeps the in-order sequence and changes only links. Root must be read before it is
     /// overwritten, and pivot's parent must be copied before _Wherenode's parent is set to pivot.
     /// </summary>
-    internal static unsafe void RotateLeft(ke* self, kj* _Wherenode)
+    internal static unsafe void RotateLeft(FloatIntTree* self, FloatIntNode* _Wherenode)
     {
-        kj* pivot = *NodeRight(_Wherenode);
+        FloatIntNode* pivot = *NodeRight(_Wherenode);
         *NodeRight(_Wherenode) = *NodeLeft(pivot);
         // A nil child is the head node: ClearTree stores the head as the empty root. The head's
         // parent slot is the root pointer, so writing it here would replace the root.
@@ -455,21 +455,21 @@ unsafe partial class Module1
         *NodeParent(_Wherenode) = pivot;
     }
 
-    internal static unsafe kj** Rightmost(ke* self)
+    internal static unsafe FloatIntNode** Rightmost(FloatIntTree* self)
     {
-        kj** result = NodeRight(*(kj**)((nint)self + 4));
+        FloatIntNode** result = NodeRight(*(FloatIntNode**)((nint)self + 4));
         return result;
     }
 
-    internal static unsafe kj** Root(ke* self)
+    internal static unsafe FloatIntNode** Root(FloatIntTree* self)
     {
-        kj** result = NodeParent(*(kj**)((nint)self + 4));
+        FloatIntNode** result = NodeParent(*(FloatIntNode**)((nint)self + 4));
         return result;
     }
 
-    internal static unsafe void RotateRight(ke* self, kj* _Wherenode)
+    internal static unsafe void RotateRight(FloatIntTree* self, FloatIntNode* _Wherenode)
     {
-        kj* pivot = *NodeLeft(_Wherenode);
+        FloatIntNode* pivot = *NodeLeft(_Wherenode);
         *NodeLeft(_Wherenode) = *NodeRight(pivot);
         // The head's parent slot holds the root, so a nil child's parent must not be written, as
         // in RotateLeft.
@@ -497,107 +497,107 @@ unsafe partial class Module1
         *NodeParent(_Wherenode) = pivot;
     }
 
-    internal static unsafe kg* ConstructTree(kg* self, hv* comparator, ki* _Al)
+    internal static unsafe FloatIntTreeComp* ConstructTree(FloatIntTreeComp* self, FloatLess* comparator, FloatIntMapAllocator* _Al)
     {
-        ConstructTree((kh*)self, _Al);
+        ConstructTree((FloatIntTreeAlloc*)self, _Al);
         return self;
     }
 
-    internal static unsafe kn* GetNodeAllocator(kk* self, kn* allocator)
+    internal static unsafe FloatIntNodeAllocator* GetNodeAllocator(FloatIntTreeVal* self, FloatIntNodeAllocator* allocator)
     {
         ConstructAllocator(allocator);
-        kn* result = allocator;
+        FloatIntNodeAllocator* result = allocator;
         return result;
     }
 
-    internal static unsafe void Deallocate(kn* self, kj* _Ptr, uint _Count)
+    internal static unsafe void Deallocate(FloatIntNodeAllocator* self, FloatIntNode* _Ptr, uint _Count)
     {
-        Deallocate((kp*)self, _Ptr, _Count);
+        Deallocate((FloatIntNodeAllocatorBase*)self, _Ptr, _Count);
     }
 
     /// <summary>
     /// Node layout: left at 0, parent at 4, right at 8, colour byte at 12, nil flag at 13, value at
     /// 16. The value is a float key and an int, 24 bytes in all.
     /// </summary>
-    internal static unsafe sbyte* NodeColor(kj* _Pnode)
+    internal static unsafe sbyte* NodeColor(FloatIntNode* _Pnode)
     {
         sbyte* result = (sbyte*)((nint)_Pnode + 12);
         return result;
     }
 
-    internal static unsafe sbyte* NodeIsNil(kj* _Pnode)
+    internal static unsafe sbyte* NodeIsNil(FloatIntNode* _Pnode)
     {
         sbyte* result = (sbyte*)((nint)_Pnode + 13);
         return result;
     }
 
-    internal static unsafe kj** NodeLeft(kj* _Pnode)
+    internal static unsafe FloatIntNode** NodeLeft(FloatIntNode* _Pnode)
     {
-        kj** result = (kj**)_Pnode;
+        FloatIntNode** result = (FloatIntNode**)_Pnode;
         return result;
     }
 
-    internal static unsafe kj** NodeParent(kj* _Pnode)
+    internal static unsafe FloatIntNode** NodeParent(FloatIntNode* _Pnode)
     {
-        kj** result = (kj**)((nint)_Pnode + 4);
+        FloatIntNode** result = (FloatIntNode**)((nint)_Pnode + 4);
         return result;
     }
 
-    internal static unsafe kj** NodeRight(kj* _Pnode)
+    internal static unsafe FloatIntNode** NodeRight(FloatIntNode* _Pnode)
     {
-        kj** result = (kj**)((nint)_Pnode + 8);
+        FloatIntNode** result = (FloatIntNode**)((nint)_Pnode + 8);
         return result;
     }
 
-    internal static unsafe kf* NodeValue(kj* _Pnode)
+    internal static unsafe FloatIntPair* NodeValue(FloatIntNode* _Pnode)
     {
-        kf* result = (kf*)((nint)_Pnode + 16);
+        FloatIntPair* result = (FloatIntPair*)((nint)_Pnode + 16);
         return result;
     }
 
-    internal static unsafe kj* TreeMax(kj* _Pnode)
+    internal static unsafe FloatIntNode* TreeMax(FloatIntNode* _Pnode)
     {
         while (*NodeIsNil(*NodeRight(_Pnode)) == 0)
             _Pnode = *NodeRight(_Pnode);
 
-        kj* result = _Pnode;
+        FloatIntNode* result = _Pnode;
         return result;
     }
 
-    internal static unsafe kj* TreeMin(kj* _Pnode)
+    internal static unsafe FloatIntNode* TreeMin(FloatIntNode* _Pnode)
     {
         while (*NodeIsNil(*NodeLeft(_Pnode)) == 0)
             _Pnode = *NodeLeft(_Pnode);
 
-        kj* result = _Pnode;
+        FloatIntNode* result = _Pnode;
         return result;
     }
 
-    internal static unsafe ka* ConstructIterator(ka* self, kj* _Pnode, kl* _Plist)
+    internal static unsafe FloatIntMapConstIterator* ConstructIterator(FloatIntMapConstIterator* self, FloatIntNode* _Pnode, FloatIntTreeContainer* _Plist)
     {
-        bdc((kb*)self, _Pnode, _Plist);
+        ConstructIterator((FloatIntTreeIterator*)self, _Pnode, _Plist);
         return self;
     }
 
-    internal static unsafe kj* IteratorNode(kb* self)
+    internal static unsafe FloatIntNode* IteratorNode(FloatIntTreeIterator* self)
     {
-        kj* result = *(kj**)((nint)self + 8);
+        FloatIntNode* result = *(FloatIntNode**)((nint)self + 8);
         return result;
     }
 
-    internal static unsafe kh* ConstructTree(kh* self, ki* _Al)
+    internal static unsafe FloatIntTreeAlloc* ConstructTree(FloatIntTreeAlloc* self, FloatIntMapAllocator* _Al)
     {
-        bfa((kk*)self, _Al);
+        ConstructTreeVal((FloatIntTreeVal*)self, _Al);
         return self;
     }
 
-    internal static unsafe kn* ConstructAllocator(kn* self)
+    internal static unsafe FloatIntNodeAllocator* ConstructAllocator(FloatIntNodeAllocator* self)
     {
-        ConstructAllocator((kp*)self);
+        ConstructAllocator((FloatIntNodeAllocatorBase*)self);
         return self;
     }
 
-    internal static unsafe void Deallocate(kp* self, kj* _Ptr, uint unused)
+    internal static unsafe void Deallocate(FloatIntNodeAllocatorBase* self, FloatIntNode* _Ptr, uint unused)
     {
         delete(_Ptr);
     }
@@ -605,17 +605,17 @@ unsafe partial class Module1
     /// <summary>
     /// Steps to the in-order successor. An iterator already on the head (end) stays there.
     /// </summary>
-    internal static unsafe kb* IncrementIterator(kb* self)
+    internal static unsafe FloatIntTreeIterator* IncrementIterator(FloatIntTreeIterator* self)
     {
-        kj* parent;
-        if (*NodeIsNil(*(kj**)((nint)self + 8)) != 0)
+        FloatIntNode* parent;
+        if (*NodeIsNil(*(FloatIntNode**)((nint)self + 8)) != 0)
         {
         }
         else
         {
-            if (*NodeIsNil(*NodeRight(*(kj**)((nint)self + 8))) == 0)
+            if (*NodeIsNil(*NodeRight(*(FloatIntNode**)((nint)self + 8))) == 0)
             {
-                *(kj**)((nint)self + 8) = TreeMin(*NodeRight(*(kj**)((nint)self + 8)));
+                *(FloatIntNode**)((nint)self + 8) = TreeMin(*NodeRight(*(FloatIntNode**)((nint)self + 8)));
             }
             else
             {
@@ -623,66 +623,66 @@ unsafe partial class Module1
                 // climb stops is the successor, or the head when the start was the largest node.
                 while (true)
                 {
-                    parent = *NodeParent(*(kj**)((nint)self + 8));
-                    if (*NodeIsNil(parent) != 0 || *(kj**)((nint)self + 8) != *NodeRight(parent))
+                    parent = *NodeParent(*(FloatIntNode**)((nint)self + 8));
+                    if (*NodeIsNil(parent) != 0 || *(FloatIntNode**)((nint)self + 8) != *NodeRight(parent))
                         break;
 
-                    *(kj**)((nint)self + 8) = parent;
+                    *(FloatIntNode**)((nint)self + 8) = parent;
                 }
 
-                *(kj**)((nint)self + 8) = parent;
+                *(FloatIntNode**)((nint)self + 8) = parent;
             }
         }
 
-        kb* result = self;
+        FloatIntTreeIterator* result = self;
         return result;
     }
 
-    internal static unsafe kc* ConstructIterator(kc* self)
+    internal static unsafe FloatIntIteratorBase* ConstructIterator(FloatIntIteratorBase* self)
     {
-        ajh((_Iterator_base12*)self);
+        ConstructIterator((_Iterator_base12*)self);
         return self;
     }
 
-    internal static unsafe kp* ConstructAllocator(kp* self)
+    internal static unsafe FloatIntNodeAllocatorBase* ConstructAllocator(FloatIntNodeAllocatorBase* self)
     {
         return self;
     }
 
-    internal static unsafe kj* Allocate(kn* self, uint _Count)
+    internal static unsafe FloatIntNode* Allocate(FloatIntNodeAllocator* self, uint _Count)
     {
-        kj* result = Allocate((kp*)self, _Count);
+        FloatIntNode* result = Allocate((FloatIntNodeAllocatorBase*)self, _Count);
         return result;
     }
 
-    internal static unsafe kj* Allocate(kp* self, uint _Count)
+    internal static unsafe FloatIntNode* Allocate(FloatIntNodeAllocatorBase* self, uint _Count)
     {
-        kj* result = AllocateNodeArray(_Count, (kj*)null);
+        FloatIntNode* result = AllocateNodeArray(_Count, (FloatIntNode*)null);
         return result;
     }
 
-    internal static unsafe void FreeCoordBuffer(kq* self)
+    internal static unsafe void FreeCoordBuffer(CoordListBase* self)
     {
-        bvj(*(int*)self);
+        DeleteArray(*(int*)self);
     }
 
     /// <summary>
     /// Buffer address at +0, count at +4, coordinates 8 bytes each. The index is not checked
     /// against CoordCount.
     /// </summary>
-    internal static unsafe Coord* CoordAt(kq* self, int index)
+    internal static unsafe Coord* CoordAt(CoordListBase* self, int index)
     {
         Coord* result = (Coord*)(*(int*)self + index * 8);
         return result;
     }
 
-    internal static unsafe int CoordCount(kq* self)
+    internal static unsafe int CoordCount(CoordListBase* self)
     {
         int result = *(int*)((nint)self + 4);
         return result;
     }
 
-    internal static unsafe void SetCoordCount(kq* self, int count)
+    internal static unsafe void SetCoordCount(CoordListBase* self, int count)
     {
         *(int*)((nint)self + 4) = count;
     }
@@ -691,13 +691,13 @@ unsafe partial class Module1
     /// Image layout: width at +0, height at +4, pixel buffer address at +8, stored row-major with
     /// 4-byte pixels. Index = y * width + x. No bounds check is made.
     /// </summary>
-    internal static unsafe int* Pixel(dx* self, int x, int y)
+    internal static unsafe int* Pixel(IntImage* self, int x, int y)
     {
         int* result = (int*)(*(int*)((nint)self + 8) + y * *(int*)self * 4 + x * 4);
         return result;
     }
 
-    internal static unsafe dx* Fill(dx* self, int value)
+    internal static unsafe IntImage* Fill(IntImage* self, int value)
     {
         int* cursor = *(int**)((nint)self + 8);
         // End is one past the last of width * height pixels, so an empty image writes nothing.
@@ -708,17 +708,17 @@ unsafe partial class Module1
             cursor++;
         }
 
-        dx* result = self;
+        IntImage* result = self;
         return result;
     }
 
-    internal static unsafe float* Pixel(cv* self, int x, int y)
+    internal static unsafe float* Pixel(Image* self, int x, int y)
     {
         float* result = (float*)(*(int*)((nint)self + 8) + y * *(int*)self * 4 + x * 4);
         return result;
     }
 
-    internal static unsafe cv* Fill(cv* self, float value)
+    internal static unsafe Image* Fill(Image* self, float value)
     {
         float* cursor = *(float**)((nint)self + 8);
         float* end = (float*)(*(int*)((nint)self + 8) + *(int*)self * *(int*)((nint)self + 4) * 4);
@@ -728,7 +728,7 @@ unsafe partial class Module1
             cursor++;
         }
 
-        cv* result = self;
+        Image* result = self;
         return result;
     }
 
@@ -736,9 +736,9 @@ unsafe partial class Module1
     /// The old buffer is released before the new one is requested, and the dimensions are copied
     /// from other first. The new buffer is not filled.
     /// </summary>
-    internal static unsafe void Reallocate(cv* self, cv* other)
+    internal static unsafe void Reallocate(Image* self, Image* other)
     {
-        bvj(*(int*)((nint)self + 8));
+        DeleteArray(*(int*)((nint)self + 8));
         *(int*)self = *(int*)other;
         *(int*)((nint)self + 4) = *(int*)((nint)other + 4);
         float* buffer;
@@ -758,7 +758,7 @@ unsafe partial class Module1
                 size = uint.MaxValue;
             }
 
-            buffer = (float*)bvk(size);
+            buffer = (float*)NewArray(size);
         }
         else
         {
@@ -768,21 +768,21 @@ unsafe partial class Module1
         *(float**)((nint)self + 8) = buffer;
     }
 
-    internal static unsafe jy* ReserveCoords(jy* self, int N)
+    internal static unsafe CoordList* ReserveCoords(CoordList* self, int N)
     {
-        bfk((kq*)self, N);
+        ReserveCoords((CoordListBase*)self, N);
         return self;
     }
 
-    internal static unsafe void AddCoord(jy* self, Coord coord)
+    internal static unsafe void AddCoord(CoordList* self, Coord coord)
     {
-        bgt((kq*)self, coord);
+        AddCoord((CoordListBase*)self, coord);
     }
 
     /// <summary>
-    /// Same reflection as MirroredPixel(cv*), but the elements are 12 bytes wide.
+    /// Same reflection as MirroredPixel(Image*), but the elements are 12 bytes wide.
     /// </summary>
-    internal static unsafe kd* MirroredPixel(jx* self, int x, int y)
+    internal static unsafe FloatIntMap* MirroredPixel(FloatIntMapGrid* self, int x, int y)
     {
         int row;
         int column;
@@ -826,72 +826,72 @@ unsafe partial class Module1
         }
 
         y = row;
-        kd* result = (kd*)(*(int*)((nint)self + 8) + y * *(int*)self * 12 + x * 12);
+        FloatIntMap* result = (FloatIntMap*)(*(int*)((nint)self + 8) + y * *(int*)self * 12 + x * 12);
         return result;
     }
 
     /// <summary>
     /// Same row-major layout with 12-byte elements; the coordinates are not checked.
     /// </summary>
-    internal static unsafe kd* Pixel(jx* self, int x, int y)
+    internal static unsafe FloatIntMap* Pixel(FloatIntMapGrid* self, int x, int y)
     {
-        kd* result = (kd*)(*(int*)((nint)self + 8) + y * *(int*)self * 12 + x * 12);
+        FloatIntMap* result = (FloatIntMap*)(*(int*)((nint)self + 8) + y * *(int*)self * 12 + x * 12);
         return result;
     }
 
-    internal static unsafe kr* MakePair(kr* self, int* _Val1, int* _Val2)
+    internal static unsafe IntPair* MakePair(IntPair* self, int* _Val1, int* _Val2)
     {
         ConstructPair(self, ForwardFirst(_Val1), ForwardSecond(_Val2));
-        kr* result = self;
+        IntPair* result = self;
         return result;
     }
 
-    internal static unsafe kf* ConstructPair(kf* self, float* _Val1, int* _Val2)
+    internal static unsafe FloatIntPair* ConstructPair(FloatIntPair* self, float* _Val1, int* _Val2)
     {
         *(float*)self = *ForwardFirst(_Val1);
         *(int*)((nint)self + 4) = *ForwardSecond(_Val2);
         return self;
     }
 
-    internal static unsafe kf* AddressOf(kf* _Val)
+    internal static unsafe FloatIntPair* AddressOf(FloatIntPair* _Val)
     {
-        kf* result = _Val;
+        FloatIntPair* result = _Val;
         return result;
     }
 
-    internal static unsafe void Destroy(kn* self, kf* _Ptr)
+    internal static unsafe void Destroy(FloatIntNodeAllocator* self, FloatIntPair* _Ptr)
     {
-        Destroy((kp*)self, _Ptr);
+        Destroy((FloatIntNodeAllocatorBase*)self, _Ptr);
     }
 
-    internal static unsafe fj* ConstructAllocator(fj* self, kn* _Right)
+    internal static unsafe ProxyAllocator* ConstructAllocator(ProxyAllocator* self, FloatIntNodeAllocator* _Right)
     {
-        ConstructAllocator((eo*)self, (kp*)_Right);
+        ConstructAllocator((ProxyAllocatorBase*)self, (FloatIntNodeAllocatorBase*)_Right);
         return self;
     }
 
-    internal static unsafe kj** Move(kj** _Val)
+    internal static unsafe FloatIntNode** Move(FloatIntNode** _Val)
     {
-        kj** result = _Val;
+        FloatIntNode** result = _Val;
         return result;
     }
 
-    internal static unsafe void Destroy(kn* self, kj** _Ptr)
+    internal static unsafe void Destroy(FloatIntNodeAllocator* self, FloatIntNode** _Ptr)
     {
-        Destroy((kp*)self, _Ptr);
+        Destroy((FloatIntNodeAllocatorBase*)self, _Ptr);
     }
 
-    internal static unsafe void Construct(kn* self, kj** _Ptr, kj** value)
+    internal static unsafe void Construct(FloatIntNodeAllocator* self, FloatIntNode** _Ptr, FloatIntNode** value)
     {
-        Construct((kp*)self, _Ptr, Forward(value));
+        Construct((FloatIntNodeAllocatorBase*)self, _Ptr, Forward(value));
     }
 
     /// <summary>
-    /// A count of 0 returns null without reaching bvr. 178956970 is 4294967295 / 24 rounded down,
+    /// A count of 0 returns null without reaching ThrowBadAlloc. 178956970 is 4294967295 / 24 rounded down,
     /// the largest count whose 24-byte total still fits in a uint. A larger count is handled like a
     /// failed allocation.
     /// </summary>
-    internal static unsafe kj* AllocateNodeArray(uint _Count, kj* unused)
+    internal static unsafe FloatIntNode* AllocateNodeArray(uint _Count, FloatIntNode* unused)
     {
         void* memory = null;
         if (_Count != 0u)
@@ -900,16 +900,16 @@ unsafe partial class Module1
                 memory = @new(_Count * 24u);
 
             if (memory == null)
-                bvr();
+                ThrowBadAlloc();
         }
 
-        kj* result = (kj*)memory;
+        FloatIntNode* result = (FloatIntNode*)memory;
         return result;
     }
 
-    internal static unsafe void DestroyIterator(ks* self)
+    internal static unsafe void DestroyIterator(FloatIntMapIteratorWrapper* self)
     {
-        DestroyIterator((jz*)self);
+        DestroyIterator((FloatIntMapIterator*)self);
     }
 
     internal static unsafe int* ForwardFirst(int* _Arg)
@@ -924,83 +924,83 @@ unsafe partial class Module1
         return result;
     }
 
-    internal static unsafe kr* ConstructPair(kr* self, int* _Val1, int* _Val2)
+    internal static unsafe IntPair* ConstructPair(IntPair* self, int* _Val1, int* _Val2)
     {
         *(int*)self = *ForwardFirst(_Val1);
         *(int*)((nint)self + 4) = *ForwardSecond(_Val2);
         return self;
     }
 
-    internal static unsafe kr* Forward(kr* _Arg)
+    internal static unsafe IntPair* Forward(IntPair* _Arg)
     {
-        kr* result = _Arg;
+        IntPair* result = _Arg;
         return result;
     }
 
-    internal static unsafe kf* Forward(kf* _Arg)
+    internal static unsafe FloatIntPair* Forward(FloatIntPair* _Arg)
     {
-        kf* result = _Arg;
+        FloatIntPair* result = _Arg;
         return result;
     }
 
-    internal static unsafe kf* Move(kf* _Arg)
+    internal static unsafe FloatIntPair* Move(FloatIntPair* _Arg)
     {
-        kf* result = _Arg;
+        FloatIntPair* result = _Arg;
         return result;
     }
 
-    internal static unsafe void Destroy(kp* _Al, kf* _Ptr)
+    internal static unsafe void Destroy(FloatIntNodeAllocatorBase* _Al, FloatIntPair* _Ptr)
     {
         DestroyDefault(_Al, _Ptr);
     }
 
-    internal static unsafe eo* ConstructAllocator(eo* self, kp* other)
+    internal static unsafe ProxyAllocatorBase* ConstructAllocator(ProxyAllocatorBase* self, FloatIntNodeAllocatorBase* other)
     {
         return self;
     }
 
-    internal static unsafe void Destroy(kp* _Al, kj** _Ptr)
+    internal static unsafe void Destroy(FloatIntNodeAllocatorBase* _Al, FloatIntNode** _Ptr)
     {
         DestroyDefault(_Al, _Ptr);
     }
 
-    internal static unsafe kj** Forward(kj** _Arg)
+    internal static unsafe FloatIntNode** Forward(FloatIntNode** _Arg)
     {
-        kj** result = _Arg;
+        FloatIntNode** result = _Arg;
         return result;
     }
 
-    internal static unsafe void Construct(kp* _Al, kj** _Ptr, kj** value)
+    internal static unsafe void Construct(FloatIntNodeAllocatorBase* _Al, FloatIntNode** _Ptr, FloatIntNode** value)
     {
-        bhx(_Al, _Ptr, Forward(value));
+        ConstructPointer(_Al, _Ptr, Forward(value));
     }
 
-    internal static unsafe void ReleaseNil(ke* self, _Nil nil)
+    internal static unsafe void ReleaseNil(FloatIntTree* self, _Nil nil)
     {
     }
 
-    internal static unsafe float* GetKey(ke* self, kf* _Val)
+    internal static unsafe float* GetKey(FloatIntTree* self, FloatIntPair* _Val)
     {
         float* result = KeyOf(_Val);
         return result;
     }
 
-    internal static unsafe float* GetKey(ke* self, kj* _Pnode)
+    internal static unsafe float* GetKey(FloatIntTree* self, FloatIntNode* _Pnode)
     {
         float* result = GetKey(self, NodeValue(_Pnode));
         return result;
     }
 
-    internal static unsafe hv* GetComparator(kg* self, hv* comparator)
+    internal static unsafe FloatLess* GetComparator(FloatIntTreeComp* self, FloatLess* comparator)
     {
-        hv* result = comparator;
+        FloatLess* result = comparator;
         return result;
     }
 
-    internal static unsafe jz* ConstructEmptyIterator(jz* self)
+    internal static unsafe FloatIntMapIterator* ConstructEmptyIterator(FloatIntMapIterator* self)
     {
-        bdy((ka*)self);
-        jz* result = self;
+        ConstructIterator((FloatIntMapConstIterator*)self);
+        FloatIntMapIterator* result = self;
         return result;
     }
 
@@ -1008,18 +1008,18 @@ unsafe partial class Module1
     /// Steps an iterator to the in-order predecessor. On the head node (end position), the head's
     /// right link is the rightmost node, so decrementing end yields the largest key.
     /// </summary>
-    internal static unsafe kb* DecrementIterator(kb* self)
+    internal static unsafe FloatIntTreeIterator* DecrementIterator(FloatIntTreeIterator* self)
     {
-        kj* parent;
-        if (*NodeIsNil(*(kj**)((nint)self + 8)) != 0)
+        FloatIntNode* parent;
+        if (*NodeIsNil(*(FloatIntNode**)((nint)self + 8)) != 0)
         {
-            *(kj**)((nint)self + 8) = *NodeRight(*(kj**)((nint)self + 8));
+            *(FloatIntNode**)((nint)self + 8) = *NodeRight(*(FloatIntNode**)((nint)self + 8));
         }
         else
         {
-            if (*NodeIsNil(*NodeLeft(*(kj**)((nint)self + 8))) == 0)
+            if (*NodeIsNil(*NodeLeft(*(FloatIntNode**)((nint)self + 8))) == 0)
             {
-                *(kj**)((nint)self + 8) = TreeMax(*NodeLeft(*(kj**)((nint)self + 8)));
+                *(FloatIntNode**)((nint)self + 8) = TreeMax(*NodeLeft(*(FloatIntNode**)((nint)self + 8)));
             }
             else
             {
@@ -1027,45 +1027,45 @@ unsafe partial class Module1
                 // reached from a right child is the predecessor.
                 while (true)
                 {
-                    parent = *NodeParent(*(kj**)((nint)self + 8));
-                    if (*NodeIsNil(parent) != 0 || *(kj**)((nint)self + 8) != *NodeLeft(parent))
+                    parent = *NodeParent(*(FloatIntNode**)((nint)self + 8));
+                    if (*NodeIsNil(parent) != 0 || *(FloatIntNode**)((nint)self + 8) != *NodeLeft(parent))
                         break;
 
-                    *(kj**)((nint)self + 8) = parent;
+                    *(FloatIntNode**)((nint)self + 8) = parent;
                 }
 
                 // If the climb stops because the parent is the head, the iterator moves onto the
                 // head.
-                if (*NodeIsNil(*(kj**)((nint)self + 8)) == 0)
-                    *(kj**)((nint)self + 8) = parent;
+                if (*NodeIsNil(*(FloatIntNode**)((nint)self + 8)) == 0)
+                    *(FloatIntNode**)((nint)self + 8) = parent;
             }
         }
 
-        kb* result = self;
+        FloatIntTreeIterator* result = self;
         return result;
     }
 
-    internal static unsafe void DestroyDefault(kp* self, kf* _Ptr)
+    internal static unsafe void DestroyDefault(FloatIntNodeAllocatorBase* self, FloatIntPair* _Ptr)
     {
     }
 
-    internal static unsafe void DestroyDefault(kp* self, kj** _Ptr)
+    internal static unsafe void DestroyDefault(FloatIntNodeAllocatorBase* self, FloatIntNode** _Ptr)
     {
     }
 
-    internal static unsafe float* KeyOf(kf* _Val)
+    internal static unsafe float* KeyOf(FloatIntPair* _Val)
     {
         float* result = (float*)_Val;
         return result;
     }
 
-    internal static unsafe uint MaxNodeCount(kn* self)
+    internal static unsafe uint MaxNodeCount(FloatIntNodeAllocator* self)
     {
-        uint result = MaxNodeCount((kp*)self);
+        uint result = MaxNodeCount((FloatIntNodeAllocatorBase*)self);
         return result;
     }
 
-    internal static unsafe uint MaxNodeCount(kp* _Al)
+    internal static unsafe uint MaxNodeCount(FloatIntNodeAllocatorBase* _Al)
     {
         uint result = MaxNodeCountDefault(_Al);
         return result;
@@ -1074,78 +1074,78 @@ unsafe partial class Module1
     /// <summary>
     /// Same limit as AllocateNodeArray: 178956970 nodes of 24 bytes.
     /// </summary>
-    internal static unsafe uint MaxNodeCountDefault(kp* self)
+    internal static unsafe uint MaxNodeCountDefault(FloatIntNodeAllocatorBase* self)
     {
         uint result = 178956970u;
         return result;
     }
 
-    internal static unsafe void Construct(kn* self, kf* _Ptr, kr* value)
+    internal static unsafe void Construct(FloatIntNodeAllocator* self, FloatIntPair* _Ptr, IntPair* value)
     {
-        Construct((kp*)self, _Ptr, Forward(value));
+        Construct((FloatIntNodeAllocatorBase*)self, _Ptr, Forward(value));
     }
 
-    internal static unsafe void ConstructMove(kn* self, kf* _Ptr, kf* value)
+    internal static unsafe void ConstructMove(FloatIntNodeAllocator* self, FloatIntPair* _Ptr, FloatIntPair* value)
     {
-        ConstructMove((kp*)self, _Ptr, Move(value));
+        ConstructMove((FloatIntNodeAllocatorBase*)self, _Ptr, Move(value));
     }
 
-    internal static unsafe kj* BuyNode(ke* self, _Nil nil, kf* _Val)
+    internal static unsafe FloatIntNode* BuyNode(FloatIntTree* self, _Nil nil, FloatIntPair* _Val)
     {
-        kj* result = bir((kh*)self, Forward(_Val));
+        FloatIntNode* result = BuyNode((FloatIntTreeAlloc*)self, Forward(_Val));
         return result;
     }
 
-    internal static unsafe jz* Forward(jz* _Arg)
+    internal static unsafe FloatIntMapIterator* Forward(FloatIntMapIterator* _Arg)
     {
-        jz* result = _Arg;
+        FloatIntMapIterator* result = _Arg;
         return result;
     }
 
-    internal static unsafe jz* Move(jz* _Arg)
+    internal static unsafe FloatIntMapIterator* Move(FloatIntMapIterator* _Arg)
     {
-        jz* result = _Arg;
+        FloatIntMapIterator* result = _Arg;
         return result;
     }
 
-    internal static unsafe void Construct(kp* _Al, kf* _Ptr, kr* value)
+    internal static unsafe void Construct(FloatIntNodeAllocatorBase* _Al, FloatIntPair* _Ptr, IntPair* value)
     {
         ConstructPair(_Ptr, Forward(value));
     }
 
-    internal static unsafe kj* SelectNode(ke* self, kj* _Node, kf* unused)
+    internal static unsafe FloatIntNode* SelectNode(FloatIntTree* self, FloatIntNode* _Node, FloatIntPair* unused)
     {
-        kj* result = _Node;
+        FloatIntNode* result = _Node;
         return result;
     }
 
-    internal static unsafe void ConstructMove(kp* _Al, kf* _Ptr, kf* value)
+    internal static unsafe void ConstructMove(FloatIntNodeAllocatorBase* _Al, FloatIntPair* _Ptr, FloatIntPair* value)
     {
         ConstructPair(_Ptr, Move(value));
     }
 
-    internal static unsafe void Construct(kn* self, kf* _Ptr, kf* value)
+    internal static unsafe void Construct(FloatIntNodeAllocator* self, FloatIntPair* _Ptr, FloatIntPair* value)
     {
-        Construct((kp*)self, _Ptr, Forward(value));
+        Construct((FloatIntNodeAllocatorBase*)self, _Ptr, Forward(value));
     }
 
     /// <summary>
     /// The first int is converted to float by value, not reinterpreted. Values above 2^24 lose
     /// precision; for example, 16777217 is stored as 16777216.
     /// </summary>
-    internal static unsafe kf* ConstructPair(kf* self, kr* _Right)
+    internal static unsafe FloatIntPair* ConstructPair(FloatIntPair* self, IntPair* _Right)
     {
         *(float*)self = *ForwardFirst((int*)_Right);
         *(int*)((nint)self + 4) = *ForwardFirst((int*)((nint)_Right + 4));
         return self;
     }
 
-    internal static unsafe void Construct(kp* _Al, kf* _Ptr, kf* value)
+    internal static unsafe void Construct(FloatIntNodeAllocatorBase* _Al, FloatIntPair* _Ptr, FloatIntPair* value)
     {
         ConstructPair(_Ptr, Forward(value));
     }
 
-    internal static unsafe kf* ConstructPair(kf* self, kf* _Right)
+    internal static unsafe FloatIntPair* ConstructPair(FloatIntPair* self, FloatIntPair* _Right)
     {
         *(float*)self = *Move((float*)_Right);
         *(int*)((nint)self + 4) = *ForwardFirst((int*)((nint)_Right + 4));
@@ -1179,14 +1179,14 @@ unsafe partial class Module1
 
     internal static unsafe void DestroyFlags(FLAGS* self)
     {
-        ano((dx*)self);
+        DestroyImage((IntImage*)self);
     }
 
     /// <summary>
     /// Loops over dt's dimensions, so skel_dt and interp must be at least that size. Every output
     /// lies in [0, 1].
     /// </summary>
-    internal static unsafe void compute_skel_dt_interpolation(cv* dt, cv* skel_dt, cv* interp)
+    internal static unsafe void compute_skel_dt_interpolation(Image* dt, Image* skel_dt, Image* interp)
     {
         int width = Width(dt);
         int height = Height(dt);
@@ -1227,13 +1227,13 @@ unsafe partial class Module1
         }
     }
 
-    internal static unsafe int Width(cv* self)
+    internal static unsafe int Width(Image* self)
     {
         int result = *(int*)self;
         return result;
     }
 
-    internal static unsafe int Height(cv* self)
+    internal static unsafe int Height(Image* self)
     {
         int result = *(int*)((nint)self + 4);
         return result;
@@ -1244,7 +1244,7 @@ unsafe partial class Module1
     /// not repeated; past the end it is. With width 5: x = -1 reads 1, -2 reads 2, 5 reads 4, 6
     /// reads 3. Coordinates more than one width outside are not brought back into range.
     /// </summary>
-    internal static unsafe float* MirroredPixel(cv* self, int x, int y)
+    internal static unsafe float* MirroredPixel(Image* self, int x, int y)
     {
         int row;
         int column;
@@ -1296,7 +1296,7 @@ unsafe partial class Module1
     /// Reallocates only when width or height differ. Equal dimensions reuse the existing buffer,
     /// and the pixels are then copied as width * height * 4 bytes.
     /// </summary>
-    internal static unsafe cv* Assign(cv* self, cv* other)
+    internal static unsafe Image* Assign(Image* self, Image* other)
     {
         if (((*(int*)self != *(int*)other || *(int*)((nint)self + 4) != *(int*)((nint)other + 4))))
             Reallocate(self, other);
@@ -1304,7 +1304,7 @@ unsafe partial class Module1
         if (((*(int*)self * *(int*)((nint)self + 4) != 0)))
             memcpy((void*)*(int*)((nint)self + 8), (void*)*(int*)((nint)other + 8), (uint)(*(int*)self * *(int*)((nint)self + 4) * 4));
 
-        cv* result = self;
+        Image* result = self;
         return result;
     }
 
@@ -1356,9 +1356,9 @@ unsafe partial class Module1
         return result;
     }
 
-    internal static unsafe void DestroySentry(cr.sentry* self)
+    internal static unsafe void DestroySentry(basic_istream.sentry* self)
     {
-        bkp((cr._Sentry_base*)self);
+        DestroySentryBase((basic_istream._Sentry_base*)self);
     }
 
     /// <summary>

@@ -19,9 +19,9 @@ internal static float distance(int cd)
     return d;
 }
 
-internal static void* bkk(cv* image, uint flags)
+internal static void* DeleteImage(Image* image, uint flags)
 {
-    blo(image);
+    DestroyImage(image);
     if ((flags & 1u) != 0)
     {
         delete((void*) image);
@@ -30,7 +30,7 @@ internal static void* bkk(cv* image, uint flags)
     return result;
 }
 
-internal static void* bkl(FLAGS* mask, uint flags)
+internal static void* DeleteFlags(FLAGS* mask, uint flags)
 {
     DestroyFlags(mask);
     if ((flags & 1u) != 0)
@@ -45,7 +45,7 @@ internal static void* bkl(FLAGS* mask, uint flags)
 /// forig is not read here. Each pixel gets the smaller forward-difference magnitude of the two
 /// contour maps, or 0 once either exceeds half of length.
 /// </summary>
-internal static void comp_grad2(FLAGS* forig, cv* cnt1, cv* cnt2, cv* grad)
+internal static void comp_grad2(FLAGS* forig, Image* cnt1, Image* cnt2, Image* grad)
 {
     float threshold = (float) (length / 2d);
     // Reads column j+1 and row i+1, so cnt1 and cnt2 must be at least one pixel larger than grad
@@ -75,7 +75,7 @@ internal static void comp_grad2(FLAGS* forig, cv* cnt1, cv* cnt2, cv* grad)
 /// Gradient is computed only where the mask forig holds; pixels outside it are zeroed so they never
 /// reach the skeleton.
 /// </summary>
-internal static void comp_grad(FLAGS* forig, cv* cnt, cv* grad)
+internal static void comp_grad(FLAGS* forig, Image* cnt, Image* grad)
 {
     for (int i = 0; i < Height(grad); i++)
     {
@@ -88,7 +88,7 @@ internal static void comp_grad(FLAGS* forig, cv* cnt, cv* grad)
             float value;
             // The differences are truncated to int before the cyclic distance, so fractional parts
             // are dropped.
-            if (alo(forig, j, i))
+            if (InShape(forig, j, i))
             value = Math.Max(distance((int) dx), distance((int) dy));
             else
             value = 0.0f;
@@ -102,7 +102,7 @@ internal static void comp_grad(FLAGS* forig, cv* cnt, cv* grad)
 /// largest marked value. If nothing is marked, maximp_pt is never written and keeps its old
 /// contents.
 /// </summary>
-internal static void postprocess(cv* grad, cv* skel, float level, int* maximp_pt)
+internal static void postprocess(Image* grad, Image* skel, float level, int* maximp_pt)
 {
     float max_grad = 0.0f;
     for (int i = 0; i < Height(grad); i++)
@@ -157,39 +157,39 @@ internal static void reshape_cb(int w, int h)
     gluOrtho2D(0.0, w, 0.0, h);
 }
 
-internal static std.ck* bkm(std.ck* str, sbyte* filename)
+internal static std.basic_string* StringOperatorAssign(std.basic_string* str, sbyte* filename)
 {
-    std.ck* result = ama(str, filename);
+    std.basic_string* result = StringAssign(str, filename);
     return result;
 }
 
 [return: MarshalAs(UnmanagedType.U1)]
-internal static bool bko(std.cr.sentry* sentry)
+internal static bool SentryIsOk(std.basic_istream.sentry* sentry)
 {
         // Byte 4 of the sentry holds its ok flag.
         bool ok = *((byte*) sentry + 4) != 0;
         return ok;
 }
 
-internal static int bkq(jx* pair)
+internal static int FirstOf(FloatIntMapGrid* pair)
 {
         int first = *(int*) pair;
         return first;
 }
 
-internal static int bkr(jx* pair)
+internal static int SecondOf(FloatIntMapGrid* pair)
 {
         int second = *(int*) ((byte*) pair + 4);
         return second;
 }
 
-internal static uint bks(std.ke* self)
+internal static uint Size(std.FloatIntTree* self)
 {
         uint value = (uint) (*(int*) ((byte*) self + 8));
         return value;
 }
 
-internal static std.dw* bku(std.dw* pos, long _Off)
+internal static std.fpos* ConstructFpos(std.fpos* pos, long _Off)
 {
         *(long*) pos = _Off;
         *(long*) ((byte*) pos + 8) = 0L;
@@ -197,107 +197,107 @@ internal static std.dw* bku(std.dw* pos, long _Off)
         return pos;
 }
 
-internal static std.ck* bkv(std.ck* str, uint _Count, sbyte _Ch)
+internal static std.basic_string* StringAppend(std.basic_string* str, uint _Count, sbyte _Ch)
 {
-        // Unsigned wrap: when the free room up to sx is not more than _Count, amo is called before
+        // Unsigned wrap: when the free room up to npos is not more than _Count, ThrowLengthError is called before
         // any append.
-        if ((uint) ((int) sx - *(int*) ((byte*) str + 20)) <= _Count)
+        if ((uint) ((int) npos - *(int*) ((byte*) str + 20)) <= _Count)
         {
-                amo(str);
+                ThrowLengthError(str);
         }
         // A zero count leaves the string unchanged.
         if (0U < _Count)
         {
             // The current length is stored at byte 20. The new length is that length plus _Count.
             uint newSize = (uint) (*(int*) ((byte*) str + 20)) + _Count;
-            if (amm(str, newSize, false))
+            if (StringGrow(str, newSize, false))
             {
                 // Fills _Count copies of _Ch starting at the old end, then sets the new length.
-                bkw(str, (uint) (*(int*) ((byte*) str + 20)), _Count, _Ch);
-                aml(str, newSize);
+                AssignChars(str, (uint) (*(int*) ((byte*) str + 20)), _Count, _Ch);
+                SetStringSize(str, newSize);
             }
         }
-        std.ck* result = str;
+        std.basic_string* result = str;
         return result;
 }
 
 /// <summary>
 /// Replaces the contents with _Count copies of _Ch, starting at offset 0.
 /// </summary>
-internal static std.ck* ama(std.ck* str, uint _Count, sbyte _Ch)
+internal static std.basic_string* StringAssign(std.basic_string* str, uint _Count, sbyte _Ch)
 {
-        // amo is called only when _Count equals sx exactly.
-        if ((_Count == sx))
+        // ThrowLengthError is called only when _Count equals npos exactly.
+        if ((_Count == npos))
         {
-                amo(str);
+                ThrowLengthError(str);
         }
-        if (amm(str, _Count, false))
+        if (StringGrow(str, _Count, false))
         {
-            bkw(str, 0U, _Count, _Ch);
-            aml(str, _Count);
+            AssignChars(str, 0U, _Count, _Ch);
+            SetStringSize(str, _Count);
         }
-        std.ck* result = str;
+        std.basic_string* result = str;
         return result;
 }
 
-internal static void bkx(std.lv* iter)
+internal static void DestroyIterator(std.StringIterator* iter)
 {
-    bkz((std.lw*) iter);
+    DestroyIterator((std.StringConstIterator*) iter);
 }
 
-internal static void bkz(std.lw* iter)
+internal static void DestroyIterator(std.StringConstIterator* iter)
 {
-    bld((std.lz*) iter);
+    DestroyIterator((std.StringIteratorBase*) iter);
 }
 
-internal static void blb(std.ly* iter)
+internal static void DestroyIterator(std.ly* iter)
 {
-    blf((std.ma*) iter);
+    DestroyIterator((std.ma*) iter);
 }
 
-internal static std.lz* blc(std.lz* self, std.lz* other)
+internal static std.StringIteratorBase* ConstructIterator(std.StringIteratorBase* self, std.StringIteratorBase* other)
 {
-    ajh((std._Iterator_base12*) self, (std._Iterator_base12*) other);
+    ConstructIterator((std._Iterator_base12*) self, (std._Iterator_base12*) other);
     return self;
 }
 
-internal static void bld(std.lz* self)
+internal static void DestroyIterator(std.StringIteratorBase* self)
 {
-    ajj((std._Iterator_base12*) self);
+    DestroyIterator((std._Iterator_base12*) self);
 }
 
-internal static std.ma* ble(std.ma* self, std.ma* other)
+internal static std.ma* ConstructIterator(std.ma* self, std.ma* other)
 {
-    ajh((std._Iterator_base12*) self, (std._Iterator_base12*) other);
+    ConstructIterator((std._Iterator_base12*) self, (std._Iterator_base12*) other);
     return self;
 }
 
-internal static void blf(std.ma* self)
+internal static void DestroyIterator(std.ma* self)
 {
-    ajj((std._Iterator_base12*) self);
+    DestroyIterator((std._Iterator_base12*) self);
 }
 
-internal static std.lv* blh(std.lv* self, sbyte* _Parg, std._Container_base12* _Pstring)
+internal static std.StringIterator* ConstructIterator(std.StringIterator* self, sbyte* _Parg, std._Container_base12* _Pstring)
 {
-    bky((std.lw*) self, _Parg, _Pstring);
+    ConstructIterator((std.StringConstIterator*) self, _Parg, _Pstring);
     return self;
 }
 
-internal static std.lv* blh(std.lv* self, std.lv* other)
+internal static std.StringIterator* ConstructIterator(std.StringIterator* self, std.StringIterator* other)
 {
-    bky((std.lw*) self, (std.lw*) other);
+    ConstructIterator((std.StringConstIterator*) self, (std.StringConstIterator*) other);
     return self;
 }
 
-internal static std.lx* bli(std.lx* self, std.lx* other)
+internal static std.lx* ConstructIterator(std.lx* self, std.lx* other)
 {
-    bla((std.ly*) self, (std.ly*) other);
+    ConstructIterator((std.ly*) self, (std.ly*) other);
     return self;
 }
 
-internal static std.lz* blc(std.lz* self)
+internal static std.StringIteratorBase* ConstructIterator(std.StringIteratorBase* self)
 {
-    ajh((std._Iterator_base12*) self);
+    ConstructIterator((std._Iterator_base12*) self);
     return self;
 }
 
@@ -305,7 +305,7 @@ internal static std.lz* blc(std.lz* self)
 /// Deep copy: width and height come first, then a fresh buffer at byte 8 that receives the source
 /// elements.
 /// </summary>
-internal static dx* ann(dx* self, dx* _Right)
+internal static IntImage* ConstructImage(IntImage* self, IntImage* _Right)
 {
         *(int*) self = *(int*) _Right;
         *((int*) self + 1) = *((int*) _Right + 1);
@@ -318,7 +318,7 @@ internal static dx* ann(dx* self, dx* _Right)
             // the allocation fails and does not come back too small. Example: 1073741824 elements
             // would wrap to 0 bytes.
             uint bytes = ((elements <= 1073741823U) ? elements * 4U : uint.MaxValue);
-            data = (int*) bvk(bytes);
+            data = (int*) NewArray(bytes);
         }
         else
         {
@@ -335,7 +335,7 @@ internal static dx* ann(dx* self, dx* _Right)
         return self;
 }
 
-internal static cv* bln(cv* self, cv* _Right)
+internal static Image* ConstructImage(Image* self, Image* _Right)
 {
         *(int*) self = *(int*) _Right;
         *((int*) self + 1) = *((int*) _Right + 1);
@@ -345,7 +345,7 @@ internal static cv* bln(cv* self, cv* _Right)
         {
             uint elements = (uint) count;
             uint bytes = ((elements <= 1073741823U) ? elements * 4U : uint.MaxValue);
-            data = (float*) bvk(bytes);
+            data = (float*) NewArray(bytes);
         }
         else
         {
@@ -363,7 +363,7 @@ internal static cv* bln(cv* self, cv* _Right)
 /// Allocates nx * ny floats and leaves them uninitialised. Callers must write every element before
 /// reading it.
 /// </summary>
-internal static cv* bln(cv* self, int nx, int ny)
+internal static Image* ConstructImage(Image* self, int nx, int ny)
 {
         *(int*) self = nx;
         *((int*) self + 1) = ny;
@@ -373,7 +373,7 @@ internal static cv* bln(cv* self, int nx, int ny)
         {
             uint elements = (uint) count;
             uint bytes = ((elements <= 1073741823U) ? elements * 4U : uint.MaxValue);
-            data = (float*) bvk(bytes);
+            data = (float*) NewArray(bytes);
         }
         else
         {
@@ -383,10 +383,10 @@ internal static cv* bln(cv* self, int nx, int ny)
         return self;
 }
 
-internal static void bls([MarshalAs(UnmanagedType.U1)] bool mode)
+internal static void SetShowSkeleton([MarshalAs(UnmanagedType.U1)] bool mode)
 {
     // Stores the display flag and asks GLUT to repaint so the change shows on the next frame.
-    aek = mode;
+    showSkeleton = mode;
     glutPostRedisplay();
 }
 
@@ -394,23 +394,23 @@ internal static void bls([MarshalAs(UnmanagedType.U1)] bool mode)
 /// Picks the loader from the detected file type. Unrecognised types return null, so callers must
 /// check for null.
 /// </summary>
-internal static cv* blt(sbyte* filename)
+internal static Image* ReadImage(sbyte* filename)
 {
-    cv* img;
+    Image* img;
     sbyte* name = filename;
-    switch (bob(name))
+    switch (GetFileType(name))
     {
-    case cv.FILE_TYPE.BMP:
-        img = bod(name);
+    case Image.FILE_TYPE.BMP:
+        img = ReadBmp(name);
         break;
-    case cv.FILE_TYPE.PGM:
-        img = bof(name);
+    case Image.FILE_TYPE.PGM:
+        img = ReadPgm(name);
         break;
-    case cv.FILE_TYPE.RAW:
-        img = boe(name);
+    case Image.FILE_TYPE.RAW:
+        img = ReadRaw(name);
         break;
-    case cv.FILE_TYPE.PPM:
-        img = bog(name);
+    case Image.FILE_TYPE.PPM:
+        img = ReadPpm(name);
         break;
     default:
         img = null;
@@ -419,96 +419,96 @@ internal static cv* blt(sbyte* filename)
     return img;
 }
 
-internal static void bly(std.mb* iter)
+internal static void DestroyIterator(std.ImageMapIterator* iter)
 {
-    bmb((std.mc*) iter);
+    DestroyIterator((std.ImageMapConstIterator*) iter);
 }
 
-internal static std.mb* blz(std.mb* self, std.mb* _Right)
+internal static std.ImageMapIterator* AssignIterator(std.ImageMapIterator* self, std.ImageMapIterator* _Right)
 {
-    bme((std.mc*) self, (std.mc*) _Right);
+    AssignIterator((std.ImageMapConstIterator*) self, (std.ImageMapConstIterator*) _Right);
     return self;
 }
 
-internal static std.mc* bma(std.mc* self, std.mc* other)
+internal static std.ImageMapConstIterator* ConstructIterator(std.ImageMapConstIterator* self, std.ImageMapConstIterator* other)
 {
-    bmf((std.me*) self, (std.me*) other);
+    ConstructIterator((std.ImageTreeIterator*) self, (std.ImageTreeIterator*) other);
     return self;
 }
 
-internal static void bmb(std.mc* self)
+internal static void DestroyIterator(std.ImageMapConstIterator* self)
 {
-    bmg((std.me*) self);
+    DestroyIterator((std.ImageTreeIterator*) self);
 }
 
-internal static void bmc(std.md* iter)
+internal static void DestroyIterator(std.ImageMapIteratorWrapper* iter)
 {
-    bly((std.mb*) iter);
+    DestroyIterator((std.ImageMapIterator*) iter);
 }
 
-internal static std.mc* bme(std.mc* self, std.mc* _Right)
+internal static std.ImageMapConstIterator* AssignIterator(std.ImageMapConstIterator* self, std.ImageMapConstIterator* _Right)
 {
-    bmh((std.me*) self, (std.me*) _Right);
+    AssignIterator((std.ImageTreeIterator*) self, (std.ImageTreeIterator*) _Right);
     return self;
 }
 
-internal static void bmg(std.me* self)
+internal static void DestroyIterator(std.ImageTreeIterator* self)
 {
-    bmj((std.mf*) self);
+    DestroyIterator((std.ImageIteratorBase*) self);
 }
 
-internal static std.me* bmh(std.me* self, std.me* _Right)
+internal static std.ImageTreeIterator* AssignIterator(std.ImageTreeIterator* self, std.ImageTreeIterator* _Right)
 {
-    bmk((std.mf*) self, (std.mf*) _Right);
-    *(std.mj**) ((byte*) self + 8) = *(std.mj**) ((byte*) _Right + 8);
+    AssignIterator((std.ImageIteratorBase*) self, (std.ImageIteratorBase*) _Right);
+    *(std.ImageNode**) ((byte*) self + 8) = *(std.ImageNode**) ((byte*) _Right + 8);
     return self;
 }
 
-internal static std.mf* bmi(std.mf* self, std.mf* other)
+internal static std.ImageIteratorBase* ConstructIterator(std.ImageIteratorBase* self, std.ImageIteratorBase* other)
 {
-    ajh((std._Iterator_base12*) self, (std._Iterator_base12*) other);
+    ConstructIterator((std._Iterator_base12*) self, (std._Iterator_base12*) other);
     return self;
 }
 
-internal static void bmj(std.mf* self)
+internal static void DestroyIterator(std.ImageIteratorBase* self)
 {
-    ajj((std._Iterator_base12*) self);
+    DestroyIterator((std._Iterator_base12*) self);
 }
 
-internal static std.mf* bmk(std.mf* self, std.mf* _Right)
+internal static std.ImageIteratorBase* AssignIterator(std.ImageIteratorBase* self, std.ImageIteratorBase* _Right)
 {
-    aji((std._Iterator_base12*) self, (std._Iterator_base12*) _Right);
+    AssignIterator((std._Iterator_base12*) self, (std._Iterator_base12*) _Right);
     return self;
 }
 
-internal static std.mb* bmo(std.mb* self)
+internal static std.ImageMapIterator* ConstructIterator(std.ImageMapIterator* self)
 {
-    bma((std.mc*) self);
+    ConstructIterator((std.ImageMapConstIterator*) self);
     return self;
 }
 
-internal static std.mh* bmp(std.mb* self)
+internal static std.ImageMapValue* IteratorValue(std.ImageMapIterator* self)
 {
-    std.mh* value = bnl((std.mc*) self);
+    std.ImageMapValue* value = Dereference((std.ImageMapConstIterator*) self);
     return value;
 }
 
 [return: MarshalAs(UnmanagedType.U1)]
-internal static bool bms(std.mc* self, std.mc* _Right)
+internal static bool NotEqual(std.ImageMapConstIterator* self, std.ImageMapConstIterator* _Right)
 {
-        bool notEqual = !bmr(self, _Right);
+        bool notEqual = !Equal(self, _Right);
         return notEqual;
 }
 
-internal static std.mb* bmo(std.mb* self, std.mb* _Right)
+internal static std.ImageMapIterator* ConstructIterator(std.ImageMapIterator* self, std.ImageMapIterator* _Right)
 {
-    bma((std.mc*) self, (std.mc*) _Right);
+    ConstructIterator((std.ImageMapConstIterator*) self, (std.ImageMapConstIterator*) _Right);
     return self;
 }
 
-internal static std.mj** bmv(std.mg* tree)
+internal static std.ImageNode** Leftmost(std.ImageTree* tree)
 {
-    std.mj** leftmost = bnf(*(std.mj**) ((byte*) tree + 4));
+    std.ImageNode** leftmost = NodeLeft(*(std.ImageNode**) ((byte*) tree + 4));
     return leftmost;
 }
 
@@ -516,43 +516,43 @@ internal static std.mj** bmv(std.mg* tree)
 /// Left rotation around _Wherenode: its right child becomes the parent. The child links of pivot
 /// are fixed up before the parent links.
 /// </summary>
-internal static void bmw(std.mg* tree, std.mj* _Wherenode)
+internal static void RotateLeft(std.ImageTree* tree, std.ImageNode* _Wherenode)
 {
-    std.mj* pivot = *bnh(_Wherenode);
-    *bnh(_Wherenode) = *bnf(pivot);
+    std.ImageNode* pivot = *NodeRight(_Wherenode);
+    *NodeRight(_Wherenode) = *NodeLeft(pivot);
     // A real (non-nil) subtree moved across gets its parent pointer updated. The shared nil node
     // is never written.
-    if (*bne(*bnf(pivot)) == 0)
+    if (*NodeIsNil(*NodeLeft(pivot)) == 0)
     {
-        *bng(*bnf(pivot)) = _Wherenode;
+        *NodeParent(*NodeLeft(pivot)) = _Wherenode;
     }
-    *bng(pivot) = *bng(_Wherenode);
+    *NodeParent(pivot) = *NodeParent(_Wherenode);
     // If _Wherenode was the root, the root is stored as the parent of the head node.
-    if (_Wherenode == *bmy(tree))
+    if (_Wherenode == *Root(tree))
     {
-        *bmy(tree) = pivot;
+        *Root(tree) = pivot;
     }
-    else if (_Wherenode == *bnf(*bng(_Wherenode)))
+    else if (_Wherenode == *NodeLeft(*NodeParent(_Wherenode)))
     {
-        *bnf(*bng(_Wherenode)) = pivot;
+        *NodeLeft(*NodeParent(_Wherenode)) = pivot;
     }
     else
     {
-        *bnh(*bng(_Wherenode)) = pivot;
+        *NodeRight(*NodeParent(_Wherenode)) = pivot;
     }
-    *bnf(pivot) = _Wherenode;
-    *bng(_Wherenode) = pivot;
+    *NodeLeft(pivot) = _Wherenode;
+    *NodeParent(_Wherenode) = pivot;
 }
 
-internal static std.mj** bmx(std.mg* tree)
+internal static std.ImageNode** Rightmost(std.ImageTree* tree)
 {
-    std.mj** rightmost = bnh(*(std.mj**) ((byte*) tree + 4));
+    std.ImageNode** rightmost = NodeRight(*(std.ImageNode**) ((byte*) tree + 4));
     return rightmost;
 }
 
-internal static std.mj** bmy(std.mg* tree)
+internal static std.ImageNode** Root(std.ImageTree* tree)
 {
-    std.mj** root = bng(*(std.mj**) ((byte*) tree + 4));
+    std.ImageNode** root = NodeParent(*(std.ImageNode**) ((byte*) tree + 4));
     return root;
 }
 
@@ -560,126 +560,126 @@ internal static std.mj** bmy(std.mg* tree)
 /// Mirror of the left rotation: the left child is raised, and left and right are swapped
 /// throughout.
 /// </summary>
-internal static void bmz(std.mg* tree, std.mj* _Wherenode)
+internal static void RotateRight(std.ImageTree* tree, std.ImageNode* _Wherenode)
 {
-    std.mj* pivot = *bnf(_Wherenode);
-    *bnf(_Wherenode) = *bnh(pivot);
-    if (*bne(*bnh(pivot)) == 0)
+    std.ImageNode* pivot = *NodeLeft(_Wherenode);
+    *NodeLeft(_Wherenode) = *NodeRight(pivot);
+    if (*NodeIsNil(*NodeRight(pivot)) == 0)
     {
-        *bng(*bnh(pivot)) = _Wherenode;
+        *NodeParent(*NodeRight(pivot)) = _Wherenode;
     }
-    *bng(pivot) = *bng(_Wherenode);
-    if (_Wherenode == *bmy(tree))
+    *NodeParent(pivot) = *NodeParent(_Wherenode);
+    if (_Wherenode == *Root(tree))
     {
-        *bmy(tree) = pivot;
+        *Root(tree) = pivot;
     }
-    else if (_Wherenode == *bnh(*bng(_Wherenode)))
+    else if (_Wherenode == *NodeRight(*NodeParent(_Wherenode)))
     {
-        *bnh(*bng(_Wherenode)) = pivot;
+        *NodeRight(*NodeParent(_Wherenode)) = pivot;
     }
     else
     {
-        *bnf(*bng(_Wherenode)) = pivot;
+        *NodeLeft(*NodeParent(_Wherenode)) = pivot;
     }
-    *bnh(pivot) = _Wherenode;
-    *bng(_Wherenode) = pivot;
+    *NodeRight(pivot) = _Wherenode;
+    *NodeParent(_Wherenode) = pivot;
 }
 
-internal static std.ml* bnb(std.mk* self, std.ml* _Al)
+internal static std.ImageNodeAllocator* GetNodeAllocator(std.ImageTreeVal* self, std.ImageNodeAllocator* _Al)
 {
-    bnq(_Al);
+    ConstructAllocator(_Al);
     return _Al;
 }
 
-internal static void bnc(std.ml* self, std.mj* _Ptr, uint _Count)
+internal static void Deallocate(std.ImageNodeAllocator* self, std.ImageNode* _Ptr, uint _Count)
 {
-    bnr((std.mo*) self, _Ptr, _Count);
+    Deallocate((std.ImageNodeAllocatorBase*) self, _Ptr, _Count);
 }
 
-internal static sbyte* bnd(std.mj* _Pnode)
+internal static sbyte* NodeColor(std.ImageNode* _Pnode)
 {
     // Node layout: left at 0, parent at 4, right at 8, colour at 12, nil flag at 13, value at 16.
     sbyte* color = (sbyte*) ((byte*) _Pnode + 12);
     return color;
 }
 
-internal static sbyte* bne(std.mj* _Pnode)
+internal static sbyte* NodeIsNil(std.ImageNode* _Pnode)
 {
     sbyte* isNil = (sbyte*) ((byte*) _Pnode + 13);
     return isNil;
 }
 
-internal static std.mj** bnf(std.mj* _Pnode)
+internal static std.ImageNode** NodeLeft(std.ImageNode* _Pnode)
 {
-    std.mj** left = (std.mj**) _Pnode;
+    std.ImageNode** left = (std.ImageNode**) _Pnode;
     return left;
 }
 
-internal static std.mj** bng(std.mj* _Pnode)
+internal static std.ImageNode** NodeParent(std.ImageNode* _Pnode)
 {
-    std.mj** parent = (std.mj**) ((byte*) _Pnode + 4);
+    std.ImageNode** parent = (std.ImageNode**) ((byte*) _Pnode + 4);
     return parent;
 }
 
-internal static std.mj** bnh(std.mj* _Pnode)
+internal static std.ImageNode** NodeRight(std.ImageNode* _Pnode)
 {
-    std.mj** right = (std.mj**) ((byte*) _Pnode + 8);
+    std.ImageNode** right = (std.ImageNode**) ((byte*) _Pnode + 8);
     return right;
 }
 
-internal static std.mh* bni(std.mj* _Pnode)
+internal static std.ImageMapValue* NodeValue(std.ImageNode* _Pnode)
 {
-    std.mh* value = (std.mh*) ((byte*) _Pnode + 16);
+    std.ImageMapValue* value = (std.ImageMapValue*) ((byte*) _Pnode + 16);
     return value;
 }
 
 /// <summary>
 /// Follows right links to the largest node in the subtree. The starting node must not be nil.
 /// </summary>
-internal static std.mj* bnj(std.mj* _Pnode)
+internal static std.ImageNode* TreeMax(std.ImageNode* _Pnode)
 {
-    while (*bne(*bnh(_Pnode)) == 0)
+    while (*NodeIsNil(*NodeRight(_Pnode)) == 0)
     {
-        _Pnode = *bnh(_Pnode);
+        _Pnode = *NodeRight(_Pnode);
     }
-    std.mj* result = _Pnode;
+    std.ImageNode* result = _Pnode;
     return result;
 }
 
 /// <summary>
 /// Follows left links to the smallest node in the subtree.
 /// </summary>
-internal static std.mj* bnk(std.mj* _Pnode)
+internal static std.ImageNode* TreeMin(std.ImageNode* _Pnode)
 {
-    while (*bne(*bnf(_Pnode)) == 0)
+    while (*NodeIsNil(*NodeLeft(_Pnode)) == 0)
     {
-        _Pnode = *bnf(_Pnode);
+        _Pnode = *NodeLeft(_Pnode);
     }
-    std.mj* result = _Pnode;
+    std.ImageNode* result = _Pnode;
     return result;
 }
 
-internal static std.mb* bmo(std.mb* self, std.mj* _Pnode, std.mn* _Plist)
+internal static std.ImageMapIterator* ConstructIterator(std.ImageMapIterator* self, std.ImageNode* _Pnode, std.ImageTreeContainer* _Plist)
 {
-    bma((std.mc*) self, _Pnode, _Plist);
+    ConstructIterator((std.ImageMapConstIterator*) self, _Pnode, _Plist);
     return self;
 }
 
-internal static std.mb* bmq(std.mb* self)
+internal static std.ImageMapIterator* ConstructEmptyIterator(std.ImageMapIterator* self)
 {
-    bma((std.mc*) self);
+    ConstructIterator((std.ImageMapConstIterator*) self);
     return self;
 }
 
-internal static std.mc* bma(std.mc* self)
+internal static std.ImageMapConstIterator* ConstructIterator(std.ImageMapConstIterator* self)
 {
-    bmf((std.me*) self);
+    ConstructIterator((std.ImageTreeIterator*) self);
     return self;
 }
 
-internal static std.mj* bnn(std.me* self)
+internal static std.ImageNode* IteratorNode(std.ImageTreeIterator* self)
 {
-        std.mj* node = *(std.mj**) ((byte*) self + 8);
+        std.ImageNode* node = *(std.ImageNode**) ((byte*) self + 8);
         return node;
 }
 
@@ -687,56 +687,56 @@ internal static std.mj* bnn(std.me* self)
 /// Empties the tree and resets the head links to point at the head itself, which marks an empty
 /// tree, then sets the count at byte 8 to 0.
 /// </summary>
-internal static void bno(std.mg* tree)
+internal static void ClearTree(std.ImageTree* tree)
 {
-    bna(tree, tree, 0);
-    bnt(tree, *bmy(tree));
-    std.mj* head = *(std.mj**) ((byte*) tree + 4);
-    *bmy(tree) = head;
-    *bmv(tree) = head;
-    *bmx(tree) = head;
+    OrphanIterators(tree, tree, 0);
+    EraseSubtree(tree, *Root(tree));
+    std.ImageNode* head = *(std.ImageNode**) ((byte*) tree + 4);
+    *Root(tree) = head;
+    *Leftmost(tree) = head;
+    *Rightmost(tree) = head;
     *(int*) ((byte*) tree + 8) = 0;
 }
 
-internal static std.ml* bnq(std.ml* self)
+internal static std.ImageNodeAllocator* ConstructAllocator(std.ImageNodeAllocator* self)
 {
-    bnw((std.mo*) self);
+    ConstructAllocator((std.ImageNodeAllocatorBase*) self);
     return self;
 }
 
-internal static void bnr(std.mo* _al, std.mj* _Ptr, uint count)
+internal static void Deallocate(std.ImageNodeAllocatorBase* _al, std.ImageNode* _Ptr, uint count)
 {
     delete((void*) _Ptr);
 }
 
-internal static std.mc* bma(std.mc* self, std.mj* _Pnode, std.mn* _Plist)
+internal static std.ImageMapConstIterator* ConstructIterator(std.ImageMapConstIterator* self, std.ImageNode* _Pnode, std.ImageTreeContainer* _Plist)
 {
-    bmf((std.me*) self, _Pnode, _Plist);
+    ConstructIterator((std.ImageTreeIterator*) self, _Pnode, _Plist);
     return self;
 }
 
 /// <summary>
 /// Moves to the in-order successor. On the nil or head node, the iterator stays where it is.
 /// </summary>
-internal static std.me* bns(std.me* iter)
+internal static std.ImageTreeIterator* IncrementIterator(std.ImageTreeIterator* iter)
 {
-    std.mj** current = (std.mj**) ((byte*) iter + 8);
-    if (*bne(*current) != 0)
+    std.ImageNode** current = (std.ImageNode**) ((byte*) iter + 8);
+    if (*NodeIsNil(*current) != 0)
     {
     }
-    else if (*bne(*bnh(*current)) == 0)
+    else if (*NodeIsNil(*NodeRight(*current)) == 0)
     {
-        *current = bnk(*bnh(*current));
+        *current = TreeMin(*NodeRight(*current));
     }
     else
     {
-        std.mj* _Parent;
+        std.ImageNode* _Parent;
         // Climbs while the current node is a right child. The first ancestor reached from the left
         // is the successor.
         while (true)
         {
-            _Parent = *bng(*current);
-            if (*bne(_Parent) != 0 || *current != *bnh(_Parent))
+            _Parent = *NodeParent(*current);
+            if (*NodeIsNil(_Parent) != 0 || *current != *NodeRight(_Parent))
             {
                 break;
             }
@@ -747,35 +747,35 @@ internal static std.me* bns(std.me* iter)
     return iter;
 }
 
-internal static std.mf* bmi(std.mf* self)
+internal static std.ImageIteratorBase* ConstructIterator(std.ImageIteratorBase* self)
 {
-    ajh((std._Iterator_base12*) self);
+    ConstructIterator((std._Iterator_base12*) self);
     return self;
 }
 
-internal static int* bnu(std.mg* tree, std.mj* _Pnode)
+internal static int* GetKey(std.ImageTree* tree, std.ImageNode* _Pnode)
 {
-    int* key = bnx(tree, bni(_Pnode));
+    int* key = GetKey(tree, NodeValue(_Pnode));
     return key;
 }
 
-internal static std.bj* bnv(std.mp* self, std.bj* _Arg)
+internal static std.IntLess* GetComparator(std.ImageTreeComp* self, std.IntLess* _Arg)
 {
     return _Arg;
 }
 
-internal static std.mo* bnw(std.mo* self)
+internal static std.ImageNodeAllocatorBase* ConstructAllocator(std.ImageNodeAllocatorBase* self)
 {
     return self;
 }
 
-internal static int* bnx(std.mg* tree, std.mh* _Val)
+internal static int* GetKey(std.ImageTree* tree, std.ImageMapValue* _Val)
 {
-    int* key = bop(_Val);
+    int* key = KeyOf(_Val);
     return key;
 }
 
-internal static void boc(int width, int height)
+internal static void ReshapeWindow(int width, int height)
 {
     glViewport(0, 0, (int) width, (int) height);
     glMatrixMode(5889);
@@ -783,41 +783,41 @@ internal static void boc(int width, int height)
     gluOrtho2D(0.0, width, 0.0, height);
 }
 
-internal static std.mh* boj(std.mh* pair, int* _Val1, cv** _Val2)
+internal static std.ImageMapValue* ConstructPair(std.ImageMapValue* pair, int* _Val1, Image** _Val2)
 {
     *(int*) pair = *ForwardInt(_Val1);
-    *(cv**) ((byte*) pair + 4) = *bqz(_Val2);
+    *(Image**) ((byte*) pair + 4) = *Forward(_Val2);
     return pair;
 }
 
-internal static std.mh* bol(std.mh* _Val)
+internal static std.ImageMapValue* AddressOf(std.ImageMapValue* _Val)
 {
     return _Val;
 }
 
-internal static void bom(std.ml* self, std.mh* _Ptr)
+internal static void Destroy(std.ImageNodeAllocator* self, std.ImageMapValue* _Ptr)
 {
-    brd((std.mo*) self, _Ptr);
+    Destroy((std.ImageNodeAllocatorBase*) self, _Ptr);
 }
 
-internal static int* bop(std.mh* _Val)
+internal static int* KeyOf(std.ImageMapValue* _Val)
 {
     int* key = (int*) _Val;
     return key;
 }
 
-internal static void bos(std.mr* stream)
+internal static void DestroyIfstreamWithBase(std.basic_ifstream* stream)
 {
-    boy((std.mr*) ((byte*) stream + 120));
-    bwp((std.dm*) ((byte*) stream + 120));
+    DestroyIfstream((std.basic_ifstream*) ((byte*) stream + 120));
+    DestroyIos((std.basic_ios*) ((byte*) stream + 120));
 }
 
-internal static void bot(std.ms* map)
+internal static void DestroyMap(std.ImageMap* map)
 {
-    bov((std.mg*) map);
+    DestroyTree((std.ImageTree*) map);
 }
 
-internal static void bpc(std.mt* buf)
+internal static void LockFile(std.basic_filebuf* buf)
 {
     if (*(_iobuf**) ((byte*) buf + 80) != null)
     {
@@ -825,7 +825,7 @@ internal static void bpc(std.mt* buf)
     }
 }
 
-internal static void bpd(std.mt* buf)
+internal static void UnlockFile(std.basic_filebuf* buf)
 {
     if (*(_iobuf**) ((byte*) buf + 80) != null)
     {
@@ -833,7 +833,7 @@ internal static void bpd(std.mt* buf)
     }
 }
 
-internal static std.dd* bpk(std.mt* buf, sbyte* _Buffer, long _Count)
+internal static std.basic_streambuf* SetBuffer(std.basic_filebuf* buf, sbyte* _Buffer, long _Count)
 {
     _iobuf* file = *(_iobuf**) ((byte*) buf + 80);
     if (file != null)
@@ -849,40 +849,40 @@ internal static std.dd* bpk(std.mt* buf, sbyte* _Buffer, long _Count)
         {
             // Resets the get and put pointers to the FILE's own buffer, since setvbuf has replaced
             // it.
-            bqd(buf, file, std.mt._Initfl._Openfl);
-            return (std.dd*) buf;
+            InitFilebuf(buf, file, std.basic_filebuf._Initfl._Openfl);
+            return (std.basic_streambuf*) buf;
         }
     }
     return null;
 }
 
-internal static void bpm(std.mt* buf, std.locale* _Loc)
+internal static void Imbue(std.basic_filebuf* buf, std.locale* _Loc)
 {
-    bqf(buf, brh(_Loc));
+    InitCodecvt(buf, UseCodecvt(_Loc));
 }
 
-internal static void bpn(std.mp* self)
+internal static void DestroyTree(std.ImageTreeComp* self)
 {
-    bpq((std.mu*) self);
+    DestroyTree((std.ImageTreeAlloc*) self);
 }
 
-internal static void bpq(std.mu* self)
+internal static void DestroyTree(std.ImageTreeAlloc* self)
 {
-    bpv((std.mk*) self);
+    DestroyTreeVal((std.ImageTreeVal*) self);
 }
 
-internal static std.mg* bpr(std.mg* tree, std.bj* _Parg, std.mv* _Al)
+internal static std.ImageTree* ConstructTree(std.ImageTree* tree, std.IntLess* _Parg, std.ImageMapAllocator* _Al)
 {
-    bqk((std.mp*) tree, _Parg, _Al);
+    ConstructTree((std.ImageTreeComp*) tree, _Parg, _Al);
     return tree;
 }
 
-internal static std.mv* bpu(std.mv* self)
+internal static std.ImageMapAllocator* ConstructAllocator(std.ImageMapAllocator* self)
 {
     return self;
 }
 
-internal static std.dw* bku(std.dw* pos, int _State, long _Fileposition)
+internal static std.fpos* ConstructFpos(std.fpos* pos, int _State, long _Fileposition)
 {
     *(long*) pos = 0L;
     *(long*) ((byte*) pos + 8) = _Fileposition;
@@ -890,27 +890,27 @@ internal static std.dw* bku(std.dw* pos, int _State, long _Fileposition)
     return pos;
 }
 
-internal static int bpw(std.dw* pos)
+internal static int FposState(std.fpos* pos)
 {
         int state = *(int*) ((byte*) pos + 16);
         return state;
 }
 
-internal static long bpx(std.dw* pos)
+internal static long FposFilePosition(std.fpos* pos)
 {
         long filePosition = *(long*) ((byte*) pos + 8);
         return filePosition;
 }
 
-internal static long bpy(std.dw* pos)
+internal static long FposOffset(std.fpos* pos)
 {
         long offset = *(long*) pos + *(long*) ((byte*) pos + 8);
         return offset;
 }
 
-internal static sbyte* bpz(std.lv* iter)
+internal static sbyte* IteratorPointer(std.StringIterator* iter)
 {
-    sbyte* value = bqn((std.lw*) iter);
+    sbyte* value = IteratorPointer((std.StringConstIterator*) iter);
     return value;
 }
 
@@ -918,15 +918,15 @@ internal static sbyte* bpz(std.lv* iter)
 /// Attempts every close step even after an earlier one fails. The result is null if any step fails,
 /// and the buffer is always reset to closed.
 /// </summary>
-internal static std.mt* bqc(std.mt* buf)
+internal static std.basic_filebuf* CloseFilebuf(std.basic_filebuf* buf)
 {
-    std.mt* result = buf;
+    std.basic_filebuf* result = buf;
     _iobuf* file = *(_iobuf**) ((byte*) buf + 80);
     if (file == null)
     result = null;
     else
     {
-        if (!bqe(buf))
+        if (!EndWrite(buf))
         {
             result = null;
         }
@@ -936,20 +936,20 @@ internal static std.mt* bqc(std.mt* buf)
         }
     }
     // The state is reset even when there was no file, so the object always ends up closed.
-    bqd(buf, null, std.mt._Initfl._Closefl);
+    InitFilebuf(buf, null, std.basic_filebuf._Initfl._Closefl);
     return result;
 }
 
-internal static void bqd(std.mt* buf, _iobuf* _File, std.mt._Initfl _Which)
+internal static void InitFilebuf(std.basic_filebuf* buf, _iobuf* _File, std.basic_filebuf._Initfl _Which)
 {
     int opened;
-    if ((_Which == std.mt._Initfl._Openfl))
+    if ((_Which == std.basic_filebuf._Initfl._Openfl))
     opened = 1;
     else
     opened = 0;
     *((sbyte*) buf + 76) = (sbyte) opened;
     *((sbyte*) buf + 69) = 0;
-    bxl((std.dd*) buf);
+    InitStreambuf((std.basic_streambuf*) buf);
     if (_File != null)
     {
         // Points the stream buffer pointers at the FILE's internal pointers, so reads and writes
@@ -957,172 +957,172 @@ internal static void bqd(std.mt* buf, _iobuf* _File, std.mt._Initfl _Which)
         sbyte** next = (sbyte**) ((byte*) _File + 8);
         sbyte** first = (sbyte**) _File;
         int* count = (int*) ((byte*) _File + 4);
-        bxl((std.dd*) buf, next, first, count, next, first, count);
+        InitStreambuf((std.basic_streambuf*) buf, next, first, count, next, first, count);
     }
     *(_iobuf**) ((byte*) buf + 80) = _File;
-    *(int*) ((byte*) buf + 72) = afc;
+    *(int*) ((byte*) buf + 72) = initialState;
     *(int*) ((byte*) buf + 64) = 0;
 }
 
-internal static void bqf(std.mt* buf, std.dc* _Newpcvt)
+internal static void InitCodecvt(std.basic_filebuf* buf, std.codecvt* _Newpcvt)
 {
     // When the converter does no conversion it is dropped, so characters pass through unchanged.
-    if (bwm((std.codecvt_base*) _Newpcvt))
+    if (AlwaysNoconv((std.codecvt_base*) _Newpcvt))
     {
-        *(std.dc**) ((byte*) buf + 64) = null;
+        *(std.codecvt**) ((byte*) buf + 64) = null;
     }
     else
     {
-        *(std.dc**) ((byte*) buf + 64) = _Newpcvt;
-        bxl((std.dd*) buf);
+        *(std.codecvt**) ((byte*) buf + 64) = _Newpcvt;
+        InitStreambuf((std.basic_streambuf*) buf);
     }
 }
 
-internal static void bqg(std.mt* buf)
+internal static void ResetBack(std.basic_filebuf* buf)
 {
     // Byte 68 is a one-character buffer. If it is still the active get area, the saved area at
     // bytes 56 and 60 is restored.
-    if ((byte*) bxc((std.dd*) buf) == (byte*) buf + 68)
+    if ((byte*) Eback((std.basic_streambuf*) buf) == (byte*) buf + 68)
     {
-        bxk((std.dd*) buf, *(sbyte**) ((byte*) buf + 56), *(sbyte**) ((byte*) buf + 56), *(sbyte**) ((byte*) buf + 60));
+        Setg((std.basic_streambuf*) buf, *(sbyte**) ((byte*) buf + 56), *(sbyte**) ((byte*) buf + 56), *(sbyte**) ((byte*) buf + 60));
     }
 }
 
-internal static void bqh(std.mt* buf)
+internal static void SetBack(std.basic_filebuf* buf)
 {
     // The current get area is saved only when it is not already the one-character buffer, so the
     // saved pointers are never overwritten with it.
-    if ((byte*) bxc((std.dd*) buf) != (byte*) buf + 68)
+    if ((byte*) Eback((std.basic_streambuf*) buf) != (byte*) buf + 68)
     {
-        *(sbyte**) ((byte*) buf + 56) = bxc((std.dd*) buf);
-        *(sbyte**) ((byte*) buf + 60) = bxd((std.dd*) buf);
+        *(sbyte**) ((byte*) buf + 56) = Eback((std.basic_streambuf*) buf);
+        *(sbyte**) ((byte*) buf + 60) = Egptr((std.basic_streambuf*) buf);
     }
-    bxk((std.dd*) buf, (sbyte*) buf + 68, (sbyte*) buf + 68, (sbyte*) buf + 69);
+    Setg((std.basic_streambuf*) buf, (sbyte*) buf + 68, (sbyte*) buf + 68, (sbyte*) buf + 69);
 }
 
-internal static void bqi(std.mn* list)
+internal static void DestroyContainer(std.ImageTreeContainer* list)
 {
-    bvg((std._Container_base12*) list);
+    DestroyContainer((std._Container_base12*) list);
 }
 
-internal static std.mp* bqk(std.mp* self, std.bj* _Parg, std.mv* _Al)
+internal static std.ImageTreeComp* ConstructTree(std.ImageTreeComp* self, std.IntLess* _Parg, std.ImageMapAllocator* _Al)
 {
-    bqo((std.mu*) self, _Al);
+    ConstructTree((std.ImageTreeAlloc*) self, _Al);
     return self;
 }
 
-internal static std.mu* bqo(std.mu* self, std.mv* _Al)
+internal static std.ImageTreeAlloc* ConstructTree(std.ImageTreeAlloc* self, std.ImageMapAllocator* _Al)
 {
-    bqp((std.mk*) self, _Al);
+    ConstructTreeVal((std.ImageTreeVal*) self, _Al);
     return self;
 }
 
-internal static std.mj* bqt(std.ml* self, uint _Count)
+internal static std.ImageNode* Allocate(std.ImageNodeAllocator* self, uint _Count)
 {
-    std.mj* nodes = bqu((std.mo*) self, _Count);
+    std.ImageNode* nodes = Allocate((std.ImageNodeAllocatorBase*) self, _Count);
     return nodes;
 }
 
-internal static std.mj* bqu(std.mo* self, uint _Count)
+internal static std.ImageNode* Allocate(std.ImageNodeAllocatorBase* self, uint _Count)
 {
-    std.mj* nodes = brm(_Count, null);
+    std.ImageNode* nodes = AllocateImageNodeArray(_Count, null);
     return nodes;
 }
 
-internal static std.cr* bqy(std.cr* _Istr, byte* _Ch)
+internal static std.basic_istream* ReadChar(std.basic_istream* _Istr, byte* _Ch)
 {
-    std.cr* stream = brt(_Istr, (sbyte*) _Ch);
+    std.basic_istream* stream = ReadChar(_Istr, (sbyte*) _Ch);
     return stream;
 }
 
-internal static cv** bqz(cv** _Arg)
+internal static Image** Forward(Image** _Arg)
 {
     return _Arg;
 }
 
-internal static std.mh* bra(std.mh* _Arg)
+internal static std.ImageMapValue* Forward(std.ImageMapValue* _Arg)
 {
     return _Arg;
 }
 
-internal static void brd(std.mo* _al, std.mh* _Ptr)
+internal static void Destroy(std.ImageNodeAllocatorBase* _al, std.ImageMapValue* _Ptr)
 {
-    bry(_al, _Ptr);
+    DestroyDefault(_al, _Ptr);
 }
 
-internal static std.mb* brg(std.mb* _Arg)
+internal static std.ImageMapIterator* Forward(std.ImageMapIterator* _Arg)
 {
     return _Arg;
 }
 
-internal static std.fj* bri(std.fj* self, std.ml* _Right)
+internal static std.ProxyAllocator* ConstructAllocator(std.ProxyAllocator* self, std.ImageNodeAllocator* _Right)
 {
-    brz((std.eo*) self, (std.mo*) _Right);
+    ConstructAllocator((std.ProxyAllocatorBase*) self, (std.ImageNodeAllocatorBase*) _Right);
     return self;
 }
 
-internal static std.mj** brj(std.mj** _Val)
+internal static std.ImageNode** Move(std.ImageNode** _Val)
 {
     return _Val;
 }
 
-internal static void brk(std.ml* self, std.mj** _Ptr)
+internal static void Destroy(std.ImageNodeAllocator* self, std.ImageNode** _Ptr)
 {
-    bsa((std.mo*) self, _Ptr);
+    Destroy((std.ImageNodeAllocatorBase*) self, _Ptr);
 }
 
-internal static void brl(std.ml* self, std.mj** _Ptr, std.mj** _Val2)
+internal static void Construct(std.ImageNodeAllocator* self, std.ImageNode** _Ptr, std.ImageNode** _Val2)
 {
-    bsc((std.mo*) self, _Ptr, bsb(_Val2));
+    Construct((std.ImageNodeAllocatorBase*) self, _Ptr, Forward(_Val2));
 }
 
-internal static std.mj* brm(uint _Count, std.mj* hint)
+internal static std.ImageNode* AllocateImageNodeArray(uint _Count, std.ImageNode* hint)
 {
     void* memory = null;
     if (_Count != 0U)
     {
-        // 178956970 × 24 fits in 32 bits. Larger counts go to bvr without allocating.
+        // 178956970 × 24 fits in 32 bits. Larger counts go to ThrowBadAlloc without allocating.
         if (_Count <= 178956970U)
         {
             memory = @new(_Count * 24U);
             if (memory != null)
             {
-                return (std.mj*) memory;
+                return (std.ImageNode*) memory;
             }
         }
         // Reached both for counts over the cap and when the allocation returns null.
-        bvr();
+        ThrowBadAlloc();
     }
-    return (std.mj*) memory;
+    return (std.ImageNode*) memory;
 }
 
-internal static std.mb* brq(std.mb* self)
+internal static std.ImageMapIterator* DecrementIterator(std.ImageMapIterator* self)
 {
-    brr((std.mc*) self);
+    DecrementIterator((std.ImageMapConstIterator*) self);
     return self;
 }
 
 /// <summary>
 /// Moves to the in-order predecessor. From the head node it moves to the rightmost element.
 /// </summary>
-internal static std.me* brs(std.me* iter)
+internal static std.ImageTreeIterator* DecrementIterator(std.ImageTreeIterator* iter)
 {
-    std.mj** current = (std.mj**) ((byte*) iter + 8);
-    if (*bne(*current) != 0)
+    std.ImageNode** current = (std.ImageNode**) ((byte*) iter + 8);
+    if (*NodeIsNil(*current) != 0)
     {
-        *current = *bnh(*current);
+        *current = *NodeRight(*current);
     }
-    else if (*bne(*bnf(*current)) == 0)
+    else if (*NodeIsNil(*NodeLeft(*current)) == 0)
     {
-        *current = bnj(*bnf(*current));
+        *current = TreeMax(*NodeLeft(*current));
     }
     else
     {
-        std.mj* _Parent;
+        std.ImageNode* _Parent;
         while (true)
         {
-            _Parent = *bng(*current);
-            if (*bne(_Parent) != 0 || *current != *bnf(_Parent))
+            _Parent = *NodeParent(*current);
+            if (*NodeIsNil(_Parent) != 0 || *current != *NodeLeft(_Parent))
             {
                 break;
             }
@@ -1130,7 +1130,7 @@ internal static std.me* brs(std.me* iter)
         }
         // Stepping back from the first element stops on the nil node and does not move to the
         // head.
-        if (*bne(*current) == 0)
+        if (*NodeIsNil(*current) == 0)
         {
             *current = _Parent;
         }
@@ -1138,74 +1138,74 @@ internal static std.me* brs(std.me* iter)
     return iter;
 }
 
-internal static void bru(std.ml* self, std.mh* _Ptr, std.mh* _Val2)
+internal static void Construct(std.ImageNodeAllocator* self, std.ImageMapValue* _Ptr, std.ImageMapValue* _Val2)
 {
-    bsh((std.mo*) self, _Ptr, bra(_Val2));
+    Construct((std.ImageNodeAllocatorBase*) self, _Ptr, Forward(_Val2));
 }
 
-internal static void bry(std.mo* _al, std.mh* _Ptr)
+internal static void DestroyDefault(std.ImageNodeAllocatorBase* _al, std.ImageMapValue* _Ptr)
 {
 }
 
-internal static std.eo* brz(std.eo* self, std.mo* _Right)
+internal static std.ProxyAllocatorBase* ConstructAllocator(std.ProxyAllocatorBase* self, std.ImageNodeAllocatorBase* _Right)
 {
     return self;
 }
 
-internal static void bsa(std.mo* _al, std.mj** _Ptr)
+internal static void Destroy(std.ImageNodeAllocatorBase* _al, std.ImageNode** _Ptr)
 {
-    bsk(_al, _Ptr);
+    DestroyDefault(_al, _Ptr);
 }
 
-internal static std.mj** bsb(std.mj** _Arg)
+internal static std.ImageNode** Forward(std.ImageNode** _Arg)
 {
     return _Arg;
 }
 
-internal static void bsc(std.mo* _al, std.mj** _Ptr, std.mj** _Val2)
+internal static void Construct(std.ImageNodeAllocatorBase* _al, std.ImageNode** _Ptr, std.ImageNode** _Val2)
 {
-    bsl(_al, _Ptr, bsb(_Val2));
+    ConstructPointer(_al, _Ptr, Forward(_Val2));
 }
 
-internal static uint bse(std.ml* self)
+internal static uint MaxNodeCount(std.ImageNodeAllocator* self)
 {
-    uint maxSize = bsf((std.mo*) self);
+    uint maxSize = MaxNodeCount((std.ImageNodeAllocatorBase*) self);
     return maxSize;
 }
 
-internal static uint bsf(std.mo* _al)
+internal static uint MaxNodeCount(std.ImageNodeAllocatorBase* _al)
 {
-    uint maxSize = bsg(_al);
+    uint maxSize = MaxNodeCountDefault(_al);
     return maxSize;
 }
 
-internal static uint bsg(std.mo* _al)
+internal static uint MaxNodeCountDefault(std.ImageNodeAllocatorBase* _al)
 {
     uint maxSize = 178956970U;
     return maxSize;
 }
 
-internal static void bsh(std.mo* _al, std.mh* _Ptr, std.mh* _Val2)
+internal static void Construct(std.ImageNodeAllocatorBase* _al, std.ImageMapValue* _Ptr, std.ImageMapValue* _Val2)
 {
-    bsm(_al, _Ptr, bra(_Val2));
+    ConstructValue(_al, _Ptr, Forward(_Val2));
 }
 
-internal static std.mj* bsi(std.mg* tree, std.mj* _Node, std.mh* value)
+internal static std.ImageNode* SelectNode(std.ImageTree* tree, std.ImageNode* _Node, std.ImageMapValue* value)
 {
     return _Node;
 }
 
-internal static std.mb* bsj(std.mb* _Arg)
+internal static std.ImageMapIterator* Move(std.ImageMapIterator* _Arg)
 {
     return _Arg;
 }
 
-internal static void bsk(std.mo* _al, std.mj** _Ptr)
+internal static void DestroyDefault(std.ImageNodeAllocatorBase* _al, std.ImageNode** _Ptr)
 {
 }
 
 [return: MarshalAs(UnmanagedType.U1)]
-internal static bool bso()
+internal static bool HasNativeDllMainReason()
 {
         // A reason value of uint.MaxValue means no DllMain reason has been recorded. Reason 1 is
         // process attach and 0 is process detach.
@@ -1214,14 +1214,14 @@ internal static bool bso()
 }
 
 [return: MarshalAs(UnmanagedType.U1)]
-internal static bool bsp()
+internal static bool IsProcessAttach()
 {
         bool result = __native_dllmain_reason == 1U;
         return result;
 }
 
 [return: MarshalAs(UnmanagedType.U1)]
-internal static bool bsq()
+internal static bool IsProcessDetach()
 {
         bool result = __native_dllmain_reason == 0U;
         return result;

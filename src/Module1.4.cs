@@ -13,40 +13,40 @@ internal unsafe partial class Module1
 
     // The boundary length that distance() wraps by, and whether the skeleton is shown.
     internal static float length;
-    internal static bool aek = true;
+    internal static bool showSkeleton = true;
     // Squares set by the static initializers; nothing gives their bases a value.
     internal static float yx, zg, zq, zu, zv, zx, aaj, aat, abb, abh, afa, afy;
 
     /// <summary>
     /// Whether (x, y) is a shape pixel, far away or boundary, in the flags as built from the image.
     /// </summary>
-    internal static bool alo(FLAGS* forig, int x, int y)
+    internal static bool InShape(FLAGS* forig, int x, int y)
     {
-        return IsZeroAt(forig, x, y) || *Pixel((dx*) forig, x, y) == FLAGS.BOUNDARY;
+        return IsZeroAt(forig, x, y) || *Pixel((IntImage*) forig, x, y) == FLAGS.BOUNDARY;
     }
 
-    internal static void ano(dx* self)
+    internal static void DestroyImage(IntImage* self)
     {
-        bvj(*(int*) ((byte*) self + 8));
+        DeleteArray(*(int*) ((byte*) self + 8));
     }
 
-    internal static void blo(cv* self)
+    internal static void DestroyImage(Image* self)
     {
-        bvj(*(int*) ((byte*) self + 8));
+        DeleteArray(*(int*) ((byte*) self + 8));
     }
 
     /// <summary>
     /// Room for N coords, keeping those there.
     /// </summary>
-    internal static void bfk(kq* self, int N)
+    internal static void ReserveCoords(CoordListBase* self, int N)
     {
-        void* buffer = bvk((uint) Math.Max(N, CoordCount(self)) * 8u);
+        void* buffer = NewArray((uint) Math.Max(N, CoordCount(self)) * 8u);
         memcpy(buffer, *(void**) self, (uint) CoordCount(self) * 8u);
         FreeCoordBuffer(self);
         *(void**) self = buffer;
     }
 
-    internal static void bgt(kq* self, Coord coord)
+    internal static void AddCoord(CoordListBase* self, Coord coord)
     {
         *CoordAt(self, CoordCount(self)) = coord;
         SetCoordCount(self, CoordCount(self) + 1);
@@ -55,21 +55,21 @@ internal unsafe partial class Module1
     /// <summary>
     /// The file type from the name's extension, in any case.
     /// </summary>
-    internal static cv.FILE_TYPE bob(sbyte* name)
+    internal static Image.FILE_TYPE GetFileType(sbyte* name)
     {
         string extension = System.IO.Path.GetExtension(new string(name)).ToUpperInvariant();
         switch (extension)
         {
         case ".BMP":
-            return cv.FILE_TYPE.BMP;
+            return Image.FILE_TYPE.BMP;
         case ".PGM":
-            return cv.FILE_TYPE.PGM;
+            return Image.FILE_TYPE.PGM;
         case ".RAW":
-            return cv.FILE_TYPE.RAW;
+            return Image.FILE_TYPE.RAW;
         case ".PPM":
-            return cv.FILE_TYPE.PPM;
+            return Image.FILE_TYPE.PPM;
         default:
-            return cv.FILE_TYPE.UNKNOWN;
+            return Image.FILE_TYPE.UNKNOWN;
         }
     }
 
@@ -156,20 +156,20 @@ internal unsafe partial class Module1
         return kind;
     }
 
-    internal static cv* NewImage(int width, int height)
+    internal static Image* NewImage(int width, int height)
     {
-        return bln((cv*) @new(12u), width, height);
+        return ConstructImage((Image*) @new(12u), width, height);
     }
 
     /// <summary>
     /// Closes the file; a failed read frees its image and gives null.
     /// </summary>
-    internal static cv* CloseImage(_iobuf* file, cv* img, bool ok)
+    internal static Image* CloseImage(_iobuf* file, Image* img, bool ok)
     {
         fclose(file);
         if (!ok && img != null)
         {
-            bkk(img, 1u);
+            DeleteImage(img, 1u);
             img = null;
         }
         return img;
@@ -179,7 +179,7 @@ internal unsafe partial class Module1
     /// PGM, binary P5 or plain P2; values as stored, two bytes big-endian when the largest value
     /// is above 255.
     /// </summary>
-    internal static cv* bof(sbyte* filename)
+    internal static Image* ReadPgm(sbyte* filename)
     {
         _iobuf* file = OpenImage(filename);
         if (file == null)
@@ -188,7 +188,7 @@ internal unsafe partial class Module1
         int kind = ReadNetpbmHeader(file, header);
         if (kind != '5' && kind != '2')
             return CloseImage(file, null, false);
-        cv* img = NewImage(header[0], header[1]);
+        Image* img = NewImage(header[0], header[1]);
         float* pixel = *(float**) ((byte*) img + 8);
         for (int k = 0; k < header[0] * header[1]; k++)
         {
@@ -209,7 +209,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// PPM P6; a pixel's value is the mean of its red, green and blue.
     /// </summary>
-    internal static cv* bog(sbyte* filename)
+    internal static Image* ReadPpm(sbyte* filename)
     {
         _iobuf* file = OpenImage(filename);
         if (file == null)
@@ -217,7 +217,7 @@ internal unsafe partial class Module1
         int* header = stackalloc int[3];
         if (ReadNetpbmHeader(file, header) != '6' || header[2] > 255)
             return CloseImage(file, null, false);
-        cv* img = NewImage(header[0], header[1]);
+        Image* img = NewImage(header[0], header[1]);
         float* pixel = *(float**) ((byte*) img + 8);
         for (int k = 0; k < header[0] * header[1]; k++)
         {
@@ -235,7 +235,7 @@ internal unsafe partial class Module1
     /// BMP without compression, 8-bit with a palette (the colour's mean) or 24-bit; rows stored
     /// bottom-up and padded to 4 bytes.
     /// </summary>
-    internal static cv* bod(sbyte* filename)
+    internal static Image* ReadBmp(sbyte* filename)
     {
         _iobuf* file = OpenImage(filename);
         if (file == null)
@@ -266,7 +266,7 @@ internal unsafe partial class Module1
         }
         for (; position < offset; position++)
             ReadUnsigned(file);
-        cv* img = NewImage(width, height);
+        Image* img = NewImage(width, height);
         int rowBytes = (width * bits / 8 + 3) / 4 * 4;
         for (int y = height - 1; y >= 0; y--)
         {
@@ -292,7 +292,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// RAW: 8-bit values with no header, a square whose side is the square root of the file size.
     /// </summary>
-    internal static cv* boe(sbyte* filename)
+    internal static Image* ReadRaw(sbyte* filename)
     {
         _iobuf* file = OpenImage(filename);
         if (file == null)
@@ -304,7 +304,7 @@ internal unsafe partial class Module1
         if (size == 0 || side * side != size)
             return CloseImage(file, null, false);
         rewind(file);
-        cv* img = NewImage(side, side);
+        Image* img = NewImage(side, side);
         float* pixel = *(float**) ((byte*) img + 8);
         for (int k = 0; k < size; k++)
             pixel[k] = ReadUnsigned(file);
@@ -327,7 +327,7 @@ internal unsafe partial class Module1
     /// a's upper triangle: the eigenvalues go into w from largest to smallest and the unit
     /// eigenvectors into the columns of v. 1 on success, 0 when it does not converge.
     /// </summary>
-    internal static int bca(double** a, int n, double* w, double** v)
+    internal static int JacobiEigen(double** a, int n, double* w, double** v)
     {
         double* b = stackalloc double[n];
         double* z = stackalloc double[n];
@@ -425,7 +425,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// The float decomposition, computed in double.
     /// </summary>
-    internal static int bbz(float** a, int n, float* w, float** v)
+    internal static int JacobiEigen(float** a, int n, float* w, float** v)
     {
         double* values = stackalloc double[2 * n * n + n];
         double** rows = stackalloc double*[2 * n];
@@ -437,7 +437,7 @@ internal unsafe partial class Module1
                 rows[i][j] = a[i][j];
         }
         double* wd = values + 2 * n * n;
-        int result = bca(rows, n, wd, rows + n);
+        int result = JacobiEigen(rows, n, wd, rows + n);
         for (int i = 0; i < n; i++)
         {
             w[i] = (float) wd[i];

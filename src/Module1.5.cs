@@ -10,7 +10,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Whether (x, y) lies in the image and above threshold.
     /// </summary>
-    internal static bool IsShapePixel(cv* image, float threshold, int x, int y)
+    internal static bool IsShapePixel(Image* image, float threshold, int x, int y)
     {
         return x >= 0 && y >= 0 && x < Width(image) && y < Height(image) && *Pixel(image, x, y) > threshold;
     }
@@ -20,7 +20,7 @@ internal unsafe partial class Module1
     /// shape pixels with a background 4-neighbour (or at the image's edge) are the boundary, both at
     /// distance 0; the rest of the shape is far away.
     /// </summary>
-    internal static FLAGS* FlagsConstruct(FLAGS* self, cv* image)
+    internal static FLAGS* FlagsConstruct(FLAGS* self, Image* image)
     {
         int width = Width(image);
         int height = Height(image);
@@ -28,7 +28,7 @@ internal unsafe partial class Module1
         for (int k = 0; k < width * height; k++)
             largest = max(largest, (*(float**) ((byte*) image + 8))[k]);
         float threshold = largest / 2.0f;
-        bln((cv*) self, width, height);
+        ConstructImage((Image*) self, width, height);
         memset((byte*) self + 12, 0, 20u);
         for (int y = 0; y < height; y++)
         {
@@ -40,7 +40,7 @@ internal unsafe partial class Module1
                     bool inner = IsShapePixel(image, threshold, x + 1, y) && IsShapePixel(image, threshold, x - 1, y) && IsShapePixel(image, threshold, x, y + 1) && IsShapePixel(image, threshold, x, y - 1);
                     state = inner ? FLAGS.FAR_AWAY : FLAGS.BOUNDARY;
                 }
-                *Pixel((dx*) self, x, y) = state;
+                *Pixel((IntImage*) self, x, y) = state;
             }
         }
         return self;
@@ -48,12 +48,12 @@ internal unsafe partial class Module1
 
     internal static int* StateAt(FastMarchingMethod* self, int x, int y)
     {
-        return Pixel((dx*) *(FLAGS**) self, x, y);
+        return Pixel((IntImage*) *(FLAGS**) self, x, y);
     }
 
     internal static float* ArrivalAt(FastMarchingMethod* self, int x, int y)
     {
-        return Pixel(*(cv**) ((byte*) self + 4), x, y);
+        return Pixel(*(Image**) ((byte*) self + 4), x, y);
     }
 
     internal static bool InImage(FastMarchingMethod* self, int x, int y)
@@ -69,38 +69,38 @@ internal unsafe partial class Module1
     /// <summary>
     /// A grid of width by height default band iterators.
     /// </summary>
-    internal static iq* GridConstruct(iq* self, int width, int height)
+    internal static IteratorGrid* GridConstruct(IteratorGrid* self, int width, int height)
     {
         *(int*) self = width;
         *(int*) ((byte*) self + 4) = height;
-        *(void**) ((byte*) self + 8) = bvk((uint) (width * height * 12));
+        *(void**) ((byte*) self + 8) = NewArray((uint) (width * height * 12));
         for (int y = 0; y < height; y++)
             for (int x = 0; x < width; x++)
                 ConstructMapIterator(MirroredElementAt(self, x, y));
         return self;
     }
 
-    internal static void GridDestroy(iq* self)
+    internal static void GridDestroy(IteratorGrid* self)
     {
         for (int y = 0; y < *(int*) ((byte*) self + 4); y++)
             for (int x = 0; x < *(int*) self; x++)
                 DestroyMapIterator(MirroredElementAt(self, x, y));
-        bvj(*(int*) ((byte*) self + 8));
+        DeleteArray(*(int*) ((byte*) self + 8));
     }
 
     /// <summary>
     /// Over flags and a field of arrival values of the same size: known pixels arrive at 0, the
     /// others are not reached yet.
     /// </summary>
-    internal static FastMarchingMethod* FastMarchingMethodConstruct(FastMarchingMethod* self, FLAGS* flags, cv* arrival)
+    internal static FastMarchingMethod* FastMarchingMethodConstruct(FastMarchingMethod* self, FLAGS* flags, Image* arrival)
     {
-        hv comparator;
-        ii al;
+        FloatLess comparator;
+        CoordMapAllocator al;
         *(FLAGS**) self = flags;
-        *(cv**) ((byte*) self + 4) = arrival;
-        ConstructTree((ic*) ((byte*) self + 8), &comparator, ConstructNodeAllocator(&al));
-        GridConstruct((iq*) ((byte*) self + 20), Width(arrival), Height(arrival));
-        *(cv**) ((byte*) self + 32) = null;
+        *(Image**) ((byte*) self + 4) = arrival;
+        ConstructTree((CoordTree*) ((byte*) self + 8), &comparator, ConstructNodeAllocator(&al));
+        GridConstruct((IteratorGrid*) ((byte*) self + 20), Width(arrival), Height(arrival));
+        *(Image**) ((byte*) self + 32) = null;
         *(int*) ((byte*) self + 40) = 0;
         for (int y = 0; y < Height(arrival); y++)
             for (int x = 0; x < Width(arrival); x++)
@@ -110,8 +110,8 @@ internal unsafe partial class Module1
 
     internal static void FastMarchingMethodDestroy(FastMarchingMethod* self)
     {
-        DestroyMap((hx*) ((byte*) self + 8));
-        GridDestroy((iq*) ((byte*) self + 20));
+        DestroyMap((CoordMultimap*) ((byte*) self + 8));
+        GridDestroy((IteratorGrid*) ((byte*) self + 20));
     }
 
     /// <summary>
@@ -140,13 +140,13 @@ internal unsafe partial class Module1
     internal static void BandInsert(FastMarchingMethod* self, int x, int y)
     {
         Coord coord;
-        ir value;
-        hy where;
-        ic* band = (ic*) ((byte*) self + 8);
+        DistancePair value;
+        CoordMapIterator where;
+        CoordTree* band = (CoordTree*) ((byte*) self + 8);
         CoordConstruct(&coord, x, y);
         ConstructDistancePair(&value, ArrivalAt(self, x, y), &coord);
-        ConstructMapIterator(&where, InsertEqual(band, &value), (io*) band);
-        AssignMapIterator(MirroredElementAt((iq*) ((byte*) self + 20), x, y), &where);
+        ConstructMapIterator(&where, InsertEqual(band, &value), (CoordTreeContainer*) band);
+        AssignMapIterator(MirroredElementAt((IteratorGrid*) ((byte*) self + 20), x, y), &where);
         DestroyMapIterator(&where);
     }
 
@@ -162,7 +162,7 @@ internal unsafe partial class Module1
         {
             if (value >= *ArrivalAt(self, x, y))
                 return;
-            Erase((ic*) ((byte*) self + 8), GetIteratorNode((ia*) MirroredElementAt((iq*) ((byte*) self + 20), x, y)));
+            Erase((CoordTree*) ((byte*) self + 8), GetIteratorNode((CoordTreeIterator*) MirroredElementAt((IteratorGrid*) ((byte*) self + 20), x, y)));
         }
         *ArrivalAt(self, x, y) = value;
         *state = FLAGS.NARROW_BAND;
@@ -187,19 +187,19 @@ internal unsafe partial class Module1
     /// </summary>
     internal static void FastMarchingMethodRun(FastMarchingMethod* self)
     {
-        ic* band = (ic*) ((byte*) self + 8);
+        CoordTree* band = (CoordTree*) ((byte*) self + 8);
         for (int y = 0; y < *(int*) ((byte*) *(FLAGS**) self + 4); y++)
             for (int x = 0; x < **(int**) self; x++)
                 if (IsKnownState(*StateAt(self, x, y)))
                     UpdateUnknownNeighbours(self, x, y);
         while (*(int*) ((byte*) band + 8) != 0)
         {
-            ij* smallest = *TreeLeftmost(band);
+            CoordNode* smallest = *TreeLeftmost(band);
             int x = *(int*) ((byte*) NodeValue(smallest) + 4);
             int y = *(int*) ((byte*) NodeValue(smallest) + 8);
             Erase(band, smallest);
             *StateAt(self, x, y) = FLAGS.KNOWN;
-            if (*(cv**) ((byte*) self + 32) != null)
+            if (*(Image**) ((byte*) self + 32) != null)
                 CarryLabel((ModifiedFastMarchingMethod*) self, x, y);
             UpdateUnknownNeighbours(self, x, y);
         }
@@ -209,10 +209,10 @@ internal unsafe partial class Module1
     /// A FastMarchingMethod that also carries the labels U, the arc length of the boundary pixel
     /// each pixel is nearest to.
     /// </summary>
-    internal static ModifiedFastMarchingMethod* ModifiedFastMarchingMethodConstruct(ModifiedFastMarchingMethod* self, FLAGS* flags, cv* arrival, cv* labels)
+    internal static ModifiedFastMarchingMethod* ModifiedFastMarchingMethodConstruct(ModifiedFastMarchingMethod* self, FLAGS* flags, Image* arrival, Image* labels)
     {
         FastMarchingMethodConstruct((FastMarchingMethod*) self, flags, arrival);
-        *(cv**) ((byte*) self + 32) = labels;
+        *(Image**) ((byte*) self + 32) = labels;
         SetOption(self, 0);
         SetMethod(self, ModifiedFastMarchingMethod.METHOD.UPWIND);
         SetLabeling(self, ModifiedFastMarchingMethod.LABELING.ARC_LENGTH);
@@ -222,7 +222,7 @@ internal unsafe partial class Module1
 
     internal static float* LabelAt(ModifiedFastMarchingMethod* self, int x, int y)
     {
-        return Pixel(*(cv**) ((byte*) self + 32), x, y);
+        return Pixel(*(Image**) ((byte*) self + 32), x, y);
     }
 
     /// <summary>
@@ -283,7 +283,7 @@ internal unsafe partial class Module1
     internal static void LabelBoundary(ModifiedFastMarchingMethod* self)
     {
         FastMarchingMethod* method = (FastMarchingMethod*) self;
-        cv* labels = *(cv**) ((byte*) self + 32);
+        Image* labels = *(Image**) ((byte*) self + 32);
         float total = 0.0f;
         Fill(labels, -1.0f);
         for (int y = 0; y < Height(labels); y++)
@@ -310,9 +310,9 @@ internal unsafe partial class Module1
     {
         FastMarchingMethod* method = (FastMarchingMethod*) self;
         LabelBoundary(self);
-        for (int y = 0; y < Height(*(cv**) ((byte*) self + 4)); y++)
+        for (int y = 0; y < Height(*(Image**) ((byte*) self + 4)); y++)
         {
-            for (int x = 0; x < Width(*(cv**) ((byte*) self + 4)); x++)
+            for (int x = 0; x < Width(*(Image**) ((byte*) self + 4)); x++)
             {
                 if (*StateAt(method, x, y) == FLAGS.KNOWN)
                 {

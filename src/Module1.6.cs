@@ -8,7 +8,7 @@ using System.Runtime.InteropServices;
 internal unsafe partial class Module1
 {
     internal static readonly string[] fieldNames = { "image", "boundary distance", "importance", "interpolation" };
-    internal static cv* image, boundaryDistance, labels1, labels2, importance, skeleton, interpolation;
+    internal static Image* image, boundaryDistance, labels1, labels2, importance, skeleton, interpolation;
     internal static FLAGS* forig;
     internal static float level = 10.0f;
     internal static int shownField;
@@ -25,7 +25,7 @@ internal unsafe partial class Module1
             Console.Error.WriteLine("usage: Program <image.pgm|.bmp|.ppm|.raw> [level]");
             return 1;
         }
-        image = blt((sbyte*) Marshal.StringToHGlobalAnsi(args[0]));
+        image = ReadImage((sbyte*) Marshal.StringToHGlobalAnsi(args[0]));
         if (image == null)
         {
             Console.Error.WriteLine("cannot read image: " + args[0]);
@@ -45,7 +45,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// A FastMarchingMethod over flags; the arrival values go into arrival.
     /// </summary>
-    internal static void DistanceTransform(FLAGS* flags, cv* arrival)
+    internal static void DistanceTransform(FLAGS* flags, Image* arrival)
     {
         FastMarchingMethod method;
         FastMarchingMethodConstruct(&method, flags, arrival);
@@ -56,18 +56,18 @@ internal unsafe partial class Module1
     /// <summary>
     /// One ModifiedFastMarchingMethod run whose labels start at option; gives the boundary length.
     /// </summary>
-    internal static float LabelRun(cv* labels, int option)
+    internal static float LabelRun(Image* labels, int option)
     {
         FLAGS flags;
         ModifiedFastMarchingMethod method;
-        cv* arrival = NewImage(Width(image), Height(image));
+        Image* arrival = NewImage(Width(image), Height(image));
         ModifiedFastMarchingMethodConstruct(&method, FlagsConstruct(&flags, image), arrival, labels);
         SetOption(&method, option);
         ModifiedFastMarchingMethodRun(&method);
         float result = GetResult(&method);
         FastMarchingMethodDestroy((FastMarchingMethod*) &method);
         DestroyFlags(&flags);
-        bkk(arrival, 1u);
+        DeleteImage(arrival, 1u);
         return result;
     }
 
@@ -104,14 +104,14 @@ internal unsafe partial class Module1
             comp_grad(forig, labels1, importance);
         importantPoint[0] = importantPoint[1] = -1;
         postprocess(importance, skeleton, level, importantPoint);
-        bln((cv*) &flags, Width(image), Height(image));
+        ConstructImage((Image*) &flags, Width(image), Height(image));
         for (int y = 0; y < Height(image); y++)
             for (int x = 0; x < Width(image); x++)
-                *Pixel((dx*) &flags, x, y) = x < Width(skeleton) && y < Height(skeleton) && *Pixel(skeleton, x, y) == 1.0f ? FLAGS.KNOWN : FLAGS.FAR_AWAY;
-        cv* skeletonDistance = NewImage(Width(image), Height(image));
+                *Pixel((IntImage*) &flags, x, y) = x < Width(skeleton) && y < Height(skeleton) && *Pixel(skeleton, x, y) == 1.0f ? FLAGS.KNOWN : FLAGS.FAR_AWAY;
+        Image* skeletonDistance = NewImage(Width(image), Height(image));
         DistanceTransform(&flags, skeletonDistance);
         compute_skel_dt_interpolation(boundaryDistance, skeletonDistance, interpolation);
-        bkk(skeletonDistance, 1u);
+        DeleteImage(skeletonDistance, 1u);
         DestroyFlags(&flags);
     }
 
@@ -139,12 +139,12 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// The shown field scaled to [0, 1] and coloured by float2rgb, the skeleton over it while aek is
+    /// The shown field scaled to [0, 1] and coloured by float2rgb, the skeleton over it while showSkeleton is
     /// set, and a line of text.
     /// </summary>
     internal static void display_cb()
     {
-        cv* field = shownField == 0 ? image : shownField == 1 ? boundaryDistance : shownField == 2 ? importance : interpolation;
+        Image* field = shownField == 0 ? image : shownField == 1 ? boundaryDistance : shownField == 2 ? importance : interpolation;
         float* values = *(float**) ((byte*) field + 8);
         float low = float.MaxValue;
         float high = -float.MaxValue;
@@ -167,7 +167,7 @@ internal unsafe partial class Module1
             }
         }
         glColor3f(1.0f, 0.0f, 1.0f);
-        for (int y = 0; aek && y < Height(skeleton); y++)
+        for (int y = 0; showSkeleton && y < Height(skeleton); y++)
             for (int x = 0; x < Width(skeleton); x++)
                 if (*Pixel(skeleton, x, y) == 1.0f)
                     DrawPixel(x, y);
@@ -194,7 +194,7 @@ internal unsafe partial class Module1
             ComputeSkeleton();
             break;
         case 's':
-            bls(!aek);
+            SetShowSkeleton(!showSkeleton);
             return;
         case ' ':
             shownField = (shownField + 1) % 4;

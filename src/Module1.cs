@@ -6,26 +6,26 @@
         [System.Security.SuppressUnmanagedCodeSecurity]
         internal static extern double sqrt(double value);
 
-        internal static unsafe std.ex* AllocateEntries(std.fb* self, uint _Count) {
-            return AllocateEntriesBase((std.fd*)self, _Count);
+        internal static unsafe std.Entry* AllocateEntries(std.EntryAllocator* self, uint _Count) {
+            return AllocateEntriesBase((std.EntryAllocatorBase*)self, _Count);
         }
 
-        internal static unsafe std._Container_proxy* AllocateContainerProxies(std.fj* self, uint _Count) {
-            return ane((std.eo*)self, _Count);
+        internal static unsafe std._Container_proxy* AllocateContainerProxies(std.ProxyAllocator* self, uint _Count) {
+            return AllocateContainerProxyArray((std.ProxyAllocatorBase*)self, _Count);
         }
 
-        internal static unsafe std.ex* AllocateEntriesBase(std.fd* self, uint _Count) {
+        internal static unsafe std.Entry* AllocateEntriesBase(std.EntryAllocatorBase* self, uint _Count) {
             return AllocateEntryArray(_Count, null);
         }
 
-        internal static unsafe void DestroyCharPointer(std.dy* self, sbyte** _Ptr) {
+        internal static unsafe void DestroyCharPointer(std.CharAllocator* self, sbyte** _Ptr) {
         }
 
         internal static unsafe sbyte* ForwardChars(sbyte* _Arg) {
             return _Arg;
         }
 
-        internal static unsafe void DestroyEntryValue(std.fd* _Al, std.ev* _Ptr) {
+        internal static unsafe void DestroyEntryValue(std.EntryAllocatorBase* _Al, std.EntryValue* _Ptr) {
             DestroyEntryValueBase(_Al, _Ptr);
         }
 
@@ -37,78 +37,78 @@
             return _Arg;
         }
 
-        internal static unsafe std.fj* ConvertEntryAllocator(std.fj* self, std.fb* _Right) {
-            ConvertEntryAllocatorBase((std.eo*)self, (std.fd*)_Right);
+        internal static unsafe std.ProxyAllocator* ConvertEntryAllocator(std.ProxyAllocator* self, std.EntryAllocator* _Right) {
+            ConvertEntryAllocatorBase((std.ProxyAllocatorBase*)self, (std.EntryAllocatorBase*)_Right);
             return self;
         }
 
-        internal static unsafe void DestroyContainerProxy(std.fj* self, std._Container_proxy* _Ptr) {
-            DestroyContainerProxyBase((std.eo*)self, _Ptr);
+        internal static unsafe void DestroyContainerProxy(std.ProxyAllocator* self, std._Container_proxy* _Ptr) {
+            DestroyContainerProxyBase((std.ProxyAllocatorBase*)self, _Ptr);
         }
 
-        internal static unsafe std.ex** ForwardEntryPointer(std.ex** _Val) {
+        internal static unsafe std.Entry** ForwardEntryPointer(std.Entry** _Val) {
             return _Val;
         }
 
-        internal static unsafe void DestroyEntryPointer(std.fb* self, std.ex** _Ptr) {
-            DestroyEntryPointerBase((std.fd*)self, _Ptr);
+        internal static unsafe void DestroyEntryPointer(std.EntryAllocator* self, std.Entry** _Ptr) {
+            DestroyEntryPointerBase((std.EntryAllocatorBase*)self, _Ptr);
         }
 
-        internal static unsafe void ConstructContainerProxy(std.fj* self, std._Container_proxy* _Ptr, std._Container_proxy* value) {
-            ConstructContainerProxyBase((std.eo*)self, _Ptr, aqa(value));
+        internal static unsafe void ConstructContainerProxy(std.ProxyAllocator* self, std._Container_proxy* _Ptr, std._Container_proxy* value) {
+            ConstructContainerProxyBase((std.ProxyAllocatorBase*)self, _Ptr, ForwardContainerProxy(value));
         }
 
-        internal static unsafe void ConstructEntryPointer(std.fb* self, std.ex** _Ptr, std.ex** value) {
-            ConstructEntryPointerBase((std.fd*)self, _Ptr, ForwardEntryPointerArg(value));
+        internal static unsafe void ConstructEntryPointer(std.EntryAllocator* self, std.Entry** _Ptr, std.Entry** value) {
+            ConstructEntryPointerBase((std.EntryAllocatorBase*)self, _Ptr, ForwardEntryPointerArg(value));
         }
 
-        internal static unsafe std.ex* AllocateEntryArray(uint _Count, std.ex* unused) {
+        internal static unsafe std.Entry* AllocateEntryArray(uint _Count, std.Entry* unused) {
             void* memory = null;
-            // A count of zero returns null without allocating and without calling bvr. Callers
+            // A count of zero returns null without allocating and without calling ThrowBadAlloc. Callers
             // must accept null for an empty request.
             if (_Count != 0u) {
                 // 178956970 is 4294967295/24 rounded down, the largest count whose byte size of
                 // 24*count still fits in a uint. A larger count skips @new, leaves memory null and
-                // falls through to bvr.
+                // falls through to ThrowBadAlloc.
                 if (178956970u >= _Count) {
                     memory = @new(_Count * 24u);
                 }
-                // bvr is reached both when the count is too large and when @new returns null.
+                // ThrowBadAlloc is reached both when the count is too large and when @new returns null.
                 if (memory == null) {
-                    bvr();
+                    ThrowBadAlloc();
                 }
             }
-            return (std.ex*)memory;
+            return (std.Entry*)memory;
         }
 
-        internal static unsafe void DestroyEntryValueBase(std.fd* self, std.ev* _Ptr) {
+        internal static unsafe void DestroyEntryValueBase(std.EntryAllocatorBase* self, std.EntryValue* _Ptr) {
         }
 
-        internal static unsafe std.eo* ConvertEntryAllocatorBase(std.eo* self, std.fd* other) {
+        internal static unsafe std.ProxyAllocatorBase* ConvertEntryAllocatorBase(std.ProxyAllocatorBase* self, std.EntryAllocatorBase* other) {
             return self;
         }
 
-        internal static unsafe void DestroyContainerProxyBase(std.eo* _Al, std._Container_proxy* _Ptr) {
-            anw(_Al, _Ptr);
+        internal static unsafe void DestroyContainerProxyBase(std.ProxyAllocatorBase* _Al, std._Container_proxy* _Ptr) {
+            DestroyContainerProxyCore(_Al, _Ptr);
         }
 
-        internal static unsafe void DestroyEntryPointerBase(std.fd* _Al, std.ex** _Ptr) {
+        internal static unsafe void DestroyEntryPointerBase(std.EntryAllocatorBase* _Al, std.Entry** _Ptr) {
             DestroyEntryPointerCore(_Al, _Ptr);
         }
 
-        internal static unsafe void ConstructContainerProxyBase(std.eo* _Al, std._Container_proxy* _Ptr, std._Container_proxy* value) {
-            anv(_Al, _Ptr, aqa(value));
+        internal static unsafe void ConstructContainerProxyBase(std.ProxyAllocatorBase* _Al, std._Container_proxy* _Ptr, std._Container_proxy* value) {
+            ConstructContainerProxyCore(_Al, _Ptr, ForwardContainerProxy(value));
         }
 
-        internal static unsafe std.ex** ForwardEntryPointerArg(std.ex** _Arg) {
+        internal static unsafe std.Entry** ForwardEntryPointerArg(std.Entry** _Arg) {
             return _Arg;
         }
 
-        internal static unsafe void ConstructEntryPointerBase(std.fd* _Al, std.ex** _Ptr, std.ex** value) {
-            asd(_Al, _Ptr, ForwardEntryPointerArg(value));
+        internal static unsafe void ConstructEntryPointerBase(std.EntryAllocatorBase* _Al, std.Entry** _Ptr, std.Entry** value) {
+            ConstructPointer(_Al, _Ptr, ForwardEntryPointerArg(value));
         }
 
-        internal static unsafe void DestroyEntryPointerCore(std.fd* self, std.ex** _Ptr) {
+        internal static unsafe void DestroyEntryPointerCore(std.EntryAllocatorBase* self, std.Entry** _Ptr) {
         }
 
         internal static void InitializeSquare() {
@@ -165,7 +165,7 @@
         }
 
         internal static unsafe bool IsZeroAt(FLAGS* flags, int i, int j) {
-            return *Pixel((dx*)flags, i, j) == 0;
+            return *Pixel((IntImage*)flags, i, j) == 0;
         }
 
         /// <summary>
@@ -175,30 +175,30 @@
             return *(int*)((byte*)flags + 16);
         }
 
-        internal static unsafe void DestroyMap(std.hx* self) {
-            atj((std.ic*)self);
+        internal static unsafe void DestroyMap(std.CoordMultimap* self) {
+            DestroyTree((std.CoordTree*)self);
         }
 
-        internal static unsafe void DestroyMapIterator(std.hy* self) {
-            DestroyMapConstIterator((std.hz*)self);
+        internal static unsafe void DestroyMapIterator(std.CoordMapIterator* self) {
+            DestroyMapConstIterator((std.CoordMapConstIterator*)self);
         }
 
-        internal static unsafe std.hy* AssignMapIterator(std.hy* self, std.hy* other) {
-            AssignMapConstIterator((std.hz*)self, (std.hz*)other);
+        internal static unsafe std.CoordMapIterator* AssignMapIterator(std.CoordMapIterator* self, std.CoordMapIterator* other) {
+            AssignMapConstIterator((std.CoordMapConstIterator*)self, (std.CoordMapConstIterator*)other);
             return self;
         }
 
-        internal static unsafe void DestroyMapConstIterator(std.hz* self) {
-            DestroyMapTreeIterator((std.ia*)self);
+        internal static unsafe void DestroyMapConstIterator(std.CoordMapConstIterator* self) {
+            DestroyMapTreeIterator((std.CoordTreeIterator*)self);
         }
 
-        internal static unsafe std.hz* AssignMapConstIterator(std.hz* self, std.hz* other) {
-            AssignMapTreeIterator((std.ia*)self, (std.ia*)other);
+        internal static unsafe std.CoordMapConstIterator* AssignMapConstIterator(std.CoordMapConstIterator* self, std.CoordMapConstIterator* other) {
+            AssignMapTreeIterator((std.CoordTreeIterator*)self, (std.CoordTreeIterator*)other);
             return self;
         }
 
-        internal static unsafe void DestroyMapTreeIterator(std.ia* self) {
-            DestroyMapIteratorBase((std.ib*)self);
+        internal static unsafe void DestroyMapTreeIterator(std.CoordTreeIterator* self) {
+            DestroyMapIteratorBase((std.CoordIteratorBase*)self);
         }
 
         /// <summary>
@@ -206,18 +206,18 @@
         /// either part leaves the iterator pointing at a different node or registration than its
         /// source.
         /// </summary>
-        internal static unsafe std.ia* AssignMapTreeIterator(std.ia* self, std.ia* other) {
-            AssignMapIteratorBase((std.ib*)self, (std.ib*)other);
+        internal static unsafe std.CoordTreeIterator* AssignMapTreeIterator(std.CoordTreeIterator* self, std.CoordTreeIterator* other) {
+            AssignMapIteratorBase((std.CoordIteratorBase*)self, (std.CoordIteratorBase*)other);
             *(int*)((byte*)self + 8) = *(int*)((byte*)other + 8);
             return self;
         }
 
-        internal static unsafe void DestroyMapIteratorBase(std.ib* self) {
-            ajj((std._Iterator_base12*)self);
+        internal static unsafe void DestroyMapIteratorBase(std.CoordIteratorBase* self) {
+            DestroyIterator((std._Iterator_base12*)self);
         }
 
-        internal static unsafe std.ib* AssignMapIteratorBase(std.ib* self, std.ib* other) {
-            aji((std._Iterator_base12*)self, (std._Iterator_base12*)other);
+        internal static unsafe std.CoordIteratorBase* AssignMapIteratorBase(std.CoordIteratorBase* self, std.CoordIteratorBase* other) {
+            AssignIterator((std._Iterator_base12*)self, (std._Iterator_base12*)other);
             return self;
         }
 
@@ -270,30 +270,30 @@
             }
         }
 
-        internal static unsafe std.hz* CopyMapConstIterator(std.hz* self, std.hz* other) {
-            ate((std.ia*)self, (std.ia*)other);
+        internal static unsafe std.CoordMapConstIterator* CopyMapConstIterator(std.CoordMapConstIterator* self, std.CoordMapConstIterator* other) {
+            ConstructMapTreeIterator((std.CoordTreeIterator*)self, (std.CoordTreeIterator*)other);
             return self;
         }
 
-        internal static unsafe std.ib* CopyMapIteratorBase(std.ib* self, std.ib* other) {
-            ajh((std._Iterator_base12*)self, (std._Iterator_base12*)other);
+        internal static unsafe std.CoordIteratorBase* CopyMapIteratorBase(std.CoordIteratorBase* self, std.CoordIteratorBase* other) {
+            ConstructIterator((std._Iterator_base12*)self, (std._Iterator_base12*)other);
             return self;
         }
 
-        internal static unsafe std.ie* DereferenceMapIterator(std.hy* self) {
-            return aum((std.hz*)self);
+        internal static unsafe std.CoordMapValue* DereferenceMapIterator(std.CoordMapIterator* self) {
+            return Dereference((std.CoordMapConstIterator*)self);
         }
 
-        internal static unsafe void DestroyTreeComp(std.ig* self) {
-            DestroyTreeAlloc((std.ih*)self);
+        internal static unsafe void DestroyTreeComp(std.CoordTreeComp* self) {
+            DestroyTreeAlloc((std.CoordTreeAlloc*)self);
         }
 
-        internal static unsafe void DestroyTreeAlloc(std.ih* self) {
-            aua((std.ik*)self);
+        internal static unsafe void DestroyTreeAlloc(std.CoordTreeAlloc* self) {
+            DestroyTreeVal((std.CoordTreeVal*)self);
         }
 
-        internal static unsafe std.ic* ConstructTree(std.ic* self, std.hv* _Parg, std.ii* _Al) {
-            ConstructTreeComp((std.ig*)self, _Parg, _Al);
+        internal static unsafe std.CoordTree* ConstructTree(std.CoordTree* self, std.FloatLess* _Parg, std.CoordMapAllocator* _Al) {
+            ConstructTreeComp((std.CoordTreeComp*)self, _Parg, _Al);
             return self;
         }
 
@@ -301,8 +301,8 @@
         /// The head node's left link holds the smallest node and its right link the largest. Its
         /// parent link is the root.
         /// </summary>
-        internal static unsafe std.ij** TreeLeftmost(std.ic* self) {
-            return NodeLeft(*(std.ij**)((byte*)self + 4));
+        internal static unsafe std.CoordNode** TreeLeftmost(std.CoordTree* self) {
+            return NodeLeft(*(std.CoordNode**)((byte*)self + 4));
         }
 
         /// <summary>
@@ -310,8 +310,8 @@
         /// left subtree becomes _Wherenode's right subtree. Ordering is preserved, and colours are
         /// left for the caller to fix.
         /// </summary>
-        internal static unsafe void RotateLeft(std.ic* self, std.ij* _Wherenode) {
-            std.ij* pivot = *NodeRight(_Wherenode);
+        internal static unsafe void RotateLeft(std.CoordTree* self, std.CoordNode* _Wherenode) {
+            std.CoordNode* pivot = *NodeRight(_Wherenode);
             *NodeRight(_Wherenode) = *NodeLeft(pivot);
             // Nil nodes share the head, so a parent pointer is written only into real nodes.
             // Writing into nil would corrupt the head's root link.
@@ -332,20 +332,20 @@
             *NodeParent(_Wherenode) = pivot;
         }
 
-        internal static unsafe std.ij** TreeRightmost(std.ic* self) {
-            return NodeRight(*(std.ij**)((byte*)self + 4));
+        internal static unsafe std.CoordNode** TreeRightmost(std.CoordTree* self) {
+            return NodeRight(*(std.CoordNode**)((byte*)self + 4));
         }
 
-        internal static unsafe std.ij** TreeRoot(std.ic* self) {
-            return NodeParent(*(std.ij**)((byte*)self + 4));
+        internal static unsafe std.CoordNode** TreeRoot(std.CoordTree* self) {
+            return NodeParent(*(std.CoordNode**)((byte*)self + 4));
         }
 
         /// <summary>
         /// Mirror image of RotateLeft. The left child is lifted, and its right subtree moves under
         /// _Wherenode's left.
         /// </summary>
-        internal static unsafe void RotateRight(std.ic* self, std.ij* _Wherenode) {
-            std.ij* pivot = *NodeLeft(_Wherenode);
+        internal static unsafe void RotateRight(std.CoordTree* self, std.CoordNode* _Wherenode) {
+            std.CoordNode* pivot = *NodeLeft(_Wherenode);
             *NodeLeft(_Wherenode) = *NodeRight(pivot);
             if (*NodeIsNil(*NodeRight(pivot)) == 0) {
                 *NodeParent(*NodeRight(pivot)) = _Wherenode;
@@ -362,51 +362,51 @@
             *NodeParent(_Wherenode) = pivot;
         }
 
-        internal static unsafe std.ii* ConstructNodeAllocator(std.ii* self) {
+        internal static unsafe std.CoordMapAllocator* ConstructNodeAllocator(std.CoordMapAllocator* self) {
             return self;
         }
 
-        internal static unsafe std.il* GetNodeAllocator(std.ik* self, std.il* result) {
+        internal static unsafe std.CoordNodeAllocator* GetNodeAllocator(std.CoordTreeVal* self, std.CoordNodeAllocator* result) {
             InitNodeAllocator(result);
             return result;
         }
 
-        internal static unsafe void DeallocateNode(std.il* self, std.ij* _Ptr, uint _Count) {
-            DeallocateNodeBase((std.ip*)self, _Ptr, _Count);
+        internal static unsafe void DeallocateNode(std.CoordNodeAllocator* self, std.CoordNode* _Ptr, uint _Count) {
+            DeallocateNodeBase((std.CoordNodeAllocatorBase*)self, _Ptr, _Count);
         }
 
         /// <summary>
         /// Node layout: left at 0, parent at 4, right at 8, a colour byte at 12, an is-nil byte at
         /// 13 and the value from 16. The int-keyed nodes use the same offsets.
         /// </summary>
-        internal static unsafe sbyte* NodeColor(std.ij* _Pnode) {
+        internal static unsafe sbyte* NodeColor(std.CoordNode* _Pnode) {
             return (sbyte*)((byte*)_Pnode + 12);
         }
 
-        internal static unsafe sbyte* NodeIsNil(std.ij* _Pnode) {
+        internal static unsafe sbyte* NodeIsNil(std.CoordNode* _Pnode) {
             return (sbyte*)((byte*)_Pnode + 13);
         }
 
-        internal static unsafe std.ij** NodeLeft(std.ij* _Pnode) {
-            return (std.ij**)_Pnode;
+        internal static unsafe std.CoordNode** NodeLeft(std.CoordNode* _Pnode) {
+            return (std.CoordNode**)_Pnode;
         }
 
-        internal static unsafe std.ij** NodeParent(std.ij* _Pnode) {
-            return (std.ij**)((byte*)_Pnode + 4);
+        internal static unsafe std.CoordNode** NodeParent(std.CoordNode* _Pnode) {
+            return (std.CoordNode**)((byte*)_Pnode + 4);
         }
 
-        internal static unsafe std.ij** NodeRight(std.ij* _Pnode) {
-            return (std.ij**)((byte*)_Pnode + 8);
+        internal static unsafe std.CoordNode** NodeRight(std.CoordNode* _Pnode) {
+            return (std.CoordNode**)((byte*)_Pnode + 8);
         }
 
         /// <summary>
         /// The stored value begins right after the 16-byte link, colour and nil header.
         /// </summary>
-        internal static unsafe std.ie* NodeValue(std.ij* _Pnode) {
-            return (std.ie*)((byte*)_Pnode + 16);
+        internal static unsafe std.CoordMapValue* NodeValue(std.CoordNode* _Pnode) {
+            return (std.CoordMapValue*)((byte*)_Pnode + 16);
         }
 
-        internal static unsafe std.ij* TreeMax(std.ij* _Pnode) {
+        internal static unsafe std.CoordNode* TreeMax(std.CoordNode* _Pnode) {
             // Expects a real node. It follows right links until the next child is nil and returns
             // the last real node reached.
             while (*NodeIsNil(*NodeRight(_Pnode)) == 0) {
@@ -418,23 +418,23 @@
         /// <summary>
         /// Expects a real node, and walks left links to the smallest key under it.
         /// </summary>
-        internal static unsafe std.ij* TreeMin(std.ij* _Pnode) {
+        internal static unsafe std.CoordNode* TreeMin(std.CoordNode* _Pnode) {
             while (*NodeIsNil(*NodeLeft(_Pnode)) == 0) {
                 _Pnode = *NodeLeft(_Pnode);
             }
             return _Pnode;
         }
 
-        internal static unsafe std.hy* ConstructMapIterator(std.hy* self, std.ij* _Pnode, std.io* _Plist) {
-            ConstructMapConstIterator((std.hz*)self, _Pnode, _Plist);
+        internal static unsafe std.CoordMapIterator* ConstructMapIterator(std.CoordMapIterator* self, std.CoordNode* _Pnode, std.CoordTreeContainer* _Plist) {
+            ConstructMapConstIterator((std.CoordMapConstIterator*)self, _Pnode, _Plist);
             return self;
         }
 
         /// <summary>
         /// The iterator's current node is kept at offset 8, after the base part.
         /// </summary>
-        internal static unsafe std.ij* GetIteratorNode(std.ia* self) {
-            return *(std.ij**)((byte*)self + 8);
+        internal static unsafe std.CoordNode* GetIteratorNode(std.CoordTreeIterator* self) {
+            return *(std.CoordNode**)((byte*)self + 8);
         }
 
         /// <summary>
@@ -444,29 +444,29 @@
             return *((byte*)self + 4) != 0;
         }
 
-        internal static unsafe void ReleaseTreeContainer(std.io* self) {
-            bvg((std._Container_base12*)self);
+        internal static unsafe void ReleaseTreeContainer(std.CoordTreeContainer* self) {
+            DestroyContainer((std._Container_base12*)self);
         }
 
-        internal static unsafe std.ig* ConstructTreeComp(std.ig* self, std.hv* unused, std.ii* _Al) {
-            ConstructTreeAlloc((std.ih*)self, _Al);
+        internal static unsafe std.CoordTreeComp* ConstructTreeComp(std.CoordTreeComp* self, std.FloatLess* unused, std.CoordMapAllocator* _Al) {
+            ConstructTreeAlloc((std.CoordTreeAlloc*)self, _Al);
             return self;
         }
 
-        internal static unsafe std.il* InitNodeAllocator(std.il* self) {
-            InitNodeAllocatorBase((std.ip*)self);
+        internal static unsafe std.CoordNodeAllocator* InitNodeAllocator(std.CoordNodeAllocator* self) {
+            InitNodeAllocatorBase((std.CoordNodeAllocatorBase*)self);
             return self;
         }
 
         /// <summary>
         /// The count is ignored because each node is released with a single delete.
         /// </summary>
-        internal static unsafe void DeallocateNodeBase(std.ip* self, std.ij* _Ptr, uint unused) {
+        internal static unsafe void DeallocateNodeBase(std.CoordNodeAllocatorBase* self, std.CoordNode* _Ptr, uint unused) {
             delete((void*)_Ptr);
         }
 
-        internal static unsafe std.hz* ConstructMapConstIterator(std.hz* self, std.ij* _Pnode, std.io* _Plist) {
-            ate((std.ia*)self, _Pnode, _Plist);
+        internal static unsafe std.CoordMapConstIterator* ConstructMapConstIterator(std.CoordMapConstIterator* self, std.CoordNode* _Pnode, std.CoordTreeContainer* _Plist) {
+            ConstructMapTreeIterator((std.CoordTreeIterator*)self, _Pnode, _Plist);
             return self;
         }
 
@@ -476,13 +476,13 @@
         /// node it stops on the head, whose is-nil byte is set. Starting on the head leaves the
         /// iterator unchanged.
         /// </summary>
-        internal static unsafe std.ia* IncrementTreeIterator(std.ia* self) {
-            std.ij** current = (std.ij**)((byte*)self + 8);
+        internal static unsafe std.CoordTreeIterator* IncrementTreeIterator(std.CoordTreeIterator* self) {
+            std.CoordNode** current = (std.CoordNode**)((byte*)self + 8);
             if (*NodeIsNil(*current) == 0) {
                 if (*NodeIsNil(*NodeRight(*current)) == 0) {
                     *current = TreeMin(*NodeRight(*current));
                 } else {
-                    std.ij* parent;
+                    std.CoordNode* parent;
                     while (true) {
                         parent = *NodeParent(*current);
                         // The loop must also stop at a nil parent. Without that check, climbing
@@ -499,44 +499,44 @@
         }
 
         /// <summary>
-        /// atx and avf run while the root pointer is still set; resetting it first would lose the
+        /// OrphanIterators and EraseSubtree run while the root pointer is still set; resetting it first would lose the
         /// nodes to be released. Afterwards root, leftmost and rightmost all point back to the
         /// head, which is the empty-tree state. The count at offset 8 is then zeroed.
         /// </summary>
-        internal static unsafe void ClearTree(std.ic* self) {
-            atx(self, self, null);
-            avf(self, *TreeRoot(self));
-            std.ij* head = *(std.ij**)((byte*)self + 4);
+        internal static unsafe void ClearTree(std.CoordTree* self) {
+            OrphanIterators(self, self, null);
+            EraseSubtree(self, *TreeRoot(self));
+            std.CoordNode* head = *(std.CoordNode**)((byte*)self + 4);
             *TreeRoot(self) = head;
             *TreeLeftmost(self) = head;
             *TreeRightmost(self) = head;
             *(int*)((byte*)self + 8) = 0;
         }
 
-        internal static unsafe std.ih* ConstructTreeAlloc(std.ih* self, std.ii* _Al) {
-            avg((std.ik*)self, _Al);
+        internal static unsafe std.CoordTreeAlloc* ConstructTreeAlloc(std.CoordTreeAlloc* self, std.CoordMapAllocator* _Al) {
+            ConstructTreeVal((std.CoordTreeVal*)self, _Al);
             return self;
         }
 
-        internal static unsafe std.ip* InitNodeAllocatorBase(std.ip* self) {
+        internal static unsafe std.CoordNodeAllocatorBase* InitNodeAllocatorBase(std.CoordNodeAllocatorBase* self) {
             return self;
         }
 
-        internal static unsafe bool MapConstIteratorNotEqual(std.hz* self, std.hz* _Right) {
-            return !ato(self, _Right);
+        internal static unsafe bool MapConstIteratorNotEqual(std.CoordMapConstIterator* self, std.CoordMapConstIterator* _Right) {
+            return !MapConstIteratorEquals(self, _Right);
         }
 
-        internal static unsafe std.ib* ConstructMapIteratorBase(std.ib* self) {
-            ajh((std._Iterator_base12*)self);
+        internal static unsafe std.CoordIteratorBase* ConstructMapIteratorBase(std.CoordIteratorBase* self) {
+            ConstructIterator((std._Iterator_base12*)self);
             return self;
         }
 
-        internal static unsafe std.ij* AllocateNodes(std.il* self, uint _Count) {
-            return AllocateNodesBase((std.ip*)self, _Count);
+        internal static unsafe std.CoordNode* AllocateNodes(std.CoordNodeAllocator* self, uint _Count) {
+            return AllocateNodesBase((std.CoordNodeAllocatorBase*)self, _Count);
         }
 
-        internal static unsafe std.ij* AllocateNodesBase(std.ip* self, uint _Count) {
-            return AllocateNodeArray(_Count, (std.ij*)null);
+        internal static unsafe std.CoordNode* AllocateNodesBase(std.CoordNodeAllocatorBase* self, uint _Count) {
+            return AllocateNodeArray(_Count, (std.CoordNode*)null);
         }
 
         /// <summary>
@@ -544,7 +544,7 @@
         /// The grid header holds width at offset 0, height at 4 and the cell pointer at 8. Cells
         /// are stored row by row, so the address is cells + (y*width + x)*12.
         /// </summary>
-        internal static unsafe std.hy* MirroredElementAt(iq* grid, int x, int y) {
+        internal static unsafe std.CoordMapIterator* MirroredElementAt(IteratorGrid* grid, int x, int y) {
             int width = *(int*)grid;
             int height = *(int*)((byte*)grid + 4);
             // The two sides reflect differently. Below zero the edge cell is not repeated (x=-1
@@ -562,40 +562,40 @@
                 y = height * 2 - y - 1;
             }
             byte* cells = *(byte**)((byte*)grid + 8);
-            return (std.hy*)(cells + y * width * 12 + x * 12);
+            return (std.CoordMapIterator*)(cells + y * width * 12 + x * 12);
         }
 
-        internal static unsafe std.ir* ConstructDistancePair(std.ir* self, float* _Val1, Coord* _Val2) {
-            ayj(self, ForwardFloat(_Val1), ForwardCoord(_Val2));
+        internal static unsafe std.DistancePair* ConstructDistancePair(std.DistancePair* self, float* _Val1, Coord* _Val2) {
+            ConstructPair(self, ForwardFloat(_Val1), ForwardCoord(_Val2));
             return self;
         }
 
-        internal static unsafe std.ie* ForwardMapValue(std.ie* _Val) {
+        internal static unsafe std.CoordMapValue* ForwardMapValue(std.CoordMapValue* _Val) {
             return _Val;
         }
 
-        internal static unsafe void DestroyMapValue(std.il* self, std.ie* _Ptr) {
-            DestroyMapValueBase((std.ip*)self, _Ptr);
+        internal static unsafe void DestroyMapValue(std.CoordNodeAllocator* self, std.CoordMapValue* _Ptr) {
+            DestroyMapValueBase((std.CoordNodeAllocatorBase*)self, _Ptr);
         }
 
-        internal static unsafe std.fj* ConvertNodeAllocator(std.fj* self, std.il* _Right) {
-            ConvertNodeAllocatorBase((std.eo*)self, (std.ip*)_Right);
+        internal static unsafe std.ProxyAllocator* ConvertNodeAllocator(std.ProxyAllocator* self, std.CoordNodeAllocator* _Right) {
+            ConvertNodeAllocatorBase((std.ProxyAllocatorBase*)self, (std.CoordNodeAllocatorBase*)_Right);
             return self;
         }
 
-        internal static unsafe std.ij** ForwardNodePointer(std.ij** _Val) {
+        internal static unsafe std.CoordNode** ForwardNodePointer(std.CoordNode** _Val) {
             return _Val;
         }
 
-        internal static unsafe void DestroyNodePointer(std.il* self, std.ij** _Ptr) {
-            DestroyNodePointerBase((std.ip*)self, _Ptr);
+        internal static unsafe void DestroyNodePointer(std.CoordNodeAllocator* self, std.CoordNode** _Ptr) {
+            DestroyNodePointerBase((std.CoordNodeAllocatorBase*)self, _Ptr);
         }
 
-        internal static unsafe void ConstructNodePointer(std.il* self, std.ij** _Ptr, std.ij** value) {
-            ConstructNodePointerBase((std.ip*)self, _Ptr, ForwardNodePointerArg(value));
+        internal static unsafe void ConstructNodePointer(std.CoordNodeAllocator* self, std.CoordNode** _Ptr, std.CoordNode** value) {
+            ConstructNodePointerBase((std.CoordNodeAllocatorBase*)self, _Ptr, ForwardNodePointerArg(value));
         }
 
-        internal static unsafe std.ij* AllocateNodeArray(uint _Count, std.ij* unused) {
+        internal static unsafe std.CoordNode* AllocateNodeArray(uint _Count, std.CoordNode* unused) {
             void* memory = null;
             if (_Count != 0u) {
                 // 153391689 is 4294967295/28 rounded down, so 28*count cannot wrap. The 28 bytes
@@ -604,81 +604,81 @@
                     memory = @new(_Count * 28u);
                 }
                 if (memory == null) {
-                    bvr();
+                    ThrowBadAlloc();
                 }
             }
-            return (std.ij*)memory;
+            return (std.CoordNode*)memory;
         }
 
-        internal static unsafe void DestroyIntMapIterator(std.it* self) {
-            DestroyIntMapConstIterator((std.iv*)self);
+        internal static unsafe void DestroyIntMapIterator(std.IntMapIterator* self) {
+            DestroyIntMapConstIterator((std.IntMapConstIterator*)self);
         }
 
-        internal static unsafe void DestroyMapIteratorWrapper(std.iu* self) {
-            DestroyMapIterator((std.hy*)self);
+        internal static unsafe void DestroyMapIteratorWrapper(std.CoordMapIteratorWrapper* self) {
+            DestroyMapIterator((std.CoordMapIterator*)self);
         }
 
-        internal static unsafe std.hy* CopyMapIterator(std.hy* self, std.hy* other) {
-            CopyMapConstIterator((std.hz*)self, (std.hz*)other);
+        internal static unsafe std.CoordMapIterator* CopyMapIterator(std.CoordMapIterator* self, std.CoordMapIterator* other) {
+            CopyMapConstIterator((std.CoordMapConstIterator*)self, (std.CoordMapConstIterator*)other);
             return self;
         }
 
-        internal static unsafe void DestroyIntMapConstIterator(std.iv* self) {
-            DestroyIntMapTreeIterator((std.iw*)self);
+        internal static unsafe void DestroyIntMapConstIterator(std.IntMapConstIterator* self) {
+            DestroyIntMapTreeIterator((std.IntTreeIterator*)self);
         }
 
-        internal static unsafe void DestroyIntMapTreeIterator(std.iw* self) {
-            DestroyIntMapIteratorBase((std.ix*)self);
+        internal static unsafe void DestroyIntMapTreeIterator(std.IntTreeIterator* self) {
+            DestroyIntMapIteratorBase((std.IntIteratorBase*)self);
         }
 
-        internal static unsafe void DestroyIntMapIteratorBase(std.ix* self) {
-            ajj((std._Iterator_base12*)self);
+        internal static unsafe void DestroyIntMapIteratorBase(std.IntIteratorBase* self) {
+            DestroyIterator((std._Iterator_base12*)self);
         }
 
-        internal static unsafe std.hy* ConstructMapIterator(std.hy* self) {
-            ConstructMapConstIterator((std.hz*)self);
+        internal static unsafe std.CoordMapIterator* ConstructMapIterator(std.CoordMapIterator* self) {
+            ConstructMapConstIterator((std.CoordMapConstIterator*)self);
             return self;
         }
 
-        internal static unsafe std.iz* DereferenceIntMapIterator(std.it* self) {
-            return axb((std.iv*)self);
+        internal static unsafe std.IntMapValue* DereferenceIntMapIterator(std.IntMapIterator* self) {
+            return Dereference((std.IntMapConstIterator*)self);
         }
 
-        internal static unsafe bool IntMapConstIteratorNotEqual(std.iv* self, std.iv* _Right) {
-            return !axc(self, _Right);
+        internal static unsafe bool IntMapConstIteratorNotEqual(std.IntMapConstIterator* self, std.IntMapConstIterator* _Right) {
+            return !IntMapConstIteratorEquals(self, _Right);
         }
 
-        internal static unsafe std.it* CopyIntMapIterator(std.it* self, std.it* other) {
-            CopyIntMapConstIterator((std.iv*)self, (std.iv*)other);
+        internal static unsafe std.IntMapIterator* CopyIntMapIterator(std.IntMapIterator* self, std.IntMapIterator* other) {
+            CopyIntMapConstIterator((std.IntMapConstIterator*)self, (std.IntMapConstIterator*)other);
             return self;
         }
 
-        internal static unsafe std.iv* CopyIntMapConstIterator(std.iv* self, std.iv* other) {
-            awx((std.iw*)self, (std.iw*)other);
+        internal static unsafe std.IntMapConstIterator* CopyIntMapConstIterator(std.IntMapConstIterator* self, std.IntMapConstIterator* other) {
+            ConstructIntMapTreeIterator((std.IntTreeIterator*)self, (std.IntTreeIterator*)other);
             return self;
         }
 
-        internal static unsafe std.ix* CopyIntMapIteratorBase(std.ix* self, std.ix* other) {
-            ajh((std._Iterator_base12*)self, (std._Iterator_base12*)other);
+        internal static unsafe std.IntIteratorBase* CopyIntMapIteratorBase(std.IntIteratorBase* self, std.IntIteratorBase* other) {
+            ConstructIterator((std._Iterator_base12*)self, (std._Iterator_base12*)other);
             return self;
         }
 
-        internal static unsafe std.jb** IntTreeLeftmost(std.iy* self) {
-            return IntNodeLeft(*(std.jb**)((byte*)self + 4));
+        internal static unsafe std.IntNode** IntTreeLeftmost(std.IntTree* self) {
+            return IntNodeLeft(*(std.IntNode**)((byte*)self + 4));
         }
 
-        internal static unsafe std.hz* ConstructMapConstIterator(std.hz* self) {
-            ate((std.ia*)self);
+        internal static unsafe std.CoordMapConstIterator* ConstructMapConstIterator(std.CoordMapConstIterator* self) {
+            ConstructMapTreeIterator((std.CoordTreeIterator*)self);
             return self;
         }
 
-        internal static unsafe std.it* ConstructIntMapIterator(std.it* self, std.jb* _Pnode, std.jc* _Plist) {
-            ConstructIntMapConstIterator((std.iv*)self, _Pnode, _Plist);
+        internal static unsafe std.IntMapIterator* ConstructIntMapIterator(std.IntMapIterator* self, std.IntNode* _Pnode, std.IntTreeContainer* _Plist) {
+            ConstructIntMapConstIterator((std.IntMapConstIterator*)self, _Pnode, _Plist);
             return self;
         }
 
-        internal static unsafe std.it* ConstructIntMapIterator(std.it* self) {
-            axh((std.iv*)self);
+        internal static unsafe std.IntMapIterator* ConstructIntMapIterator(std.IntMapIterator* self) {
+            ConstructIntMapConstIterator((std.IntMapConstIterator*)self);
             return self;
         }
 
@@ -686,26 +686,26 @@
         /// Same reset sequence as ClearTree for the int-keyed tree: release the nodes through the
         /// root first, then point all three head links at the head and zero the count.
         /// </summary>
-        internal static unsafe void ClearIntTree(std.iy* self) {
-            axn(self, self, null);
-            axi(self, *IntTreeRoot(self));
-            std.jb* head = *(std.jb**)((byte*)self + 4);
+        internal static unsafe void ClearIntTree(std.IntTree* self) {
+            OrphanIterators(self, self, null);
+            EraseSubtree(self, *IntTreeRoot(self));
+            std.IntNode* head = *(std.IntNode**)((byte*)self + 4);
             *IntTreeRoot(self) = head;
             *IntTreeLeftmost(self) = head;
             *IntTreeRightmost(self) = head;
             *(int*)((byte*)self + 8) = 0;
         }
 
-        internal static unsafe std.jb** IntNodeLeft(std.jb* _Pnode) {
-            return (std.jb**)_Pnode;
+        internal static unsafe std.IntNode** IntNodeLeft(std.IntNode* _Pnode) {
+            return (std.IntNode**)_Pnode;
         }
 
-        internal static unsafe std.iz* IntNodeValue(std.jb* _Pnode) {
-            return (std.iz*)((byte*)_Pnode + 16);
+        internal static unsafe std.IntMapValue* IntNodeValue(std.IntNode* _Pnode) {
+            return (std.IntMapValue*)((byte*)_Pnode + 16);
         }
 
-        internal static unsafe std.iv* ConstructIntMapConstIterator(std.iv* self, std.jb* _Pnode, std.jc* _Plist) {
-            awx((std.iw*)self, _Pnode, _Plist);
+        internal static unsafe std.IntMapConstIterator* ConstructIntMapConstIterator(std.IntMapConstIterator* self, std.IntNode* _Pnode, std.IntTreeContainer* _Plist) {
+            ConstructIntMapTreeIterator((std.IntTreeIterator*)self, _Pnode, _Plist);
             return self;
         }
 
@@ -713,8 +713,8 @@
         /// Same rotation as RotateLeft, applied to the int-keyed tree, which uses the same link
         /// offsets.
         /// </summary>
-        internal static unsafe void IntTreeRotateLeft(std.iy* self, std.jb* _Wherenode) {
-            std.jb* pivot = *IntNodeRight(_Wherenode);
+        internal static unsafe void IntTreeRotateLeft(std.IntTree* self, std.IntNode* _Wherenode) {
+            std.IntNode* pivot = *IntNodeRight(_Wherenode);
             *IntNodeRight(_Wherenode) = *IntNodeLeft(pivot);
             if (*IntNodeIsNil(*IntNodeLeft(pivot)) == 0) {
                 *IntNodeParent(*IntNodeLeft(pivot)) = _Wherenode;
@@ -731,19 +731,19 @@
             *IntNodeParent(_Wherenode) = pivot;
         }
 
-        internal static unsafe std.jb** IntTreeRightmost(std.iy* self) {
-            return IntNodeRight(*(std.jb**)((byte*)self + 4));
+        internal static unsafe std.IntNode** IntTreeRightmost(std.IntTree* self) {
+            return IntNodeRight(*(std.IntNode**)((byte*)self + 4));
         }
 
-        internal static unsafe std.jb** IntTreeRoot(std.iy* self) {
-            return IntNodeParent(*(std.jb**)((byte*)self + 4));
+        internal static unsafe std.IntNode** IntTreeRoot(std.IntTree* self) {
+            return IntNodeParent(*(std.IntNode**)((byte*)self + 4));
         }
 
         /// <summary>
         /// Same rotation as RotateRight, applied to the int-keyed tree.
         /// </summary>
-        internal static unsafe void IntTreeRotateRight(std.iy* self, std.jb* _Wherenode) {
-            std.jb* pivot = *IntNodeLeft(_Wherenode);
+        internal static unsafe void IntTreeRotateRight(std.IntTree* self, std.IntNode* _Wherenode) {
+            std.IntNode* pivot = *IntNodeLeft(_Wherenode);
             *IntNodeLeft(_Wherenode) = *IntNodeRight(pivot);
             if (*IntNodeIsNil(*IntNodeRight(pivot)) == 0) {
                 *IntNodeParent(*IntNodeRight(pivot)) = _Wherenode;
@@ -760,47 +760,47 @@
             *IntNodeParent(_Wherenode) = pivot;
         }
 
-        internal static unsafe int* IntTreeNodeKey(std.iy* self, std.jb* _Pnode) {
+        internal static unsafe int* IntTreeNodeKey(std.IntTree* self, std.IntNode* _Pnode) {
             return IntTreeKeyOf(self, IntNodeValue(_Pnode));
         }
 
-        internal static unsafe std.bj* GetIntTreeKeyCompare(std.jd* self, std.bj* result) {
+        internal static unsafe std.IntLess* GetIntTreeKeyCompare(std.IntTreeComp* self, std.IntLess* result) {
             return result;
         }
 
-        internal static unsafe std.jf* GetIntNodeAllocator(std.je* self, std.jf* result) {
+        internal static unsafe std.IntNodeAllocator* GetIntNodeAllocator(std.IntTreeVal* self, std.IntNodeAllocator* result) {
             InitIntNodeAllocator(result);
             return result;
         }
 
-        internal static unsafe void DeallocateIntNode(std.jf* self, std.jb* _Ptr, uint _Count) {
-            DeallocateIntNodeBase((std.jh*)self, _Ptr, _Count);
+        internal static unsafe void DeallocateIntNode(std.IntNodeAllocator* self, std.IntNode* _Ptr, uint _Count) {
+            DeallocateIntNodeBase((std.IntNodeAllocatorBase*)self, _Ptr, _Count);
         }
 
-        internal static unsafe sbyte* IntNodeColor(std.jb* _Pnode) {
+        internal static unsafe sbyte* IntNodeColor(std.IntNode* _Pnode) {
             return (sbyte*)((byte*)_Pnode + 12);
         }
 
-        internal static unsafe sbyte* IntNodeIsNil(std.jb* _Pnode) {
+        internal static unsafe sbyte* IntNodeIsNil(std.IntNode* _Pnode) {
             return (sbyte*)((byte*)_Pnode + 13);
         }
 
-        internal static unsafe std.jb** IntNodeParent(std.jb* _Pnode) {
-            return (std.jb**)((byte*)_Pnode + 4);
+        internal static unsafe std.IntNode** IntNodeParent(std.IntNode* _Pnode) {
+            return (std.IntNode**)((byte*)_Pnode + 4);
         }
 
-        internal static unsafe std.jb** IntNodeRight(std.jb* _Pnode) {
-            return (std.jb**)((byte*)_Pnode + 8);
+        internal static unsafe std.IntNode** IntNodeRight(std.IntNode* _Pnode) {
+            return (std.IntNode**)((byte*)_Pnode + 8);
         }
 
-        internal static unsafe std.jb* IntTreeMax(std.jb* _Pnode) {
+        internal static unsafe std.IntNode* IntTreeMax(std.IntNode* _Pnode) {
             while (*IntNodeIsNil(*IntNodeRight(_Pnode)) == 0) {
                 _Pnode = *IntNodeRight(_Pnode);
             }
             return _Pnode;
         }
 
-        internal static unsafe std.jb* IntTreeMin(std.jb* _Pnode) {
+        internal static unsafe std.IntNode* IntTreeMin(std.IntNode* _Pnode) {
             while (*IntNodeIsNil(*IntNodeLeft(_Pnode)) == 0) {
                 _Pnode = *IntNodeLeft(_Pnode);
             }
@@ -810,13 +810,13 @@
         /// <summary>
         /// Same successor step as IncrementTreeIterator, for the int-keyed tree.
         /// </summary>
-        internal static unsafe std.iw* IncrementIntTreeIterator(std.iw* self) {
-            std.jb** current = (std.jb**)((byte*)self + 8);
+        internal static unsafe std.IntTreeIterator* IncrementIntTreeIterator(std.IntTreeIterator* self) {
+            std.IntNode** current = (std.IntNode**)((byte*)self + 8);
             if (*IntNodeIsNil(*current) == 0) {
                 if (*IntNodeIsNil(*IntNodeRight(*current)) == 0) {
                     *current = IntTreeMin(*IntNodeRight(*current));
                 } else {
-                    std.jb* parent;
+                    std.IntNode* parent;
                     while (true) {
                         parent = *IntNodeParent(*current);
                         if (*IntNodeIsNil(parent) != 0 || *current != *IntNodeRight(parent)) {
@@ -830,32 +830,32 @@
             return self;
         }
 
-        internal static unsafe std.jb* GetIntIteratorNode(std.iw* self) {
-            return *(std.jb**)((byte*)self + 8);
+        internal static unsafe std.IntNode* GetIntIteratorNode(std.IntTreeIterator* self) {
+            return *(std.IntNode**)((byte*)self + 8);
         }
 
-        internal static unsafe std.ix* ConstructIntMapIteratorBase(std.ix* self) {
-            ajh((std._Iterator_base12*)self);
+        internal static unsafe std.IntIteratorBase* ConstructIntMapIteratorBase(std.IntIteratorBase* self) {
+            ConstructIterator((std._Iterator_base12*)self);
             return self;
         }
 
-        internal static unsafe int* IntTreeKeyOf(std.iy* self, std.iz* _Val) {
+        internal static unsafe int* IntTreeKeyOf(std.IntTree* self, std.IntMapValue* _Val) {
             return IntMapValueKey(_Val);
         }
 
-        internal static unsafe std.jf* InitIntNodeAllocator(std.jf* self) {
-            InitIntNodeAllocatorBase((std.jh*)self);
+        internal static unsafe std.IntNodeAllocator* InitIntNodeAllocator(std.IntNodeAllocator* self) {
+            InitIntNodeAllocatorBase((std.IntNodeAllocatorBase*)self);
             return self;
         }
 
         /// <summary>
         /// The count is ignored here too, and each node is freed with delete.
         /// </summary>
-        internal static unsafe void DeallocateIntNodeBase(std.jh* self, std.jb* _Ptr, uint unused) {
+        internal static unsafe void DeallocateIntNodeBase(std.IntNodeAllocatorBase* self, std.IntNode* _Ptr, uint unused) {
             delete((void*)_Ptr);
         }
 
-        internal static unsafe std.jh* InitIntNodeAllocatorBase(std.jh* self) {
+        internal static unsafe std.IntNodeAllocatorBase* InitIntNodeAllocatorBase(std.IntNodeAllocatorBase* self) {
             return self;
         }
 
@@ -867,125 +867,125 @@
             return _Arg;
         }
 
-        internal static unsafe std.ie* ForwardMapValueArg(std.ie* _Arg) {
+        internal static unsafe std.CoordMapValue* ForwardMapValueArg(std.CoordMapValue* _Arg) {
             return _Arg;
         }
 
-        internal static unsafe std.ir* ForwardDistancePair(std.ir* _Arg) {
+        internal static unsafe std.DistancePair* ForwardDistancePair(std.DistancePair* _Arg) {
             return _Arg;
         }
 
-        internal static unsafe void DestroyMapValueBase(std.ip* _Al, std.ie* _Ptr) {
+        internal static unsafe void DestroyMapValueBase(std.CoordNodeAllocatorBase* _Al, std.CoordMapValue* _Ptr) {
             DestroyMapValueCore(_Al, _Ptr);
         }
 
-        internal static unsafe std.eo* ConvertNodeAllocatorBase(std.eo* self, std.ip* other) {
+        internal static unsafe std.ProxyAllocatorBase* ConvertNodeAllocatorBase(std.ProxyAllocatorBase* self, std.CoordNodeAllocatorBase* other) {
             return self;
         }
 
-        internal static unsafe void DestroyNodePointerBase(std.ip* _Al, std.ij** _Ptr) {
+        internal static unsafe void DestroyNodePointerBase(std.CoordNodeAllocatorBase* _Al, std.CoordNode** _Ptr) {
             DestroyNodePointerCore(_Al, _Ptr);
         }
 
-        internal static unsafe std.ij** ForwardNodePointerArg(std.ij** _Arg) {
+        internal static unsafe std.CoordNode** ForwardNodePointerArg(std.CoordNode** _Arg) {
             return _Arg;
         }
 
-        internal static unsafe void ConstructNodePointerBase(std.ip* _Al, std.ij** _Ptr, std.ij** value) {
-            azw(_Al, _Ptr, ForwardNodePointerArg(value));
+        internal static unsafe void ConstructNodePointerBase(std.CoordNodeAllocatorBase* _Al, std.CoordNode** _Ptr, std.CoordNode** value) {
+            ConstructPointer(_Al, _Ptr, ForwardNodePointerArg(value));
         }
 
-        internal static unsafe std.iz* ForwardIntMapValue(std.iz* _Val) {
+        internal static unsafe std.IntMapValue* ForwardIntMapValue(std.IntMapValue* _Val) {
             return _Val;
         }
 
-        internal static unsafe void DestroyIntMapValue(std.jf* self, std.iz* _Ptr) {
-            DestroyIntMapValueBase((std.jh*)self, _Ptr);
+        internal static unsafe void DestroyIntMapValue(std.IntNodeAllocator* self, std.IntMapValue* _Ptr) {
+            DestroyIntMapValueBase((std.IntNodeAllocatorBase*)self, _Ptr);
         }
 
         /// <summary>
         /// The int key sits at the very start of the stored value, so the value pointer doubles as
         /// the key pointer.
         /// </summary>
-        internal static unsafe int* IntMapValueKey(std.iz* _Val) {
+        internal static unsafe int* IntMapValueKey(std.IntMapValue* _Val) {
             return (int*)_Val;
         }
 
-        internal static unsafe void DestroyIntMap(std.jk* self) {
-            ayz((std.iy*)self);
+        internal static unsafe void DestroyIntMap(std.IntMap* self) {
+            DestroyTree((std.IntTree*)self);
         }
 
-        internal static unsafe void DestroyIntTreeComp(std.jd* self) {
-            DestroyIntTreeAlloc((std.jl*)self);
+        internal static unsafe void DestroyIntTreeComp(std.IntTreeComp* self) {
+            DestroyIntTreeAlloc((std.IntTreeAlloc*)self);
         }
 
-        internal static unsafe void DestroyIntTreeAlloc(std.jl* self) {
-            azf((std.je*)self);
+        internal static unsafe void DestroyIntTreeAlloc(std.IntTreeAlloc* self) {
+            DestroyTreeVal((std.IntTreeVal*)self);
         }
 
-        internal static unsafe std.iy* ConstructIntTree(std.iy* self, std.bj* _Parg, std.jm* _Al) {
-            ConstructIntTreeComp((std.jd*)self, _Parg, _Al);
+        internal static unsafe std.IntTree* ConstructIntTree(std.IntTree* self, std.IntLess* _Parg, std.IntMapAllocator* _Al) {
+            ConstructIntTreeComp((std.IntTreeComp*)self, _Parg, _Al);
             return self;
         }
 
-        internal static unsafe std.jm* ConstructIntTreeAllocator(std.jm* self) {
+        internal static unsafe std.IntMapAllocator* ConstructIntTreeAllocator(std.IntMapAllocator* self) {
             return self;
         }
 
-        internal static unsafe void ReleaseIntTreeContainer(std.jc* self) {
-            bvg((std._Container_base12*)self);
+        internal static unsafe void ReleaseIntTreeContainer(std.IntTreeContainer* self) {
+            DestroyContainer((std._Container_base12*)self);
         }
 
-        internal static unsafe std.jd* ConstructIntTreeComp(std.jd* self, std.bj* unused, std.jm* _Al) {
-            ConstructIntTreeAlloc((std.jl*)self, _Al);
+        internal static unsafe std.IntTreeComp* ConstructIntTreeComp(std.IntTreeComp* self, std.IntLess* unused, std.IntMapAllocator* _Al) {
+            ConstructIntTreeAlloc((std.IntTreeAlloc*)self, _Al);
             return self;
         }
 
-        internal static unsafe std.jl* ConstructIntTreeAlloc(std.jl* self, std.jm* _Al) {
-            azl((std.je*)self, _Al);
+        internal static unsafe std.IntTreeAlloc* ConstructIntTreeAlloc(std.IntTreeAlloc* self, std.IntMapAllocator* _Al) {
+            ConstructTreeVal((std.IntTreeVal*)self, _Al);
             return self;
         }
 
-        internal static unsafe std.jb* AllocateIntNodes(std.jf* self, uint _Count) {
-            return AllocateIntNodesBase((std.jh*)self, _Count);
+        internal static unsafe std.IntNode* AllocateIntNodes(std.IntNodeAllocator* self, uint _Count) {
+            return AllocateIntNodesBase((std.IntNodeAllocatorBase*)self, _Count);
         }
 
-        internal static unsafe std.jb* AllocateIntNodesBase(std.jh* self, uint _Count) {
+        internal static unsafe std.IntNode* AllocateIntNodesBase(std.IntNodeAllocatorBase* self, uint _Count) {
             return AllocateIntNodeArray(_Count, null);
         }
 
-        internal static unsafe void DestroyMapValueCore(std.ip* self, std.ie* _Ptr) {
+        internal static unsafe void DestroyMapValueCore(std.CoordNodeAllocatorBase* self, std.CoordMapValue* _Ptr) {
         }
 
-        internal static unsafe void DestroyNodePointerCore(std.ip* self, std.ij** _Ptr) {
+        internal static unsafe void DestroyNodePointerCore(std.CoordNodeAllocatorBase* self, std.CoordNode** _Ptr) {
         }
 
-        internal static unsafe void DestroyIntMapValueBase(std.jh* _Al, std.iz* _Ptr) {
+        internal static unsafe void DestroyIntMapValueBase(std.IntNodeAllocatorBase* _Al, std.IntMapValue* _Ptr) {
             Destroy(_Al, _Ptr);
         }
 
-        internal static unsafe std.it* ForwardIntMapIterator(std.it* _Arg) {
+        internal static unsafe std.IntMapIterator* ForwardIntMapIterator(std.IntMapIterator* _Arg) {
             return _Arg;
         }
 
-        internal static unsafe std.fj* ConvertIntNodeAllocator(std.fj* self, std.jf* _Right) {
-            ConstructAllocator((std.eo*)self, (std.jh*)_Right);
+        internal static unsafe std.ProxyAllocator* ConvertIntNodeAllocator(std.ProxyAllocator* self, std.IntNodeAllocator* _Right) {
+            ConstructAllocator((std.ProxyAllocatorBase*)self, (std.IntNodeAllocatorBase*)_Right);
             return self;
         }
 
-        internal static unsafe std.jb** ForwardIntNodePointer(std.jb** _Val) {
+        internal static unsafe std.IntNode** ForwardIntNodePointer(std.IntNode** _Val) {
             return _Val;
         }
 
-        internal static unsafe void DestroyIntNodePointer(std.jf* self, std.jb** _Ptr) {
-            Destroy((std.jh*)self, _Ptr);
+        internal static unsafe void DestroyIntNodePointer(std.IntNodeAllocator* self, std.IntNode** _Ptr) {
+            Destroy((std.IntNodeAllocatorBase*)self, _Ptr);
         }
 
-        internal static unsafe void ConstructIntNodePointer(std.jf* self, std.jb** _Ptr, std.jb** value) {
-            Construct((std.jh*)self, _Ptr, Forward(value));
+        internal static unsafe void ConstructIntNodePointer(std.IntNodeAllocator* self, std.IntNode** _Ptr, std.IntNode** value) {
+            Construct((std.IntNodeAllocatorBase*)self, _Ptr, Forward(value));
         }
 
-        internal static unsafe std.jb* AllocateIntNodeArray(uint _Count, std.jb* unused) {
+        internal static unsafe std.IntNode* AllocateIntNodeArray(uint _Count, std.IntNode* unused) {
             void* memory = null;
             if (_Count != 0u) {
                 // Same limit as the 24-byte entry array: 178956970*24 stays within uint range.
@@ -993,26 +993,26 @@
                     memory = @new(_Count * 24u);
                 }
                 if (memory == null) {
-                    bvr();
+                    ThrowBadAlloc();
                 }
             }
-            return (std.jb*)memory;
+            return (std.IntNode*)memory;
         }
 
-        internal static unsafe float* MapKeyOf(std.ic* self, std.ie* _Val) {
+        internal static unsafe float* MapKeyOf(std.CoordTree* self, std.CoordMapValue* _Val) {
             return KeyOf(_Val);
         }
 
-        internal static unsafe float* MapNodeKey(std.ic* self, std.ij* _Pnode) {
+        internal static unsafe float* MapNodeKey(std.CoordTree* self, std.CoordNode* _Pnode) {
             return MapKeyOf(self, NodeValue(_Pnode));
         }
 
-        internal static unsafe std.hv* GetMapKeyCompare(std.ig* self, std.hv* result) {
+        internal static unsafe std.FloatLess* GetMapKeyCompare(std.CoordTreeComp* self, std.FloatLess* result) {
             return result;
         }
 
-        internal static unsafe std.hy* IncrementMapIterator(std.hy* self) {
-            ban((std.hz*)self);
+        internal static unsafe std.CoordMapIterator* IncrementMapIterator(std.CoordMapIterator* self) {
+            IncrementMapConstIterator((std.CoordMapConstIterator*)self);
             return self;
         }
     }

@@ -22,8 +22,8 @@ internal unsafe partial class Module1
     [DllImport("msvcrt.dll", EntryPoint = "funlockfile", CallingConvention = CallingConvention.Cdecl)] internal static extern void _unlock_file(_iobuf* file);
 
     // std::string::npos, the filebuf's initial conversion state, and the DllMain reason (none).
-    internal static uint sx = uint.MaxValue;
-    internal static int afc = 0;
+    internal static uint npos = uint.MaxValue;
+    internal static int initialState = 0;
     internal static uint __native_dllmain_reason = uint.MaxValue;
 
     internal static void* @new(uint size)
@@ -39,20 +39,20 @@ internal unsafe partial class Module1
     /// <summary>
     /// new[] of a field buffer: a failed allocation throws.
     /// </summary>
-    internal static void* bvk(uint size)
+    internal static void* NewArray(uint size)
     {
         void* memory = malloc(size);
         if (memory == null)
-            bvr();
+            ThrowBadAlloc();
         return memory;
     }
 
-    internal static void bvj(int address)
+    internal static void DeleteArray(int address)
     {
         free((void*) address);
     }
 
-    internal static void bvr()
+    internal static void ThrowBadAlloc()
     {
         throw new OutOfMemoryException("bad allocation");
     }

@@ -1,39 +1,39 @@
 // Stand-in for the pieces of the C++ library's streams that the program was compiled with. The
-// streambuf (dd) keeps pointers to its get and put pointers: first 12 and 16, next 28 and 32,
-// count 44 and 48, with its own pointers at 4, 8, 20, 24, 36 and 40. An istream (cr) finds its
+// streambuf keeps pointers to its get and put pointers: first 12 and 16, next 28 and 32,
+// count 44 and 48, with its own pointers at 4, 8, 20, 24, 36 and 40. An istream finds its
 // basic_ios through the offset its vbptr names; the basic_ios holds its state at 8 and its
 // streambuf at 56. No virtual dispatch and no locale machinery: the char codecvt converts nothing.
 using std;
 
 internal unsafe partial class Module1
 {
-    internal static sbyte* bxc(dd* buf)
+    internal static sbyte* Eback(basic_streambuf* buf)
     {
         return **(sbyte***) ((byte*) buf + 12);
     }
 
-    internal static sbyte* bxd(dd* buf)
+    internal static sbyte* Egptr(basic_streambuf* buf)
     {
         return **(sbyte***) ((byte*) buf + 28) + **(int**) ((byte*) buf + 44);
     }
 
-    internal static void bxk(dd* buf, sbyte* _First, sbyte* _Next, sbyte* _Last)
+    internal static void Setg(basic_streambuf* buf, sbyte* _First, sbyte* _Next, sbyte* _Last)
     {
         **(sbyte***) ((byte*) buf + 12) = _First;
         **(sbyte***) ((byte*) buf + 28) = _Next;
         **(int**) ((byte*) buf + 44) = (int) (_Last - _Next);
     }
 
-    internal static void bxl(dd* buf)
+    internal static void InitStreambuf(basic_streambuf* buf)
     {
-        bxl(buf, (sbyte**) ((byte*) buf + 4), (sbyte**) ((byte*) buf + 20), (int*) ((byte*) buf + 36), (sbyte**) ((byte*) buf + 8), (sbyte**) ((byte*) buf + 24), (int*) ((byte*) buf + 40));
-        bxk(buf, null, null, null);
+        InitStreambuf(buf, (sbyte**) ((byte*) buf + 4), (sbyte**) ((byte*) buf + 20), (int*) ((byte*) buf + 36), (sbyte**) ((byte*) buf + 8), (sbyte**) ((byte*) buf + 24), (int*) ((byte*) buf + 40));
+        Setg(buf, null, null, null);
         **(sbyte***) ((byte*) buf + 16) = null;
         **(sbyte***) ((byte*) buf + 32) = null;
         **(int**) ((byte*) buf + 48) = 0;
     }
 
-    internal static void bxl(dd* buf, sbyte** _Gf, sbyte** _Gn, int* _Gc, sbyte** _Pf, sbyte** _Pn, int* _Pc)
+    internal static void InitStreambuf(basic_streambuf* buf, sbyte** _Gf, sbyte** _Gn, int* _Gc, sbyte** _Pf, sbyte** _Pn, int* _Pc)
     {
         *(sbyte***) ((byte*) buf + 12) = _Gf;
         *(sbyte***) ((byte*) buf + 16) = _Pf;
@@ -43,12 +43,12 @@ internal unsafe partial class Module1
         *(int**) ((byte*) buf + 48) = _Pc;
     }
 
-    internal static bool bwm(codecvt_base* self)
+    internal static bool AlwaysNoconv(codecvt_base* self)
     {
         return true;
     }
 
-    internal static dc* brh(locale* _Loc)
+    internal static codecvt* UseCodecvt(locale* _Loc)
     {
         return null;
     }
@@ -56,23 +56,23 @@ internal unsafe partial class Module1
     /// <summary>
     /// With no conversion there is no shift state to write back.
     /// </summary>
-    internal static bool bqe(mt* buf)
+    internal static bool EndWrite(basic_filebuf* buf)
     {
         *((sbyte*) buf + 69) = 0;
         return true;
     }
 
-    internal static void bkp(cr._Sentry_base* self)
+    internal static void DestroySentryBase(basic_istream._Sentry_base* self)
     {
     }
 
     /// <summary>
     /// Takes one char from the get area; an empty one sets eof and fail.
     /// </summary>
-    internal static cr* brt(cr* _Istr, sbyte* _Ch)
+    internal static basic_istream* ReadChar(basic_istream* _Istr, sbyte* _Ch)
     {
         byte* ios = (byte*) _Istr + *(int*) (*(byte**) _Istr + 4);
-        dd* buf = *(dd**) (ios + 56);
+        basic_streambuf* buf = *(basic_streambuf**) (ios + 56);
         if (buf != null && **(int**) ((byte*) buf + 44) > 0)
         {
             *_Ch = *(**(sbyte***) ((byte*) buf + 28))++;
@@ -88,12 +88,12 @@ internal unsafe partial class Module1
     /// <summary>
     /// Called with the ifstream's basic_ios; its filebuf lies 104 bytes before it and is closed.
     /// </summary>
-    internal static void boy(mr* self)
+    internal static void DestroyIfstream(basic_ifstream* self)
     {
-        bqc((mt*) ((byte*) self - 104));
+        CloseFilebuf((basic_filebuf*) ((byte*) self - 104));
     }
 
-    internal static void bwp(dm* self)
+    internal static void DestroyIos(basic_ios* self)
     {
     }
 }

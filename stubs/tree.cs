@@ -1,39 +1,39 @@
 // Stand-in for the pieces of the C++ library's red-black trees (multimap<float,Coord>, the
-// int-keyed tree, map<float,int>, map<int,cv*>) and their iterators that the program was compiled
+// int-keyed tree, map<float,int>, map<int,Image*>) and their iterators that the program was compiled
 // with. No debug-iterator lists: an iterator records only its container's proxy.
 using std;
 
 internal unsafe partial class Module1
 {
-    internal static _Iterator_base12* ajh(_Iterator_base12* self)
+    internal static _Iterator_base12* ConstructIterator(_Iterator_base12* self)
     {
         *(int*) self = 0;
         *(int*) ((byte*) self + 4) = 0;
         return self;
     }
 
-    internal static _Iterator_base12* ajh(_Iterator_base12* self, _Iterator_base12* other)
+    internal static _Iterator_base12* ConstructIterator(_Iterator_base12* self, _Iterator_base12* other)
     {
-        ajh(self);
-        return aji(self, other);
+        ConstructIterator(self);
+        return AssignIterator(self, other);
     }
 
-    internal static _Iterator_base12* aji(_Iterator_base12* self, _Iterator_base12* other)
+    internal static _Iterator_base12* AssignIterator(_Iterator_base12* self, _Iterator_base12* other)
     {
         *(int*) self = *(int*) other;
         return self;
     }
 
-    internal static void ajj(_Iterator_base12* self)
+    internal static void DestroyIterator(_Iterator_base12* self)
     {
         *(int*) self = 0;
     }
 
-    internal static void bvg(_Container_base12* self)
+    internal static void DestroyContainer(_Container_base12* self)
     {
     }
 
-    internal static _Container_proxy* ane(eo* self, uint _Count)
+    internal static _Container_proxy* AllocateContainerProxyArray(ProxyAllocatorBase* self, uint _Count)
     {
         void* memory = null;
         if (_Count != 0u)
@@ -41,46 +41,46 @@ internal unsafe partial class Module1
             if (536870911u >= _Count)
                 memory = @new(_Count * 8u);
             if (memory == null)
-                bvr();
+                ThrowBadAlloc();
         }
         return (_Container_proxy*) memory;
     }
 
-    internal static void anv(eo* _Al, _Container_proxy* _Ptr, _Container_proxy* value)
+    internal static void ConstructContainerProxyCore(ProxyAllocatorBase* _Al, _Container_proxy* _Ptr, _Container_proxy* value)
     {
         *(long*) _Ptr = *(long*) value;
     }
 
-    internal static void anw(eo* _Al, _Container_proxy* _Ptr)
+    internal static void DestroyContainerProxyCore(ProxyAllocatorBase* _Al, _Container_proxy* _Ptr)
     {
     }
 
-    internal static _Container_proxy* aqa(_Container_proxy* _Arg)
+    internal static _Container_proxy* ForwardContainerProxy(_Container_proxy* _Arg)
     {
         return _Arg;
     }
 
-    internal static void asd(fd* _Al, ex** _Ptr, ex** value)
+    internal static void ConstructPointer(EntryAllocatorBase* _Al, Entry** _Ptr, Entry** value)
     {
         *_Ptr = *value;
     }
 
-    internal static void azw(ip* _Al, ij** _Ptr, ij** value)
+    internal static void ConstructPointer(CoordNodeAllocatorBase* _Al, CoordNode** _Ptr, CoordNode** value)
     {
         *_Ptr = *value;
     }
 
-    internal static void bbo(jh* _Al, jb** _Ptr, jb** value)
+    internal static void ConstructPointer(IntNodeAllocatorBase* _Al, IntNode** _Ptr, IntNode** value)
     {
         *_Ptr = *value;
     }
 
-    internal static void bhx(kp* _Al, kj** _Ptr, kj** value)
+    internal static void ConstructPointer(FloatIntNodeAllocatorBase* _Al, FloatIntNode** _Ptr, FloatIntNode** value)
     {
         *_Ptr = *value;
     }
 
-    internal static void bsl(mo* _Al, mj** _Ptr, mj** value)
+    internal static void ConstructPointer(ImageNodeAllocatorBase* _Al, ImageNode** _Ptr, ImageNode** value)
     {
         *_Ptr = *value;
     }
@@ -89,19 +89,19 @@ internal unsafe partial class Module1
     /// The head node of an empty tree links to itself, is black and nil; the container proxy
     /// points back at the tree. The trees share these offsets, so each one's head comes here.
     /// </summary>
-    internal static ic* ConstructHead(ic* self, ij* head)
+    internal static CoordTree* ConstructHead(CoordTree* self, CoordNode* head)
     {
-        il al;
-        fj proxyAl;
+        CoordNodeAllocator al;
+        ProxyAllocator proxyAl;
         _Container_proxy proxy;
         ConstructNodePointer(&al, NodeLeft(head), &head);
         ConstructNodePointer(&al, NodeParent(head), &head);
         ConstructNodePointer(&al, NodeRight(head), &head);
         *NodeColor(head) = 1;
         *NodeIsNil(head) = 1;
-        *(ij**) ((byte*) self + 4) = head;
+        *(CoordNode**) ((byte*) self + 4) = head;
         *(int*) ((byte*) self + 8) = 0;
-        *(ic**) &proxy = self;
+        *(CoordTree**) &proxy = self;
         *(int*) ((byte*) &proxy + 4) = 0;
         ConvertNodeAllocator(&proxyAl, &al);
         *(_Container_proxy**) self = AllocateContainerProxies(&proxyAl, 1u);
@@ -109,259 +109,259 @@ internal unsafe partial class Module1
         return self;
     }
 
-    internal static void DestroyHead(ic* self)
+    internal static void DestroyHead(CoordTree* self)
     {
-        il al;
-        fj proxyAl;
+        CoordNodeAllocator al;
+        ProxyAllocator proxyAl;
         DestroyContainerProxy(&proxyAl, *(_Container_proxy**) self);
         delete(*(void**) self);
-        DeallocateNode(&al, *(ij**) ((byte*) self + 4), 1u);
+        DeallocateNode(&al, *(CoordNode**) ((byte*) self + 4), 1u);
     }
 
     // multimap<float, Coord>: the narrow band.
-    internal static ia* ate(ia* self)
+    internal static CoordTreeIterator* ConstructMapTreeIterator(CoordTreeIterator* self)
     {
-        ConstructMapIteratorBase((ib*) self);
+        ConstructMapIteratorBase((CoordIteratorBase*) self);
         *(int*) ((byte*) self + 8) = 0;
         return self;
     }
 
-    internal static ia* ate(ia* self, ia* other)
+    internal static CoordTreeIterator* ConstructMapTreeIterator(CoordTreeIterator* self, CoordTreeIterator* other)
     {
-        CopyMapIteratorBase((ib*) self, (ib*) other);
+        CopyMapIteratorBase((CoordIteratorBase*) self, (CoordIteratorBase*) other);
         *(int*) ((byte*) self + 8) = *(int*) ((byte*) other + 8);
         return self;
     }
 
-    internal static ia* ate(ia* self, ij* _Pnode, io* _Plist)
+    internal static CoordTreeIterator* ConstructMapTreeIterator(CoordTreeIterator* self, CoordNode* _Pnode, CoordTreeContainer* _Plist)
     {
-        ConstructMapIteratorBase((ib*) self);
+        ConstructMapIteratorBase((CoordIteratorBase*) self);
         *(int*) self = *(int*) _Plist;
-        *(ij**) ((byte*) self + 8) = _Pnode;
+        *(CoordNode**) ((byte*) self + 8) = _Pnode;
         return self;
     }
 
-    internal static void atj(ic* self)
+    internal static void DestroyTree(CoordTree* self)
     {
         ClearTree(self);
-        DestroyTreeComp((ig*) self);
+        DestroyTreeComp((CoordTreeComp*) self);
     }
 
-    internal static bool ato(hz* self, hz* _Right)
+    internal static bool MapConstIteratorEquals(CoordMapConstIterator* self, CoordMapConstIterator* _Right)
     {
-        return GetIteratorNode((ia*) self) == GetIteratorNode((ia*) _Right);
+        return GetIteratorNode((CoordTreeIterator*) self) == GetIteratorNode((CoordTreeIterator*) _Right);
     }
 
-    internal static void atx(ic* self, ic* _Cont, ij* _Ptr)
+    internal static void OrphanIterators(CoordTree* self, CoordTree* _Cont, CoordNode* _Ptr)
     {
     }
 
-    internal static void aua(ik* self)
+    internal static void DestroyTreeVal(CoordTreeVal* self)
     {
-        DestroyHead((ic*) self);
+        DestroyHead((CoordTree*) self);
     }
 
-    internal static ik* avg(ik* self, ii* _Al)
+    internal static CoordTreeVal* ConstructTreeVal(CoordTreeVal* self, CoordMapAllocator* _Al)
     {
-        il al;
-        ConstructHead((ic*) self, AllocateNodes(&al, 1u));
+        CoordNodeAllocator al;
+        ConstructHead((CoordTree*) self, AllocateNodes(&al, 1u));
         return self;
     }
 
-    internal static ie* aum(hz* self)
+    internal static CoordMapValue* Dereference(CoordMapConstIterator* self)
     {
-        return NodeValue(GetIteratorNode((ia*) self));
+        return NodeValue(GetIteratorNode((CoordTreeIterator*) self));
     }
 
     /// <summary>
     /// Frees the subtree under _Rootnode: the right side by recursion, the left side by the loop.
     /// </summary>
-    internal static void avf(ic* self, ij* _Rootnode)
+    internal static void EraseSubtree(CoordTree* self, CoordNode* _Rootnode)
     {
-        il al;
+        CoordNodeAllocator al;
         while (*NodeIsNil(_Rootnode) == 0)
         {
-            avf(self, *NodeRight(_Rootnode));
-            ij* left = *NodeLeft(_Rootnode);
+            EraseSubtree(self, *NodeRight(_Rootnode));
+            CoordNode* left = *NodeLeft(_Rootnode);
             DestroyMapValue(&al, NodeValue(_Rootnode));
             DeallocateNode(&al, _Rootnode, 1u);
             _Rootnode = left;
         }
     }
 
-    internal static ie* avy(ie* _Val)
+    internal static CoordMapValue* AddressOf(CoordMapValue* _Val)
     {
         return _Val;
     }
 
-    internal static ir* ayj(ir* self, float* _Val1, Coord* _Val2)
+    internal static DistancePair* ConstructPair(DistancePair* self, float* _Val1, Coord* _Val2)
     {
         *(float*) self = *_Val1;
         *(long*) ((byte*) self + 4) = *(long*) _Val2;
         return self;
     }
 
-    internal static hz* ban(hz* self)
+    internal static CoordMapConstIterator* IncrementMapConstIterator(CoordMapConstIterator* self)
     {
-        IncrementTreeIterator((ia*) self);
+        IncrementTreeIterator((CoordTreeIterator*) self);
         return self;
     }
 
-    internal static void bbp(ip* _Al, ie* _Ptr, ie* value)
+    internal static void ConstructValue(CoordNodeAllocatorBase* _Al, CoordMapValue* _Ptr, CoordMapValue* value)
     {
         *(float*) _Ptr = *(float*) value;
         *(long*) ((byte*) _Ptr + 4) = *(long*) ((byte*) value + 4);
     }
 
-    internal static void bbq(ip* _Al, ie* _Ptr, ir* value)
+    internal static void ConstructValue(CoordNodeAllocatorBase* _Al, CoordMapValue* _Ptr, DistancePair* value)
     {
-        bbp(_Al, _Ptr, (ie*) value);
+        ConstructValue(_Al, _Ptr, (CoordMapValue*) value);
     }
 
     // The int-keyed tree.
-    internal static iw* awx(iw* self, iw* other)
+    internal static IntTreeIterator* ConstructIntMapTreeIterator(IntTreeIterator* self, IntTreeIterator* other)
     {
-        CopyIntMapIteratorBase((ix*) self, (ix*) other);
+        CopyIntMapIteratorBase((IntIteratorBase*) self, (IntIteratorBase*) other);
         *(int*) ((byte*) self + 8) = *(int*) ((byte*) other + 8);
         return self;
     }
 
-    internal static iw* awx(iw* self, jb* _Pnode, jc* _Plist)
+    internal static IntTreeIterator* ConstructIntMapTreeIterator(IntTreeIterator* self, IntNode* _Pnode, IntTreeContainer* _Plist)
     {
-        ConstructIntMapIteratorBase((ix*) self);
+        ConstructIntMapIteratorBase((IntIteratorBase*) self);
         *(int*) self = *(int*) _Plist;
-        *(jb**) ((byte*) self + 8) = _Pnode;
+        *(IntNode**) ((byte*) self + 8) = _Pnode;
         return self;
     }
 
-    internal static iz* axb(iv* self)
+    internal static IntMapValue* Dereference(IntMapConstIterator* self)
     {
-        return IntNodeValue(GetIntIteratorNode((iw*) self));
+        return IntNodeValue(GetIntIteratorNode((IntTreeIterator*) self));
     }
 
-    internal static bool axc(iv* self, iv* _Right)
+    internal static bool IntMapConstIteratorEquals(IntMapConstIterator* self, IntMapConstIterator* _Right)
     {
-        return GetIntIteratorNode((iw*) self) == GetIntIteratorNode((iw*) _Right);
+        return GetIntIteratorNode((IntTreeIterator*) self) == GetIntIteratorNode((IntTreeIterator*) _Right);
     }
 
-    internal static iv* axh(iv* self)
+    internal static IntMapConstIterator* ConstructIntMapConstIterator(IntMapConstIterator* self)
     {
-        ConstructIntMapIteratorBase((ix*) self);
+        ConstructIntMapIteratorBase((IntIteratorBase*) self);
         *(int*) ((byte*) self + 8) = 0;
         return self;
     }
 
-    internal static void axi(iy* self, jb* _Rootnode)
+    internal static void EraseSubtree(IntTree* self, IntNode* _Rootnode)
     {
-        jf al;
+        IntNodeAllocator al;
         while (*IntNodeIsNil(_Rootnode) == 0)
         {
-            axi(self, *IntNodeRight(_Rootnode));
-            jb* left = *IntNodeLeft(_Rootnode);
+            EraseSubtree(self, *IntNodeRight(_Rootnode));
+            IntNode* left = *IntNodeLeft(_Rootnode);
             DestroyIntMapValue(&al, IntNodeValue(_Rootnode));
             DeallocateIntNode(&al, _Rootnode, 1u);
             _Rootnode = left;
         }
     }
 
-    internal static void axn(iy* self, iy* _Cont, jb* _Ptr)
+    internal static void OrphanIterators(IntTree* self, IntTree* _Cont, IntNode* _Ptr)
     {
     }
 
-    internal static void ayz(iy* self)
+    internal static void DestroyTree(IntTree* self)
     {
         ClearIntTree(self);
-        DestroyIntTreeComp((jd*) self);
+        DestroyIntTreeComp((IntTreeComp*) self);
     }
 
-    internal static void azf(je* self)
+    internal static void DestroyTreeVal(IntTreeVal* self)
     {
-        DestroyHead((ic*) self);
+        DestroyHead((CoordTree*) self);
     }
 
-    internal static je* azl(je* self, jm* _Al)
+    internal static IntTreeVal* ConstructTreeVal(IntTreeVal* self, IntMapAllocator* _Al)
     {
-        jf al;
-        ConstructHead((ic*) self, (ij*) AllocateIntNodes(&al, 1u));
+        IntNodeAllocator al;
+        ConstructHead((CoordTree*) self, (CoordNode*) AllocateIntNodes(&al, 1u));
         return self;
     }
 
     // map<float, int>.
-    internal static kb* bdc(kb* self, kb* other)
+    internal static FloatIntTreeIterator* ConstructIterator(FloatIntTreeIterator* self, FloatIntTreeIterator* other)
     {
-        AssignIterator((kc*) self, (kc*) other);
+        AssignIterator((FloatIntIteratorBase*) self, (FloatIntIteratorBase*) other);
         *(int*) ((byte*) self + 8) = *(int*) ((byte*) other + 8);
         return self;
     }
 
-    internal static kb* bdc(kb* self, kj* _Pnode, kl* _Plist)
+    internal static FloatIntTreeIterator* ConstructIterator(FloatIntTreeIterator* self, FloatIntNode* _Pnode, FloatIntTreeContainer* _Plist)
     {
-        ConstructIterator((kc*) self);
+        ConstructIterator((FloatIntIteratorBase*) self);
         *(int*) self = *(int*) _Plist;
-        *(kj**) ((byte*) self + 8) = _Pnode;
+        *(FloatIntNode**) ((byte*) self + 8) = _Pnode;
         return self;
     }
 
-    internal static void bdg(ke* self)
+    internal static void DestroyTree(FloatIntTree* self)
     {
         ClearTree(self);
-        DestroyTree((kg*) self);
+        DestroyTree((FloatIntTreeComp*) self);
     }
 
-    internal static void bdw(kk* self)
+    internal static void DestroyTreeVal(FloatIntTreeVal* self)
     {
-        DestroyHead((ic*) self);
+        DestroyHead((CoordTree*) self);
     }
 
-    internal static kf* bdx(ka* self)
+    internal static FloatIntPair* Dereference(FloatIntMapConstIterator* self)
     {
-        return NodeValue(IteratorNode((kb*) self));
+        return NodeValue(IteratorNode((FloatIntTreeIterator*) self));
     }
 
-    internal static ka* bdy(ka* self)
+    internal static FloatIntMapConstIterator* ConstructIterator(FloatIntMapConstIterator* self)
     {
-        ConstructIterator((kc*) self);
+        ConstructIterator((FloatIntIteratorBase*) self);
         *(int*) ((byte*) self + 8) = 0;
         return self;
     }
 
-    internal static bool bdz(ka* self, ka* _Right)
+    internal static bool Equal(FloatIntMapConstIterator* self, FloatIntMapConstIterator* _Right)
     {
-        return IteratorNode((kb*) self) == IteratorNode((kb*) _Right);
+        return IteratorNode((FloatIntTreeIterator*) self) == IteratorNode((FloatIntTreeIterator*) _Right);
     }
 
-    internal static void bec(ke* self, kj* _Rootnode)
+    internal static void EraseSubtree(FloatIntTree* self, FloatIntNode* _Rootnode)
     {
-        kn al;
+        FloatIntNodeAllocator al;
         while (*NodeIsNil(_Rootnode) == 0)
         {
-            bec(self, *NodeRight(_Rootnode));
-            kj* left = *NodeLeft(_Rootnode);
+            EraseSubtree(self, *NodeRight(_Rootnode));
+            FloatIntNode* left = *NodeLeft(_Rootnode);
             Destroy(&al, NodeValue(_Rootnode));
             Deallocate(&al, _Rootnode, 1u);
             _Rootnode = left;
         }
     }
 
-    internal static void beh(ke* self, ke* _Cont, int _Ptr)
+    internal static void OrphanIterators(FloatIntTree* self, FloatIntTree* _Cont, int _Ptr)
     {
     }
 
-    internal static kk* bfa(kk* self, ki* _Al)
+    internal static FloatIntTreeVal* ConstructTreeVal(FloatIntTreeVal* self, FloatIntMapAllocator* _Al)
     {
-        kn al;
-        ConstructHead((ic*) self, (ij*) Allocate(&al, 1u));
+        FloatIntNodeAllocator al;
+        ConstructHead((CoordTree*) self, (CoordNode*) Allocate(&al, 1u));
         return self;
     }
 
     /// <summary>
     /// A new red node whose links point at the head, holding a copy of _Val.
     /// </summary>
-    internal static kj* bir(kh* self, kf* _Val)
+    internal static FloatIntNode* BuyNode(FloatIntTreeAlloc* self, FloatIntPair* _Val)
     {
-        kn al;
-        kj* head = *(kj**) ((byte*) self + 4);
-        kj* node = Allocate(&al, 1u);
+        FloatIntNodeAllocator al;
+        FloatIntNode* head = *(FloatIntNode**) ((byte*) self + 4);
+        FloatIntNode* node = Allocate(&al, 1u);
         Construct(&al, NodeLeft(node), &head);
         Construct(&al, NodeParent(node), &head);
         Construct(&al, NodeRight(node), &head);
@@ -371,81 +371,81 @@ internal unsafe partial class Module1
         return node;
     }
 
-    // map<int, cv*>.
-    internal static me* bmf(me* self)
+    // map<int, Image*>.
+    internal static ImageTreeIterator* ConstructIterator(ImageTreeIterator* self)
     {
-        bmi((mf*) self);
+        ConstructIterator((ImageIteratorBase*) self);
         *(int*) ((byte*) self + 8) = 0;
         return self;
     }
 
-    internal static me* bmf(me* self, me* other)
+    internal static ImageTreeIterator* ConstructIterator(ImageTreeIterator* self, ImageTreeIterator* other)
     {
-        bmi((mf*) self, (mf*) other);
+        ConstructIterator((ImageIteratorBase*) self, (ImageIteratorBase*) other);
         *(int*) ((byte*) self + 8) = *(int*) ((byte*) other + 8);
         return self;
     }
 
-    internal static me* bmf(me* self, mj* _Pnode, mn* _Plist)
+    internal static ImageTreeIterator* ConstructIterator(ImageTreeIterator* self, ImageNode* _Pnode, ImageTreeContainer* _Plist)
     {
-        bmi((mf*) self);
+        ConstructIterator((ImageIteratorBase*) self);
         *(int*) self = *(int*) _Plist;
-        *(mj**) ((byte*) self + 8) = _Pnode;
+        *(ImageNode**) ((byte*) self + 8) = _Pnode;
         return self;
     }
 
-    internal static bool bmr(mc* self, mc* _Right)
+    internal static bool Equal(ImageMapConstIterator* self, ImageMapConstIterator* _Right)
     {
-        return bnn((me*) self) == bnn((me*) _Right);
+        return IteratorNode((ImageTreeIterator*) self) == IteratorNode((ImageTreeIterator*) _Right);
     }
 
-    internal static void bna(mg* self, mg* _Cont, int _Ptr)
+    internal static void OrphanIterators(ImageTree* self, ImageTree* _Cont, int _Ptr)
     {
     }
 
-    internal static mh* bnl(mc* self)
+    internal static ImageMapValue* Dereference(ImageMapConstIterator* self)
     {
-        return bni(bnn((me*) self));
+        return NodeValue(IteratorNode((ImageTreeIterator*) self));
     }
 
-    internal static void bnt(mg* self, mj* _Rootnode)
+    internal static void EraseSubtree(ImageTree* self, ImageNode* _Rootnode)
     {
-        ml al;
-        while (*bne(_Rootnode) == 0)
+        ImageNodeAllocator al;
+        while (*NodeIsNil(_Rootnode) == 0)
         {
-            bnt(self, *bnh(_Rootnode));
-            mj* left = *bnf(_Rootnode);
-            bom(&al, bni(_Rootnode));
-            bnc(&al, _Rootnode, 1u);
+            EraseSubtree(self, *NodeRight(_Rootnode));
+            ImageNode* left = *NodeLeft(_Rootnode);
+            Destroy(&al, NodeValue(_Rootnode));
+            Deallocate(&al, _Rootnode, 1u);
             _Rootnode = left;
         }
     }
 
-    internal static void bov(mg* self)
+    internal static void DestroyTree(ImageTree* self)
     {
-        bno(self);
-        bpn((mp*) self);
+        ClearTree(self);
+        DestroyTree((ImageTreeComp*) self);
     }
 
-    internal static void bpv(mk* self)
+    internal static void DestroyTreeVal(ImageTreeVal* self)
     {
-        DestroyHead((ic*) self);
+        DestroyHead((CoordTree*) self);
     }
 
-    internal static mk* bqp(mk* self, mv* _Al)
+    internal static ImageTreeVal* ConstructTreeVal(ImageTreeVal* self, ImageMapAllocator* _Al)
     {
-        ml al;
-        ConstructHead((ic*) self, (ij*) bqt(&al, 1u));
+        ImageNodeAllocator al;
+        ConstructHead((CoordTree*) self, (CoordNode*) Allocate(&al, 1u));
         return self;
     }
 
-    internal static mc* brr(mc* self)
+    internal static ImageMapConstIterator* DecrementIterator(ImageMapConstIterator* self)
     {
-        brs((me*) self);
+        DecrementIterator((ImageTreeIterator*) self);
         return self;
     }
 
-    internal static void bsm(mo* _Al, mh* _Ptr, mh* value)
+    internal static void ConstructValue(ImageNodeAllocatorBase* _Al, ImageMapValue* _Ptr, ImageMapValue* value)
     {
         *(long*) _Ptr = *(long*) value;
     }
@@ -458,19 +458,19 @@ internal unsafe partial class Module1
     /// <summary>
     /// Inserts after the values with an equal key and returns the new node.
     /// </summary>
-    internal static ij* InsertEqual(ic* self, ir* value)
+    internal static CoordNode* InsertEqual(CoordTree* self, DistancePair* value)
     {
-        il al;
-        hv comparator;
-        ij* head = *(ij**) ((byte*) self + 4);
-        ij* parent = head;
+        CoordNodeAllocator al;
+        FloatLess comparator;
+        CoordNode* head = *(CoordNode**) ((byte*) self + 4);
+        CoordNode* parent = head;
         bool addLeft = true;
-        for (ij* node = *TreeRoot(self); *NodeIsNil(node) == 0; node = addLeft ? *NodeLeft(node) : *NodeRight(node))
+        for (CoordNode* node = *TreeRoot(self); *NodeIsNil(node) == 0; node = addLeft ? *NodeLeft(node) : *NodeRight(node))
         {
             parent = node;
             addLeft = LessThan(&comparator, (float*) value, MapNodeKey(self, node));
         }
-        ij* inserted = AllocateNodes(&al, 1u);
+        CoordNode* inserted = AllocateNodes(&al, 1u);
         ConstructNodePointer(&al, NodeLeft(inserted), &head);
         ConstructNodePointer(&al, NodeParent(inserted), &parent);
         ConstructNodePointer(&al, NodeRight(inserted), &head);
@@ -504,14 +504,14 @@ internal unsafe partial class Module1
     /// Restores the red-black rules after a red node was linked in: recolours while the uncle is
     /// red, else rotates once or twice.
     /// </summary>
-    internal static void InsertFixup(ic* self, ij* node)
+    internal static void InsertFixup(CoordTree* self, CoordNode* node)
     {
         while (*NodeColor(*NodeParent(node)) == 0)
         {
-            ij* parent = *NodeParent(node);
-            ij* grandparent = *NodeParent(parent);
+            CoordNode* parent = *NodeParent(node);
+            CoordNode* grandparent = *NodeParent(parent);
             bool parentIsLeft = parent == *NodeLeft(grandparent);
-            ij* uncle = parentIsLeft ? *NodeRight(grandparent) : *NodeLeft(grandparent);
+            CoordNode* uncle = parentIsLeft ? *NodeRight(grandparent) : *NodeLeft(grandparent);
             if (*NodeColor(uncle) == 0)
             {
                 *NodeColor(parent) = 1;
@@ -543,7 +543,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Puts child in node's place under node's parent, or as the root.
     /// </summary>
-    internal static void ReplaceChild(ic* self, ij* node, ij* child)
+    internal static void ReplaceChild(CoordTree* self, CoordNode* node, CoordNode* child)
     {
         if (node == *TreeRoot(self))
             *TreeRoot(self) = child;
@@ -558,11 +558,11 @@ internal unsafe partial class Module1
     /// starts from the child that took the removed place, whose parent is tracked apart since a
     /// nil child is the shared head.
     /// </summary>
-    internal static void Erase(ic* self, ij* node)
+    internal static void Erase(CoordTree* self, CoordNode* node)
     {
-        il al;
-        ij* child;
-        ij* childParent;
+        CoordNodeAllocator al;
+        CoordNode* child;
+        CoordNode* childParent;
         sbyte removedColor = *NodeColor(node);
         if (*NodeIsNil(*NodeLeft(node)) != 0 || *NodeIsNil(*NodeRight(node)) != 0)
         {
@@ -578,7 +578,7 @@ internal unsafe partial class Module1
         }
         else
         {
-            ij* successor = TreeMin(*NodeRight(node));
+            CoordNode* successor = TreeMin(*NodeRight(node));
             removedColor = *NodeColor(successor);
             child = *NodeRight(successor);
             childParent = successor;
@@ -608,12 +608,12 @@ internal unsafe partial class Module1
     /// Gives back the black that the removal took from node's path: recolours the sibling, or
     /// rotates it over the parent.
     /// </summary>
-    internal static void EraseFixup(ic* self, ij* node, ij* parent)
+    internal static void EraseFixup(CoordTree* self, CoordNode* node, CoordNode* parent)
     {
         while (node != *TreeRoot(self) && *NodeColor(node) == 1)
         {
             bool isLeft = node == *NodeLeft(parent);
-            ij* sibling = isLeft ? *NodeRight(parent) : *NodeLeft(parent);
+            CoordNode* sibling = isLeft ? *NodeRight(parent) : *NodeLeft(parent);
             if (*NodeColor(sibling) == 0)
             {
                 *NodeColor(sibling) = 1;

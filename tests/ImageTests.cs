@@ -8,17 +8,17 @@ using Xunit;
 
 public unsafe class ImageTests
 {
-    internal static cv* Read(string name, byte[] data)
+    internal static Image* Read(string name, byte[] data)
     {
         string path = Path.Combine(Path.GetTempPath(), "program-tests-" + name);
         if (data != null)
             File.WriteAllBytes(path, data);
         else if (File.Exists(path))
             File.Delete(path);
-        return Module1.blt((sbyte*) Marshal.StringToHGlobalAnsi(path));
+        return Module1.ReadImage((sbyte*) Marshal.StringToHGlobalAnsi(path));
     }
 
-    internal static float[] Values(cv* img)
+    internal static float[] Values(Image* img)
     {
         var values = new float[Module1.Width(img) * Module1.Height(img)];
         for (int k = 0; k < values.Length; k++)
@@ -72,7 +72,7 @@ public unsafe class ImageTests
     [MemberData(nameof(Images))]
     public void ReadsAnImageByItsType(string name, byte[] data, float[] expected)
     {
-        cv* img = Read(name, data);
+        Image* img = Read(name, data);
         if (expected == null)
         {
             Assert.True(img == null);
@@ -84,7 +84,7 @@ public unsafe class ImageTests
     [Fact]
     public void ReadsTheWidthAndHeight()
     {
-        cv* img = Read("m.ppm", Bytes("P6 2 1 255\n", 3, 6, 9, 0, 0, 30));
+        Image* img = Read("m.ppm", Bytes("P6 2 1 255\n", 3, 6, 9, 0, 0, 30));
         Assert.Equal(new[] { 2, 1 }, new[] { Module1.Width(img), Module1.Height(img) });
     }
 
@@ -132,9 +132,9 @@ public unsafe class ImageTests
     [Fact]
     public void MirroredPixelReflectsAtTheEdgesAndAssignCopies()
     {
-        cv* img = Read("n.raw", Enumerable.Range(0, 25).Select(k => (byte) k).ToArray());
+        Image* img = Read("n.raw", Enumerable.Range(0, 25).Select(k => (byte) k).ToArray());
         Assert.Equal(new float[] { 1, 2, 4, 3, 5, 20 }, new[] { *Module1.MirroredPixel(img, -1, 0), *Module1.MirroredPixel(img, -2, 0), *Module1.MirroredPixel(img, 5, 0), *Module1.MirroredPixel(img, 6, 0), *Module1.MirroredPixel(img, 0, -1), *Module1.MirroredPixel(img, 0, 5) });
-        cv* copy = Module1.NewImage(1, 1);
+        Image* copy = Module1.NewImage(1, 1);
         Module1.Assign(copy, img);
         Assert.Equal(Values(img), Values(copy));
         Module1.Fill(copy, 7f);

@@ -77,8 +77,8 @@ public unsafe class SkeletonTests
     public void EachContourIsLabelledInTurnFromTheOptionsPixel()
     {
         Module1.image = MarchingTests.Shape(24, 12, (x, y) => (x >= 2 && x < 7 && y >= 2 && y < 7) || (x >= 12 && x < 19 && y >= 2 && y < 9));
-        cv* labels = Module1.NewImage(24, 12);
-        cv* shifted = Module1.NewImage(24, 12);
+        Image* labels = Module1.NewImage(24, 12);
+        Image* shifted = Module1.NewImage(24, 12);
         Assert.Equal(40f, Module1.LabelRun(labels, 0));
         Assert.Equal(40f, Module1.LabelRun(shifted, 5));
         var first = Enumerable.Range(0, 5).Select(k => *Module1.Pixel(labels, 2 + k, 2)).Concat(Enumerable.Range(1, 4).Select(k => *Module1.Pixel(labels, 6, 2 + k)));

@@ -16,7 +16,7 @@ public unsafe class ViewerTests
     {
         SkeletonTests.Rectangle(2f, false);
         Module1.shownField = 0;
-        Module1.aek = true;
+        Module1.showSkeleton = true;
         Module1.OpenWindow();
         Module1.reshape_cb(61, 41);
         byte* pixels = stackalloc byte[61 * 41 * 4];
