@@ -440,7 +440,7 @@
         /// <summary>
         /// The sentry counts as ok when the byte at offset 4 is non-zero.
         /// </summary>
-        internal static unsafe bool SentryIsOk(std.dp.sentry* self) {
+        internal static unsafe bool SentryIsOk(std.basic_ostream.sentry* self) {
             return *((byte*)self + 4) != 0;
         }
 

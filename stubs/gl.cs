@@ -27,7 +27,7 @@ internal unsafe partial class Module1
     }
 }
 
-// What the viewer adds.
+// What the viewer calls.
 internal unsafe partial class Module1
 {
     [UnmanagedFunctionPointer(CallingConvention.Cdecl)] internal delegate void DisplayCallback();

@@ -93,10 +93,10 @@ namespace std {
     [StructLayout(LayoutKind.Sequential, Size = 28)] internal struct basic_string { }
     [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct StringConstIterator { }
     [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct StringIterator { }
-    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct lx { }
-    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct ly { }
+    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct OtherStringIterator { }
+    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct OtherStringConstIterator { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct StringIteratorBase { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct ma { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct OtherStringIteratorBase { }
     // Streams.
     [StructLayout(LayoutKind.Sequential, Size = 56)] internal struct basic_streambuf { }
     [StructLayout(LayoutKind.Sequential, Size = 200)] internal struct basic_ifstream { }
@@ -110,7 +110,7 @@ namespace std {
         [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct sentry { }
         [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct _Sentry_base { }
     }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct dp {
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct basic_ostream {
         [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct sentry { }
     }
 }

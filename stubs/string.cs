@@ -79,7 +79,7 @@ internal unsafe partial class Module1
         return self;
     }
 
-    internal static ly* ConstructIterator(ly* self, ly* other)
+    internal static OtherStringConstIterator* ConstructIterator(OtherStringConstIterator* self, OtherStringConstIterator* other)
     {
         ConstructIterator((StringConstIterator*) self, (StringConstIterator*) other);
         return self;

@@ -5,8 +5,6 @@ using size_t = System.Int32;
 using std;
 
 
-#region explicit dependents
-
 #pragma warning disable 109
 internal unsafe partial class Module1
 {
@@ -250,9 +248,9 @@ internal static void DestroyIterator(std.StringConstIterator* iter)
     DestroyIterator((std.StringIteratorBase*) iter);
 }
 
-internal static void DestroyIterator(std.ly* iter)
+internal static void DestroyIterator(std.OtherStringConstIterator* iter)
 {
-    DestroyIterator((std.ma*) iter);
+    DestroyIterator((std.OtherStringIteratorBase*) iter);
 }
 
 internal static std.StringIteratorBase* ConstructIterator(std.StringIteratorBase* self, std.StringIteratorBase* other)
@@ -266,13 +264,13 @@ internal static void DestroyIterator(std.StringIteratorBase* self)
     DestroyIterator((std._Iterator_base12*) self);
 }
 
-internal static std.ma* ConstructIterator(std.ma* self, std.ma* other)
+internal static std.OtherStringIteratorBase* ConstructIterator(std.OtherStringIteratorBase* self, std.OtherStringIteratorBase* other)
 {
     ConstructIterator((std._Iterator_base12*) self, (std._Iterator_base12*) other);
     return self;
 }
 
-internal static void DestroyIterator(std.ma* self)
+internal static void DestroyIterator(std.OtherStringIteratorBase* self)
 {
     DestroyIterator((std._Iterator_base12*) self);
 }
@@ -289,9 +287,9 @@ internal static std.StringIterator* ConstructIterator(std.StringIterator* self, 
     return self;
 }
 
-internal static std.lx* ConstructIterator(std.lx* self, std.lx* other)
+internal static std.OtherStringIterator* ConstructIterator(std.OtherStringIterator* self, std.OtherStringIterator* other)
 {
-    ConstructIterator((std.ly*) self, (std.ly*) other);
+    ConstructIterator((std.OtherStringConstIterator*) self, (std.OtherStringConstIterator*) other);
     return self;
 }
 
@@ -1230,4 +1228,3 @@ internal static bool IsProcessDetach()
 }
 
 #pragma warning restore 109
-#endregion

@@ -3,9 +3,8 @@ using System.Runtime.InteropServices;
 using std;
 
 /// <summary>
-/// The program's own pieces that the first commit calls and does not hold: its globals, the
-/// field destructors, the image readers, the coordinate list, JacobiN's eigen-decomposition and
-/// the start.
+/// The program's globals, the field destructors, the image readers, the coordinate list and
+/// JacobiN's eigen-decomposition.
 /// </summary>
 internal unsafe partial class Module1
 {
