@@ -1,6 +1,3 @@
-using System;
-using System.Runtime.CompilerServices;
-using System.Runtime.InteropServices;
 using std;
 
 unsafe partial class Module1
@@ -38,8 +35,7 @@ unsafe partial class Module1
             }
         }
 
-        CoordTreeIterator* result = self;
-        return result;
+        return self;
     }
 
     internal static unsafe void Construct(CoordNodeAllocator* self, CoordMapValue* _Ptr, CoordMapValue* value)
@@ -68,8 +64,7 @@ unsafe partial class Module1
 
     internal static unsafe IntNode** Forward(IntNode** _Arg)
     {
-        IntNode** result = _Arg;
-        return result;
+        return _Arg;
     }
 
     internal static unsafe void Construct(IntNodeAllocatorBase* _Al, IntNode** _Ptr, IntNode** value)
@@ -79,46 +74,30 @@ unsafe partial class Module1
 
     internal static unsafe float* KeyOf(CoordMapValue* _Val)
     {
-        float* result = (float*)_Val;
-        return result;
+        return (float*)_Val;
     }
 
     /// <summary>
     /// Strict ordering on the float key: equal keys give false both ways, and so does NaN.
     /// </summary>
-    [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool LessThan(FloatLess* self, float* _Left, float* _Right)
     {
-        int less;
-        if ((double)*_Left < (double)*_Right)
-        {
-            less = 1;
-        }
-        else
-        {
-            less = 0;
-        }
-
-        bool result = less != 0;
-        return result;
+        return *_Left < *_Right;
     }
 
     internal static unsafe uint MaxElementCount(CoordNodeAllocator* self)
     {
-        uint result = MaxElementCount((CoordNodeAllocatorBase*)self);
-        return result;
+        return MaxElementCount((CoordNodeAllocatorBase*)self);
     }
 
     internal static unsafe uint MaxElementCount(CoordNodeAllocatorBase* _Al)
     {
-        uint result = MaxElementCountDefault(_Al);
-        return result;
+        return MaxElementCountDefault(_Al);
     }
 
     internal static unsafe uint MaxElementCountDefault(CoordNodeAllocatorBase* self)
     {
-        uint result = 153391689u;
-        return result;
+        return 153391689u;
     }
 
     internal static unsafe void Construct(CoordNodeAllocatorBase* _Al, CoordMapValue* _Ptr, CoordMapValue* value)
@@ -128,32 +107,27 @@ unsafe partial class Module1
 
     internal static unsafe float* Forward(float* _Arg)
     {
-        float* result = _Arg;
-        return result;
+        return _Arg;
     }
 
     internal static unsafe CoordNode* SelectNode(CoordTree* self, CoordNode* _Node, CoordMapValue* unused)
     {
-        CoordNode* result = _Node;
-        return result;
+        return _Node;
     }
 
     internal static unsafe CoordMapIterator* Forward(CoordMapIterator* _Arg)
     {
-        CoordMapIterator* result = _Arg;
-        return result;
+        return _Arg;
     }
 
     internal static unsafe bool* Forward(bool* _Arg)
     {
-        bool* result = _Arg;
-        return result;
+        return _Arg;
     }
 
     internal static unsafe CoordMapIterator* Move(CoordMapIterator* _Arg)
     {
-        CoordMapIterator* result = _Arg;
-        return result;
+        return _Arg;
     }
 
     internal static unsafe void Construct(CoordNodeAllocatorBase* _Al, CoordMapValue* _Ptr, DistancePair* value)
@@ -167,8 +141,7 @@ unsafe partial class Module1
 
     internal static unsafe float* ForwardFirst(float* _Arg)
     {
-        float* result = _Arg;
-        return result;
+        return _Arg;
     }
 
     /// <summary>
@@ -177,38 +150,34 @@ unsafe partial class Module1
     /// </summary>
     internal static void InitSquaredEpsilon()
     {
-        zq = (float)((double)zu * (double)zu);
+        zq = (float)((double)zu * zu);
     }
 
     internal static float fabsf(float _X)
     {
         // Calls the double overload of fabs, not fabs(float) below, so the two float wrappers do
         // not recurse into each other.
-        float result = (float)fabs((double)_X);
-        return result;
+        return (float)fabs((double)_X);
     }
 
     internal static float fabs(float _X)
     {
-        float result = fabsf(_X);
-        return result;
+        return fabsf(_X);
     }
 
     internal static unsafe int JacobiN(float** a, int n, float* w, float** v)
     {
-        int result = JacobiEigen(a, n, w, v);
-        return result;
+        return JacobiEigen(a, n, w, v);
     }
 
     internal static unsafe int JacobiN(double** a, int n, double* w, double** v)
     {
-        int result = JacobiEigen(a, n, w, v);
-        return result;
+        return JacobiEigen(a, n, w, v);
     }
 
     internal static void InitSquaredTolerance()
     {
-        zv = (float)((double)zx * (double)zx);
+        zv = (float)((double)zx * zx);
     }
 
     /// <summary>
@@ -217,18 +186,7 @@ unsafe partial class Module1
     /// </summary>
     internal static float max(float x, float y)
     {
-        float larger;
-        if ((double)x < (double)y)
-        {
-            larger = y;
-        }
-        else
-        {
-            larger = x;
-        }
-
-        float result = larger;
-        return result;
+        return x < y ? y : x;
     }
 
     /// <summary>
@@ -248,13 +206,12 @@ unsafe partial class Module1
 
     internal static void InitSquaredRadius()
     {
-        aaj = (float)((double)aat * (double)aat);
+        aaj = (float)((double)aat * aat);
     }
 
     internal static unsafe int GetFlagsInteger(FLAGS* self)
     {
-        int result = *(int*)((nint)self + 12);
-        return result;
+        return *(int*)((nint)self + 12);
     }
 
     internal static unsafe void FreeCoords(CoordList* self)
@@ -294,8 +251,7 @@ unsafe partial class Module1
             delete(self);
         }
 
-        void* result = self;
-        return result;
+        return self;
     }
 
     internal static unsafe void DestroyMap(FloatIntMap* self)
@@ -303,14 +259,12 @@ unsafe partial class Module1
         DestroyTree((FloatIntTree*)self);
     }
 
-    [SpecialName]
     internal static unsafe FloatIntMapConstIterator* AssignIterator(FloatIntMapConstIterator* self, FloatIntMapConstIterator* other)
     {
         ConstructIterator((FloatIntTreeIterator*)self, (FloatIntTreeIterator*)other);
         return self;
     }
 
-    [SpecialName]
     internal static unsafe FloatIntIteratorBase* AssignIterator(FloatIntIteratorBase* self, FloatIntIteratorBase* other)
     {
         ConstructIterator((_Iterator_base12*)self, (_Iterator_base12*)other);
@@ -319,31 +273,17 @@ unsafe partial class Module1
 
     internal static unsafe FloatIntPair* IteratorValue(FloatIntMapIterator* self)
     {
-        FloatIntPair* result = Dereference((FloatIntMapConstIterator*)self);
-        return result;
+        return Dereference((FloatIntMapConstIterator*)self);
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool NotEqual(FloatIntMapConstIterator* self, FloatIntMapConstIterator* _Right)
     {
-        int different;
-        if (!Equal(self, _Right))
-        {
-            different = 1;
-        }
-        else
-        {
-            different = 0;
-        }
-
-        bool result = different != 0;
-        return result;
+        return !Equal(self, _Right);
     }
 
     internal static unsafe CoordMapValue* IteratorValue(CoordMapIterator* self)
     {
-        CoordMapValue* result = ValueAddress(DereferenceMapIterator(self));
-        return result;
+        return ValueAddress(DereferenceMapIterator(self));
     }
 
     internal static unsafe void DestroyTree(FloatIntTreeComp* self)
@@ -351,7 +291,6 @@ unsafe partial class Module1
         DestroyTree((FloatIntTreeAlloc*)self);
     }
 
-    [SpecialName]
     internal static unsafe FloatIntMapIterator* AssignIterator(FloatIntMapIterator* self, FloatIntMapIterator* other)
     {
         AssignIterator((FloatIntMapConstIterator*)self, (FloatIntMapConstIterator*)other);
@@ -386,8 +325,7 @@ unsafe partial class Module1
 
     internal static unsafe FloatIntNode** Leftmost(FloatIntTree* self)
     {
-        FloatIntNode** result = NodeLeft(*(FloatIntNode**)((nint)self + 4));
-        return result;
+        return NodeLeft(*(FloatIntNode**)((nint)self + 4));
     }
 
     internal static unsafe FloatIntMapAllocator* ConstructAllocator(FloatIntMapAllocator* self)
@@ -404,14 +342,12 @@ unsafe partial class Module1
     internal static unsafe FloatIntMapIterator* ConstructIterator(FloatIntMapIterator* self)
     {
         ConstructIterator((FloatIntMapConstIterator*)self);
-        FloatIntMapIterator* result = self;
-        return result;
+        return self;
     }
 
     internal static unsafe CoordMapValue* ValueAddress(CoordMapValue* _Val)
     {
-        CoordMapValue* result = AddressOf(_Val);
-        return result;
+        return AddressOf(_Val);
     }
 
     internal static unsafe void DestroyContainer(FloatIntTreeContainer* self)
@@ -457,14 +393,12 @@ unsafe partial class Module1
 
     internal static unsafe FloatIntNode** Rightmost(FloatIntTree* self)
     {
-        FloatIntNode** result = NodeRight(*(FloatIntNode**)((nint)self + 4));
-        return result;
+        return NodeRight(*(FloatIntNode**)((nint)self + 4));
     }
 
     internal static unsafe FloatIntNode** Root(FloatIntTree* self)
     {
-        FloatIntNode** result = NodeParent(*(FloatIntNode**)((nint)self + 4));
-        return result;
+        return NodeParent(*(FloatIntNode**)((nint)self + 4));
     }
 
     internal static unsafe void RotateRight(FloatIntTree* self, FloatIntNode* _Wherenode)
@@ -506,8 +440,7 @@ unsafe partial class Module1
     internal static unsafe FloatIntNodeAllocator* GetNodeAllocator(FloatIntTreeVal* self, FloatIntNodeAllocator* allocator)
     {
         ConstructAllocator(allocator);
-        FloatIntNodeAllocator* result = allocator;
-        return result;
+        return allocator;
     }
 
     internal static unsafe void Deallocate(FloatIntNodeAllocator* self, FloatIntNode* _Ptr, uint _Count)
@@ -521,38 +454,32 @@ unsafe partial class Module1
     /// </summary>
     internal static unsafe sbyte* NodeColor(FloatIntNode* _Pnode)
     {
-        sbyte* result = (sbyte*)((nint)_Pnode + 12);
-        return result;
+        return (sbyte*)((nint)_Pnode + 12);
     }
 
     internal static unsafe sbyte* NodeIsNil(FloatIntNode* _Pnode)
     {
-        sbyte* result = (sbyte*)((nint)_Pnode + 13);
-        return result;
+        return (sbyte*)((nint)_Pnode + 13);
     }
 
     internal static unsafe FloatIntNode** NodeLeft(FloatIntNode* _Pnode)
     {
-        FloatIntNode** result = (FloatIntNode**)_Pnode;
-        return result;
+        return (FloatIntNode**)_Pnode;
     }
 
     internal static unsafe FloatIntNode** NodeParent(FloatIntNode* _Pnode)
     {
-        FloatIntNode** result = (FloatIntNode**)((nint)_Pnode + 4);
-        return result;
+        return (FloatIntNode**)((nint)_Pnode + 4);
     }
 
     internal static unsafe FloatIntNode** NodeRight(FloatIntNode* _Pnode)
     {
-        FloatIntNode** result = (FloatIntNode**)((nint)_Pnode + 8);
-        return result;
+        return (FloatIntNode**)((nint)_Pnode + 8);
     }
 
     internal static unsafe FloatIntPair* NodeValue(FloatIntNode* _Pnode)
     {
-        FloatIntPair* result = (FloatIntPair*)((nint)_Pnode + 16);
-        return result;
+        return (FloatIntPair*)((nint)_Pnode + 16);
     }
 
     internal static unsafe FloatIntNode* TreeMax(FloatIntNode* _Pnode)
@@ -560,8 +487,7 @@ unsafe partial class Module1
         while (*NodeIsNil(*NodeRight(_Pnode)) == 0)
             _Pnode = *NodeRight(_Pnode);
 
-        FloatIntNode* result = _Pnode;
-        return result;
+        return _Pnode;
     }
 
     internal static unsafe FloatIntNode* TreeMin(FloatIntNode* _Pnode)
@@ -569,8 +495,7 @@ unsafe partial class Module1
         while (*NodeIsNil(*NodeLeft(_Pnode)) == 0)
             _Pnode = *NodeLeft(_Pnode);
 
-        FloatIntNode* result = _Pnode;
-        return result;
+        return _Pnode;
     }
 
     internal static unsafe FloatIntMapConstIterator* ConstructIterator(FloatIntMapConstIterator* self, FloatIntNode* _Pnode, FloatIntTreeContainer* _Plist)
@@ -581,8 +506,7 @@ unsafe partial class Module1
 
     internal static unsafe FloatIntNode* IteratorNode(FloatIntTreeIterator* self)
     {
-        FloatIntNode* result = *(FloatIntNode**)((nint)self + 8);
-        return result;
+        return *(FloatIntNode**)((nint)self + 8);
     }
 
     internal static unsafe FloatIntTreeAlloc* ConstructTree(FloatIntTreeAlloc* self, FloatIntMapAllocator* _Al)
@@ -634,8 +558,7 @@ unsafe partial class Module1
             }
         }
 
-        FloatIntTreeIterator* result = self;
-        return result;
+        return self;
     }
 
     internal static unsafe FloatIntIteratorBase* ConstructIterator(FloatIntIteratorBase* self)
@@ -651,14 +574,12 @@ unsafe partial class Module1
 
     internal static unsafe FloatIntNode* Allocate(FloatIntNodeAllocator* self, uint _Count)
     {
-        FloatIntNode* result = Allocate((FloatIntNodeAllocatorBase*)self, _Count);
-        return result;
+        return Allocate((FloatIntNodeAllocatorBase*)self, _Count);
     }
 
     internal static unsafe FloatIntNode* Allocate(FloatIntNodeAllocatorBase* self, uint _Count)
     {
-        FloatIntNode* result = AllocateNodeArray(_Count, (FloatIntNode*)null);
-        return result;
+        return AllocateNodeArray(_Count, (FloatIntNode*)null);
     }
 
     internal static unsafe void FreeCoordBuffer(CoordListBase* self)
@@ -672,14 +593,12 @@ unsafe partial class Module1
     /// </summary>
     internal static unsafe Coord* CoordAt(CoordListBase* self, int index)
     {
-        Coord* result = (Coord*)(*(int*)self + index * 8);
-        return result;
+        return (Coord*)(*(int*)self + index * 8);
     }
 
     internal static unsafe int CoordCount(CoordListBase* self)
     {
-        int result = *(int*)((nint)self + 4);
-        return result;
+        return *(int*)((nint)self + 4);
     }
 
     internal static unsafe void SetCoordCount(CoordListBase* self, int count)
@@ -693,8 +612,7 @@ unsafe partial class Module1
     /// </summary>
     internal static unsafe int* Pixel(IntImage* self, int x, int y)
     {
-        int* result = (int*)(*(int*)((nint)self + 8) + y * *(int*)self * 4 + x * 4);
-        return result;
+        return (int*)(*(int*)((nint)self + 8) + y * *(int*)self * 4 + x * 4);
     }
 
     internal static unsafe IntImage* Fill(IntImage* self, int value)
@@ -708,14 +626,12 @@ unsafe partial class Module1
             cursor++;
         }
 
-        IntImage* result = self;
-        return result;
+        return self;
     }
 
     internal static unsafe float* Pixel(Image* self, int x, int y)
     {
-        float* result = (float*)(*(int*)((nint)self + 8) + y * *(int*)self * 4 + x * 4);
-        return result;
+        return (float*)(*(int*)((nint)self + 8) + y * *(int*)self * 4 + x * 4);
     }
 
     internal static unsafe Image* Fill(Image* self, float value)
@@ -728,8 +644,7 @@ unsafe partial class Module1
             cursor++;
         }
 
-        Image* result = self;
-        return result;
+        return self;
     }
 
     /// <summary>
@@ -826,8 +741,7 @@ unsafe partial class Module1
         }
 
         y = row;
-        FloatIntMap* result = (FloatIntMap*)(*(int*)((nint)self + 8) + y * *(int*)self * 12 + x * 12);
-        return result;
+        return (FloatIntMap*)(*(int*)((nint)self + 8) + y * *(int*)self * 12 + x * 12);
     }
 
     /// <summary>
@@ -835,15 +749,13 @@ unsafe partial class Module1
     /// </summary>
     internal static unsafe FloatIntMap* Pixel(FloatIntMapGrid* self, int x, int y)
     {
-        FloatIntMap* result = (FloatIntMap*)(*(int*)((nint)self + 8) + y * *(int*)self * 12 + x * 12);
-        return result;
+        return (FloatIntMap*)(*(int*)((nint)self + 8) + y * *(int*)self * 12 + x * 12);
     }
 
     internal static unsafe IntPair* MakePair(IntPair* self, int* _Val1, int* _Val2)
     {
         ConstructPair(self, ForwardFirst(_Val1), ForwardSecond(_Val2));
-        IntPair* result = self;
-        return result;
+        return self;
     }
 
     internal static unsafe FloatIntPair* ConstructPair(FloatIntPair* self, float* _Val1, int* _Val2)
@@ -855,8 +767,7 @@ unsafe partial class Module1
 
     internal static unsafe FloatIntPair* AddressOf(FloatIntPair* _Val)
     {
-        FloatIntPair* result = _Val;
-        return result;
+        return _Val;
     }
 
     internal static unsafe void Destroy(FloatIntNodeAllocator* self, FloatIntPair* _Ptr)
@@ -872,8 +783,7 @@ unsafe partial class Module1
 
     internal static unsafe FloatIntNode** Move(FloatIntNode** _Val)
     {
-        FloatIntNode** result = _Val;
-        return result;
+        return _Val;
     }
 
     internal static unsafe void Destroy(FloatIntNodeAllocator* self, FloatIntNode** _Ptr)
@@ -903,8 +813,7 @@ unsafe partial class Module1
                 ThrowBadAlloc();
         }
 
-        FloatIntNode* result = (FloatIntNode*)memory;
-        return result;
+        return (FloatIntNode*)memory;
     }
 
     internal static unsafe void DestroyIterator(FloatIntMapIteratorWrapper* self)
@@ -914,14 +823,12 @@ unsafe partial class Module1
 
     internal static unsafe int* ForwardFirst(int* _Arg)
     {
-        int* result = _Arg;
-        return result;
+        return _Arg;
     }
 
     internal static unsafe int* ForwardSecond(int* _Arg)
     {
-        int* result = _Arg;
-        return result;
+        return _Arg;
     }
 
     internal static unsafe IntPair* ConstructPair(IntPair* self, int* _Val1, int* _Val2)
@@ -933,20 +840,17 @@ unsafe partial class Module1
 
     internal static unsafe IntPair* Forward(IntPair* _Arg)
     {
-        IntPair* result = _Arg;
-        return result;
+        return _Arg;
     }
 
     internal static unsafe FloatIntPair* Forward(FloatIntPair* _Arg)
     {
-        FloatIntPair* result = _Arg;
-        return result;
+        return _Arg;
     }
 
     internal static unsafe FloatIntPair* Move(FloatIntPair* _Arg)
     {
-        FloatIntPair* result = _Arg;
-        return result;
+        return _Arg;
     }
 
     internal static unsafe void Destroy(FloatIntNodeAllocatorBase* _Al, FloatIntPair* _Ptr)
@@ -966,8 +870,7 @@ unsafe partial class Module1
 
     internal static unsafe FloatIntNode** Forward(FloatIntNode** _Arg)
     {
-        FloatIntNode** result = _Arg;
-        return result;
+        return _Arg;
     }
 
     internal static unsafe void Construct(FloatIntNodeAllocatorBase* _Al, FloatIntNode** _Ptr, FloatIntNode** value)
@@ -981,27 +884,23 @@ unsafe partial class Module1
 
     internal static unsafe float* GetKey(FloatIntTree* self, FloatIntPair* _Val)
     {
-        float* result = KeyOf(_Val);
-        return result;
+        return KeyOf(_Val);
     }
 
     internal static unsafe float* GetKey(FloatIntTree* self, FloatIntNode* _Pnode)
     {
-        float* result = GetKey(self, NodeValue(_Pnode));
-        return result;
+        return GetKey(self, NodeValue(_Pnode));
     }
 
     internal static unsafe FloatLess* GetComparator(FloatIntTreeComp* self, FloatLess* comparator)
     {
-        FloatLess* result = comparator;
-        return result;
+        return comparator;
     }
 
     internal static unsafe FloatIntMapIterator* ConstructEmptyIterator(FloatIntMapIterator* self)
     {
         ConstructIterator((FloatIntMapConstIterator*)self);
-        FloatIntMapIterator* result = self;
-        return result;
+        return self;
     }
 
     /// <summary>
@@ -1041,8 +940,7 @@ unsafe partial class Module1
             }
         }
 
-        FloatIntTreeIterator* result = self;
-        return result;
+        return self;
     }
 
     internal static unsafe void DestroyDefault(FloatIntNodeAllocatorBase* self, FloatIntPair* _Ptr)
@@ -1055,20 +953,17 @@ unsafe partial class Module1
 
     internal static unsafe float* KeyOf(FloatIntPair* _Val)
     {
-        float* result = (float*)_Val;
-        return result;
+        return (float*)_Val;
     }
 
     internal static unsafe uint MaxNodeCount(FloatIntNodeAllocator* self)
     {
-        uint result = MaxNodeCount((FloatIntNodeAllocatorBase*)self);
-        return result;
+        return MaxNodeCount((FloatIntNodeAllocatorBase*)self);
     }
 
     internal static unsafe uint MaxNodeCount(FloatIntNodeAllocatorBase* _Al)
     {
-        uint result = MaxNodeCountDefault(_Al);
-        return result;
+        return MaxNodeCountDefault(_Al);
     }
 
     /// <summary>
@@ -1076,8 +971,7 @@ unsafe partial class Module1
     /// </summary>
     internal static unsafe uint MaxNodeCountDefault(FloatIntNodeAllocatorBase* self)
     {
-        uint result = 178956970u;
-        return result;
+        return 178956970u;
     }
 
     internal static unsafe void Construct(FloatIntNodeAllocator* self, FloatIntPair* _Ptr, IntPair* value)
@@ -1092,20 +986,17 @@ unsafe partial class Module1
 
     internal static unsafe FloatIntNode* BuyNode(FloatIntTree* self, _Nil nil, FloatIntPair* _Val)
     {
-        FloatIntNode* result = BuyNode((FloatIntTreeAlloc*)self, Forward(_Val));
-        return result;
+        return BuyNode((FloatIntTreeAlloc*)self, Forward(_Val));
     }
 
     internal static unsafe FloatIntMapIterator* Forward(FloatIntMapIterator* _Arg)
     {
-        FloatIntMapIterator* result = _Arg;
-        return result;
+        return _Arg;
     }
 
     internal static unsafe FloatIntMapIterator* Move(FloatIntMapIterator* _Arg)
     {
-        FloatIntMapIterator* result = _Arg;
-        return result;
+        return _Arg;
     }
 
     internal static unsafe void Construct(FloatIntNodeAllocatorBase* _Al, FloatIntPair* _Ptr, IntPair* value)
@@ -1115,8 +1006,7 @@ unsafe partial class Module1
 
     internal static unsafe FloatIntNode* SelectNode(FloatIntTree* self, FloatIntNode* _Node, FloatIntPair* unused)
     {
-        FloatIntNode* result = _Node;
-        return result;
+        return _Node;
     }
 
     internal static unsafe void ConstructMove(FloatIntNodeAllocatorBase* _Al, FloatIntPair* _Ptr, FloatIntPair* value)
@@ -1154,27 +1044,24 @@ unsafe partial class Module1
 
     internal static unsafe float* Move(float* _Arg)
     {
-        float* result = _Arg;
-        return result;
+        return _Arg;
     }
 
     internal static float powf(float _X, float _Y)
     {
         // Calls the double overload of pow; pow(float, float) below does not come back here in a
         // loop.
-        float result = (float)pow((double)_X, (double)_Y);
-        return result;
+        return (float)pow((double)_X, (double)_Y);
     }
 
     internal static float pow(float baseValue, float exponent)
     {
-        float result = powf(baseValue, exponent);
-        return result;
+        return powf(baseValue, exponent);
     }
 
     internal static void InitSquaredThreshold()
     {
-        abb = (float)((double)abh * (double)abh);
+        abb = (float)((double)abh * abh);
     }
 
     internal static unsafe void DestroyFlags(FLAGS* self)
@@ -1200,7 +1087,7 @@ unsafe partial class Module1
                 // A zero skeleton distance would divide by zero, so ratio takes its upper bound 1.
                 if (skeletonDistance != 0d)
                 {
-                    ratio = min((float)((double)distance / (double)skeletonDistance), 1f);
+                    ratio = min((float)((double)distance / skeletonDistance), 1f);
                 }
                 else
                 {
@@ -1211,7 +1098,7 @@ unsafe partial class Module1
                 // A zero distance would divide by zero, so complement takes its lower bound 0.
                 if (distance != 0d)
                 {
-                    complement = max((float)(1d - (double)skeletonDistance / (double)distance), 0f);
+                    complement = max((float)(1d - (double)skeletonDistance / distance), 0f);
                 }
                 else
                 {
@@ -1221,7 +1108,7 @@ unsafe partial class Module1
                 // Example: distance 4, skeleton distance 2 gives ratio min(2, 1) = 1 and
                 // complement 0.5. The average 0.75 becomes about 0.866 after the square root.
                 // Equal nonzero distances give 0.5, so about 0.707.
-                float average = (float)(0.5 * ((double)ratio + (double)complement));
+                float average = (float)(0.5 * ((double)ratio + complement));
                 *Pixel(interp, x, y) = pow(average, 0.5f);
             }
         }
@@ -1229,14 +1116,12 @@ unsafe partial class Module1
 
     internal static unsafe int Width(Image* self)
     {
-        int result = *(int*)self;
-        return result;
+        return *(int*)self;
     }
 
     internal static unsafe int Height(Image* self)
     {
-        int result = *(int*)((nint)self + 4);
-        return result;
+        return *(int*)((nint)self + 4);
     }
 
     /// <summary>
@@ -1288,8 +1173,7 @@ unsafe partial class Module1
         }
 
         y = row;
-        float* result = (float*)(*(int*)((nint)self + 8) + y * *(int*)self * 4 + x * 4);
-        return result;
+        return (float*)(*(int*)((nint)self + 8) + y * *(int*)self * 4 + x * 4);
     }
 
     /// <summary>
@@ -1304,20 +1188,17 @@ unsafe partial class Module1
         if (((*(int*)self * *(int*)((nint)self + 4) != 0)))
             memcpy((void*)*(int*)((nint)self + 8), (void*)*(int*)((nint)other + 8), (uint)(*(int*)self * *(int*)((nint)self + 4) * 4));
 
-        Image* result = self;
-        return result;
+        return self;
     }
 
     internal static unsafe sbyte* FillChars(sbyte* _First, uint _Count, sbyte _Ch)
     {
-        sbyte* result = (sbyte*)memset(_First, _Ch, _Count);
-        return result;
+        return (sbyte*)memset(_First, _Ch, _Count);
     }
 
     internal static unsafe sbyte ToChar(int* _Meta)
     {
-        sbyte result = (sbyte)(*_Meta);
-        return result;
+        return (sbyte)(*_Meta);
     }
 
     /// <summary>
@@ -1326,8 +1207,7 @@ unsafe partial class Module1
     /// </summary>
     internal static unsafe int ToInt(sbyte* _Ch)
     {
-        int result = (byte)(*_Ch);
-        return result;
+        return (byte)(*_Ch);
     }
 
     /// <summary>
@@ -1352,8 +1232,7 @@ unsafe partial class Module1
             value = substitute;
         }
 
-        int result = value;
-        return result;
+        return value;
     }
 
     internal static unsafe void DestroySentry(basic_istream.sentry* self)
@@ -1364,7 +1243,6 @@ unsafe partial class Module1
     /// <summary>
     /// On end of file or error, fgetc returns -1, and *_Byte is left unchanged.
     /// </summary>
-    [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool ReadByte(sbyte* _Byte, _iobuf* _File)
     {
         bool result;
@@ -1382,59 +1260,33 @@ unsafe partial class Module1
         return result;
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool WriteByte(sbyte _Byte, _iobuf* _File)
     {
-        int written;
-        if (fputc(_Byte, _File) != -1)
-        {
-            written = 1;
-        }
-        else
-        {
-            written = 0;
-        }
-
-        bool result = written != 0;
-        return result;
+        return fputc(_Byte, _File) != -1;
     }
 
     /// <summary>
     /// Passed as an unsigned byte so a character 0xFF is not turned into -1. ungetc refuses to push
     /// back -1.
     /// </summary>
-    [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool UngetByte(sbyte* _Byte, _iobuf* _File)
     {
-        int pushed;
-        if (ungetc((byte)(*_Byte), _File) != -1)
-        {
-            pushed = 1;
-        }
-        else
-        {
-            pushed = 0;
-        }
-
-        bool result = pushed != 0;
-        return result;
+        return ungetc((byte)(*_Byte), _File) != -1;
     }
 
     internal static void InitSquaredLimit()
     {
-        afa = (float)((double)afy * (double)afy);
+        afa = (float)((double)afy * afy);
     }
 
     internal static unsafe float* FlagsFirstFloat(FLAGS* self)
     {
-        float* result = (float*)((nint)self + 20);
-        return result;
+        return (float*)((nint)self + 20);
     }
 
     internal static unsafe float* FlagsSecondFloat(FLAGS* self)
     {
-        float* result = (float*)((nint)self + 28);
-        return result;
+        return (float*)((nint)self + 28);
     }
 
     internal static unsafe void SetLabeling(ModifiedFastMarchingMethod* self, ModifiedFastMarchingMethod.LABELING labeling)
@@ -1454,7 +1306,6 @@ unsafe partial class Module1
 
     internal static unsafe float GetResult(ModifiedFastMarchingMethod* self)
     {
-        float result = *(float*)((nint)self + 92);
-        return result;
+        return *(float*)((nint)self + 92);
     }
 };

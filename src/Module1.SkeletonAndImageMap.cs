@@ -1,9 +1,5 @@
 using System;
-using System.Runtime.InteropServices;
-
-using size_t = System.Int32;
 using std;
-
 
 #pragma warning disable 109
 internal unsafe partial class Module1
@@ -13,8 +9,7 @@ internal static float distance(int cd)
 {
     // Cyclic distance: a difference and its wrap-around complement are treated as the same step.
     // Example with length 256: cd 250 gives min(250, 6) = 6.
-    float d = Math.Min(Math.Abs((float) cd), Math.Abs((float) ((double) length - (double) Math.Abs((float) cd))));
-    return d;
+    return Math.Min(Math.Abs((float) cd), Math.Abs((float) ((double) length - Math.Abs((float) cd))));
 }
 
 internal static void* DeleteImage(Image* image, uint flags)
@@ -22,10 +17,9 @@ internal static void* DeleteImage(Image* image, uint flags)
     DestroyImage(image);
     if ((flags & 1u) != 0)
     {
-        delete((void*) image);
+        delete(image);
     }
-    void* result = (void*) image;
-    return result;
+    return image;
 }
 
 internal static void* DeleteFlags(FLAGS* mask, uint flags)
@@ -33,10 +27,9 @@ internal static void* DeleteFlags(FLAGS* mask, uint flags)
     DestroyFlags(mask);
     if ((flags & 1u) != 0)
     {
-        delete((void*) mask);
+        delete(mask);
     }
-    void* result = (void*) mask;
-    return result;
+    return mask;
 }
 
 /// <summary>
@@ -145,7 +138,7 @@ internal static void glutDrawString(sbyte* s)
 
 internal static void reshape_cb(int w, int h)
 {
-    glViewport(0, 0, (int) w, (int) h);
+    glViewport(0, 0, w, h);
     // 5889 selects the projection matrix, so the orthographic setup below replaces the projection
     // and not the model view.
     glMatrixMode(5889);
@@ -157,34 +150,28 @@ internal static void reshape_cb(int w, int h)
 
 internal static std.basic_string* StringOperatorAssign(std.basic_string* str, sbyte* filename)
 {
-    std.basic_string* result = StringAssign(str, filename);
-    return result;
+    return StringAssign(str, filename);
 }
 
-[return: MarshalAs(UnmanagedType.U1)]
 internal static bool SentryIsOk(std.basic_istream.sentry* sentry)
 {
         // Byte 4 of the sentry holds its ok flag.
-        bool ok = *((byte*) sentry + 4) != 0;
-        return ok;
+        return *((byte*) sentry + 4) != 0;
 }
 
 internal static int FirstOf(FloatIntMapGrid* pair)
 {
-        int first = *(int*) pair;
-        return first;
+        return *(int*) pair;
 }
 
 internal static int SecondOf(FloatIntMapGrid* pair)
 {
-        int second = *(int*) ((byte*) pair + 4);
-        return second;
+        return *(int*) ((byte*) pair + 4);
 }
 
 internal static uint Size(std.FloatIntTree* self)
 {
-        uint value = (uint) (*(int*) ((byte*) self + 8));
-        return value;
+        return (uint) (*(int*) ((byte*) self + 8));
 }
 
 internal static std.fpos* ConstructFpos(std.fpos* pos, long _Off)
@@ -215,8 +202,7 @@ internal static std.basic_string* StringAppend(std.basic_string* str, uint _Coun
                 SetStringSize(str, newSize);
             }
         }
-        std.basic_string* result = str;
-        return result;
+        return str;
 }
 
 /// <summary>
@@ -234,8 +220,7 @@ internal static std.basic_string* StringAssign(std.basic_string* str, uint _Coun
             AssignChars(str, 0U, _Count, _Ch);
             SetStringSize(str, _Count);
         }
-        std.basic_string* result = str;
-        return result;
+        return str;
 }
 
 internal static void DestroyIterator(std.StringIterator* iter)
@@ -381,7 +366,7 @@ internal static Image* ConstructImage(Image* self, int nx, int ny)
         return self;
 }
 
-internal static void SetShowSkeleton([MarshalAs(UnmanagedType.U1)] bool mode)
+internal static void SetShowSkeleton(bool mode)
 {
     // Stores the display flag and asks GLUT to repaint so the change shows on the next frame.
     showSkeleton = mode;
@@ -487,15 +472,12 @@ internal static std.ImageMapIterator* ConstructIterator(std.ImageMapIterator* se
 
 internal static std.ImageMapValue* IteratorValue(std.ImageMapIterator* self)
 {
-    std.ImageMapValue* value = Dereference((std.ImageMapConstIterator*) self);
-    return value;
+    return Dereference((std.ImageMapConstIterator*) self);
 }
 
-[return: MarshalAs(UnmanagedType.U1)]
 internal static bool NotEqual(std.ImageMapConstIterator* self, std.ImageMapConstIterator* _Right)
 {
-        bool notEqual = !Equal(self, _Right);
-        return notEqual;
+        return !Equal(self, _Right);
 }
 
 internal static std.ImageMapIterator* ConstructIterator(std.ImageMapIterator* self, std.ImageMapIterator* _Right)
@@ -506,8 +488,7 @@ internal static std.ImageMapIterator* ConstructIterator(std.ImageMapIterator* se
 
 internal static std.ImageNode** Leftmost(std.ImageTree* tree)
 {
-    std.ImageNode** leftmost = NodeLeft(*(std.ImageNode**) ((byte*) tree + 4));
-    return leftmost;
+    return NodeLeft(*(std.ImageNode**) ((byte*) tree + 4));
 }
 
 /// <summary>
@@ -544,14 +525,12 @@ internal static void RotateLeft(std.ImageTree* tree, std.ImageNode* _Wherenode)
 
 internal static std.ImageNode** Rightmost(std.ImageTree* tree)
 {
-    std.ImageNode** rightmost = NodeRight(*(std.ImageNode**) ((byte*) tree + 4));
-    return rightmost;
+    return NodeRight(*(std.ImageNode**) ((byte*) tree + 4));
 }
 
 internal static std.ImageNode** Root(std.ImageTree* tree)
 {
-    std.ImageNode** root = NodeParent(*(std.ImageNode**) ((byte*) tree + 4));
-    return root;
+    return NodeParent(*(std.ImageNode**) ((byte*) tree + 4));
 }
 
 /// <summary>
@@ -597,38 +576,32 @@ internal static void Deallocate(std.ImageNodeAllocator* self, std.ImageNode* _Pt
 internal static sbyte* NodeColor(std.ImageNode* _Pnode)
 {
     // Node layout: left at 0, parent at 4, right at 8, colour at 12, nil flag at 13, value at 16.
-    sbyte* color = (sbyte*) ((byte*) _Pnode + 12);
-    return color;
+    return (sbyte*) ((byte*) _Pnode + 12);
 }
 
 internal static sbyte* NodeIsNil(std.ImageNode* _Pnode)
 {
-    sbyte* isNil = (sbyte*) ((byte*) _Pnode + 13);
-    return isNil;
+    return (sbyte*) ((byte*) _Pnode + 13);
 }
 
 internal static std.ImageNode** NodeLeft(std.ImageNode* _Pnode)
 {
-    std.ImageNode** left = (std.ImageNode**) _Pnode;
-    return left;
+    return (std.ImageNode**) _Pnode;
 }
 
 internal static std.ImageNode** NodeParent(std.ImageNode* _Pnode)
 {
-    std.ImageNode** parent = (std.ImageNode**) ((byte*) _Pnode + 4);
-    return parent;
+    return (std.ImageNode**) ((byte*) _Pnode + 4);
 }
 
 internal static std.ImageNode** NodeRight(std.ImageNode* _Pnode)
 {
-    std.ImageNode** right = (std.ImageNode**) ((byte*) _Pnode + 8);
-    return right;
+    return (std.ImageNode**) ((byte*) _Pnode + 8);
 }
 
 internal static std.ImageMapValue* NodeValue(std.ImageNode* _Pnode)
 {
-    std.ImageMapValue* value = (std.ImageMapValue*) ((byte*) _Pnode + 16);
-    return value;
+    return (std.ImageMapValue*) ((byte*) _Pnode + 16);
 }
 
 /// <summary>
@@ -640,8 +613,7 @@ internal static std.ImageNode* TreeMax(std.ImageNode* _Pnode)
     {
         _Pnode = *NodeRight(_Pnode);
     }
-    std.ImageNode* result = _Pnode;
-    return result;
+    return _Pnode;
 }
 
 /// <summary>
@@ -653,8 +625,7 @@ internal static std.ImageNode* TreeMin(std.ImageNode* _Pnode)
     {
         _Pnode = *NodeLeft(_Pnode);
     }
-    std.ImageNode* result = _Pnode;
-    return result;
+    return _Pnode;
 }
 
 internal static std.ImageMapIterator* ConstructIterator(std.ImageMapIterator* self, std.ImageNode* _Pnode, std.ImageTreeContainer* _Plist)
@@ -677,8 +648,7 @@ internal static std.ImageMapConstIterator* ConstructIterator(std.ImageMapConstIt
 
 internal static std.ImageNode* IteratorNode(std.ImageTreeIterator* self)
 {
-        std.ImageNode* node = *(std.ImageNode**) ((byte*) self + 8);
-        return node;
+        return *(std.ImageNode**) ((byte*) self + 8);
 }
 
 /// <summary>
@@ -704,7 +674,7 @@ internal static std.ImageNodeAllocator* ConstructAllocator(std.ImageNodeAllocato
 
 internal static void Deallocate(std.ImageNodeAllocatorBase* _al, std.ImageNode* _Ptr, uint count)
 {
-    delete((void*) _Ptr);
+    delete(_Ptr);
 }
 
 internal static std.ImageMapConstIterator* ConstructIterator(std.ImageMapConstIterator* self, std.ImageNode* _Pnode, std.ImageTreeContainer* _Plist)
@@ -753,8 +723,7 @@ internal static std.ImageIteratorBase* ConstructIterator(std.ImageIteratorBase* 
 
 internal static int* GetKey(std.ImageTree* tree, std.ImageNode* _Pnode)
 {
-    int* key = GetKey(tree, NodeValue(_Pnode));
-    return key;
+    return GetKey(tree, NodeValue(_Pnode));
 }
 
 internal static std.IntLess* GetComparator(std.ImageTreeComp* self, std.IntLess* _Arg)
@@ -769,13 +738,12 @@ internal static std.ImageNodeAllocatorBase* ConstructAllocator(std.ImageNodeAllo
 
 internal static int* GetKey(std.ImageTree* tree, std.ImageMapValue* _Val)
 {
-    int* key = KeyOf(_Val);
-    return key;
+    return KeyOf(_Val);
 }
 
 internal static void ReshapeWindow(int width, int height)
 {
-    glViewport(0, 0, (int) width, (int) height);
+    glViewport(0, 0, width, height);
     glMatrixMode(5889);
     glLoadIdentity();
     gluOrtho2D(0.0, width, 0.0, height);
@@ -800,8 +768,7 @@ internal static void Destroy(std.ImageNodeAllocator* self, std.ImageMapValue* _P
 
 internal static int* KeyOf(std.ImageMapValue* _Val)
 {
-    int* key = (int*) _Val;
-    return key;
+    return (int*) _Val;
 }
 
 internal static void DestroyIfstreamWithBase(std.basic_ifstream* stream)
@@ -890,26 +857,22 @@ internal static std.fpos* ConstructFpos(std.fpos* pos, int _State, long _Filepos
 
 internal static int FposState(std.fpos* pos)
 {
-        int state = *(int*) ((byte*) pos + 16);
-        return state;
+        return *(int*) ((byte*) pos + 16);
 }
 
 internal static long FposFilePosition(std.fpos* pos)
 {
-        long filePosition = *(long*) ((byte*) pos + 8);
-        return filePosition;
+        return *(long*) ((byte*) pos + 8);
 }
 
 internal static long FposOffset(std.fpos* pos)
 {
-        long offset = *(long*) pos + *(long*) ((byte*) pos + 8);
-        return offset;
+        return *(long*) pos + *(long*) ((byte*) pos + 8);
 }
 
 internal static sbyte* IteratorPointer(std.StringIterator* iter)
 {
-    sbyte* value = IteratorPointer((std.StringConstIterator*) iter);
-    return value;
+    return IteratorPointer((std.StringConstIterator*) iter);
 }
 
 /// <summary>
@@ -1017,20 +980,17 @@ internal static std.ImageTreeAlloc* ConstructTree(std.ImageTreeAlloc* self, std.
 
 internal static std.ImageNode* Allocate(std.ImageNodeAllocator* self, uint _Count)
 {
-    std.ImageNode* nodes = Allocate((std.ImageNodeAllocatorBase*) self, _Count);
-    return nodes;
+    return Allocate((std.ImageNodeAllocatorBase*) self, _Count);
 }
 
 internal static std.ImageNode* Allocate(std.ImageNodeAllocatorBase* self, uint _Count)
 {
-    std.ImageNode* nodes = AllocateImageNodeArray(_Count, null);
-    return nodes;
+    return AllocateImageNodeArray(_Count, null);
 }
 
 internal static std.basic_istream* ReadChar(std.basic_istream* _Istr, byte* _Ch)
 {
-    std.basic_istream* stream = ReadChar(_Istr, (sbyte*) _Ch);
-    return stream;
+    return ReadChar(_Istr, (sbyte*) _Ch);
 }
 
 internal static Image** Forward(Image** _Arg)
@@ -1167,20 +1127,17 @@ internal static void Construct(std.ImageNodeAllocatorBase* _al, std.ImageNode** 
 
 internal static uint MaxNodeCount(std.ImageNodeAllocator* self)
 {
-    uint maxSize = MaxNodeCount((std.ImageNodeAllocatorBase*) self);
-    return maxSize;
+    return MaxNodeCount((std.ImageNodeAllocatorBase*) self);
 }
 
 internal static uint MaxNodeCount(std.ImageNodeAllocatorBase* _al)
 {
-    uint maxSize = MaxNodeCountDefault(_al);
-    return maxSize;
+    return MaxNodeCountDefault(_al);
 }
 
 internal static uint MaxNodeCountDefault(std.ImageNodeAllocatorBase* _al)
 {
-    uint maxSize = 178956970U;
-    return maxSize;
+    return 178956970U;
 }
 
 internal static void Construct(std.ImageNodeAllocatorBase* _al, std.ImageMapValue* _Ptr, std.ImageMapValue* _Val2)
@@ -1202,27 +1159,21 @@ internal static void DestroyDefault(std.ImageNodeAllocatorBase* _al, std.ImageNo
 {
 }
 
-[return: MarshalAs(UnmanagedType.U1)]
 internal static bool HasNativeDllMainReason()
 {
         // A reason value of uint.MaxValue means no DllMain reason has been recorded. Reason 1 is
         // process attach and 0 is process detach.
-        bool result = __native_dllmain_reason != uint.MaxValue;
-        return result;
+        return __native_dllmain_reason != uint.MaxValue;
 }
 
-[return: MarshalAs(UnmanagedType.U1)]
 internal static bool IsProcessAttach()
 {
-        bool result = __native_dllmain_reason == 1U;
-        return result;
+        return __native_dllmain_reason == 1U;
 }
 
-[return: MarshalAs(UnmanagedType.U1)]
 internal static bool IsProcessDetach()
 {
-        bool result = __native_dllmain_reason == 0U;
-        return result;
+        return __native_dllmain_reason == 0U;
 }
 
 }

@@ -462,7 +462,7 @@
         /// The count is ignored because each node is released with a single delete.
         /// </summary>
         internal static unsafe void DeallocateNodeBase(std.CoordNodeAllocatorBase* self, std.CoordNode* _Ptr, uint unused) {
-            delete((void*)_Ptr);
+            delete(_Ptr);
         }
 
         internal static unsafe std.CoordMapConstIterator* ConstructMapConstIterator(std.CoordMapConstIterator* self, std.CoordNode* _Pnode, std.CoordTreeContainer* _Plist) {
@@ -852,7 +852,7 @@
         /// The count is ignored here too, and each node is freed with delete.
         /// </summary>
         internal static unsafe void DeallocateIntNodeBase(std.IntNodeAllocatorBase* self, std.IntNode* _Ptr, uint unused) {
-            delete((void*)_Ptr);
+            delete(_Ptr);
         }
 
         internal static unsafe std.IntNodeAllocatorBase* InitIntNodeAllocatorBase(std.IntNodeAllocatorBase* self) {
