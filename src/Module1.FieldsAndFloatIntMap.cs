@@ -658,7 +658,7 @@ unsafe partial class Module1
         *(int*)((nint)self + 4) = *(int*)((nint)other + 4);
         float* buffer;
         // A width or height of 0 leaves the buffer null. Assign and Fill then touch no memory.
-        if ((*(int*)self * *(int*)((nint)self + 4) != 0))
+        if (*(int*)self * *(int*)((nint)self + 4) != 0)
         {
             uint count = (uint)(*(int*)self * *(int*)((nint)self + 4));
             uint size;
@@ -1182,10 +1182,10 @@ unsafe partial class Module1
     /// </summary>
     internal static unsafe Image* Assign(Image* self, Image* other)
     {
-        if (((*(int*)self != *(int*)other || *(int*)((nint)self + 4) != *(int*)((nint)other + 4))))
+        if (*(int*)self != *(int*)other || *(int*)((nint)self + 4) != *(int*)((nint)other + 4))
             Reallocate(self, other);
 
-        if (((*(int*)self * *(int*)((nint)self + 4) != 0)))
+        if (*(int*)self * *(int*)((nint)self + 4) != 0)
             memcpy((void*)*(int*)((nint)self + 8), (void*)*(int*)((nint)other + 8), (uint)(*(int*)self * *(int*)((nint)self + 4) * 4));
 
         return self;
@@ -1217,14 +1217,14 @@ unsafe partial class Module1
     internal static unsafe int NotEof(int* _Meta)
     {
         int value;
-        if ((*_Meta != NegativeOne()))
+        if (*_Meta != NegativeOne())
         {
             value = *_Meta;
         }
         else
         {
             int substitute;
-            if ((NegativeOne() == 0))
+            if (NegativeOne() == 0)
                 substitute = 1;
             else
                 substitute = 0;

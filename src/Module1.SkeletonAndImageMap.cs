@@ -211,7 +211,7 @@ internal static std.basic_string* StringAppend(std.basic_string* str, uint _Coun
 internal static std.basic_string* StringAssign(std.basic_string* str, uint _Count, sbyte _Ch)
 {
         // ThrowLengthError is called only when _Count equals npos exactly.
-        if ((_Count == npos))
+        if (_Count == npos)
         {
                 ThrowLengthError(str);
         }
@@ -294,7 +294,7 @@ internal static IntImage* ConstructImage(IntImage* self, IntImage* _Right)
         *((int*) self + 1) = *((int*) _Right + 1);
         int* data;
         int count = *(int*) _Right * *((int*) _Right + 1);
-        if ((count != 0))
+        if (count != 0)
         {
             uint elements = (uint) count;
             // Caps the byte count at uint.MaxValue when elements * 4 would overflow 32 bits, so
@@ -324,7 +324,7 @@ internal static Image* ConstructImage(Image* self, Image* _Right)
         *((int*) self + 1) = *((int*) _Right + 1);
         float* data;
         int count = *(int*) _Right * *((int*) _Right + 1);
-        if ((count != 0))
+        if (count != 0)
         {
             uint elements = (uint) count;
             uint bytes = ((elements <= 1073741823U) ? elements * 4U : uint.MaxValue);
@@ -352,7 +352,7 @@ internal static Image* ConstructImage(Image* self, int nx, int ny)
         *((int*) self + 1) = ny;
         float* data;
         int count = nx * ny;
-        if ((count != 0))
+        if (count != 0)
         {
             uint elements = (uint) count;
             uint bytes = ((elements <= 1073741823U) ? elements * 4U : uint.MaxValue);
@@ -904,7 +904,7 @@ internal static std.basic_filebuf* CloseFilebuf(std.basic_filebuf* buf)
 internal static void InitFilebuf(std.basic_filebuf* buf, _iobuf* _File, std.basic_filebuf._Initfl _Which)
 {
     int opened;
-    if ((_Which == std.basic_filebuf._Initfl._Openfl))
+    if (_Which == std.basic_filebuf._Initfl._Openfl)
     opened = 1;
     else
     opened = 0;

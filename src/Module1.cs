@@ -223,15 +223,15 @@
 
         /// <summary>
         /// Updates *result with the arrival value implied by the two axis neighbours, assuming unit
-        /// grid spacing and unit speed. A neighbour counts only when its state is 1 or 3. *result
+        /// grid spacing and unit speed. A neighbour counts only when its state is KNOWN or BOUNDARY. *result
         /// is only ever lowered, so the caller must seed it, for example with a large value. If
         /// neither state counts, *result is left unchanged.
         /// </summary>
         internal static unsafe void UpdateFromNeighbours(FastMarchingMethod* method, int stateX, int stateY, float valueX, float valueY, float* result) {
             // When only one axis counts, the update collapses to the one-dimensional value+1, and
             // the other value is ignored.
-            if (stateX == 1 || stateX == 3) {
-                if (stateY == 1 || stateY == 3) {
+            if (stateX == FLAGS.KNOWN || stateX == FLAGS.BOUNDARY) {
+                if (stateY == FLAGS.KNOWN || stateY == FLAGS.BOUNDARY) {
                     // Comes from solving (u-a)^2 + (u-b)^2 = 1. Its roots are (a+b ±
                     // sqrt(2-(a-b)^2))/2, so this is the discriminant after factoring. Example:
                     // a=0, b=1 gives 2-1 = 1.
@@ -265,7 +265,7 @@
                 } else {
                     *result = min(*result, (float)(1.0 + valueX));
                 }
-            } else if (stateY == 1 || stateY == 3) {
+            } else if (stateY == FLAGS.KNOWN || stateY == FLAGS.BOUNDARY) {
                 *result = min(*result, (float)(1.0 + valueY));
             }
         }
