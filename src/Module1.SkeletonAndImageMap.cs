@@ -159,12 +159,12 @@ internal static bool SentryIsOk(std.basic_istream.sentry* sentry)
         return *((byte*) sentry + 4) != 0;
 }
 
-internal static int FirstOf(FloatIntMapGrid* pair)
+internal static int Width(FloatIntMapGrid* pair)
 {
         return *(int*) pair;
 }
 
-internal static int SecondOf(FloatIntMapGrid* pair)
+internal static int Height(FloatIntMapGrid* pair)
 {
         return *(int*) ((byte*) pair + 4);
 }
