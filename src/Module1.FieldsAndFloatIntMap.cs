@@ -699,48 +699,24 @@ unsafe partial class Module1
     /// </summary>
     internal static unsafe FloatIntMap* MirroredPixel(FloatIntMapGrid* self, int x, int y)
     {
-        int row;
-        int column;
         if (x < 0)
         {
-            column = -x;
+            x = -x;
         }
-        else
+        else if (x >= *(int*)self)
         {
-            int mirroredX;
-            if (x >= *(int*)self)
-            {
-                mirroredX = *(int*)self * 2 - x - 1;
-            }
-            else
-            {
-                mirroredX = x;
-            }
-
-            column = mirroredX;
+            x = *(int*)self * 2 - x - 1;
         }
 
-        x = column;
         if (y < 0)
         {
-            row = -y;
+            y = -y;
         }
-        else
+        else if (y >= *(int*)((nint)self + 4))
         {
-            int mirroredY;
-            if (y >= *(int*)((nint)self + 4))
-            {
-                mirroredY = *(int*)((nint)self + 4) * 2 - y - 1;
-            }
-            else
-            {
-                mirroredY = y;
-            }
-
-            row = mirroredY;
+            y = *(int*)((nint)self + 4) * 2 - y - 1;
         }
 
-        y = row;
         return (FloatIntMap*)(*(int*)((nint)self + 8) + y * *(int*)self * 12 + x * 12);
     }
 
@@ -1131,48 +1107,24 @@ unsafe partial class Module1
     /// </summary>
     internal static unsafe float* MirroredPixel(Image* self, int x, int y)
     {
-        int row;
-        int column;
         if (x < 0)
         {
-            column = -x;
+            x = -x;
         }
-        else
+        else if (x >= *(int*)self)
         {
-            int mirroredX;
-            if (x >= *(int*)self)
-            {
-                mirroredX = *(int*)self * 2 - x - 1;
-            }
-            else
-            {
-                mirroredX = x;
-            }
-
-            column = mirroredX;
+            x = *(int*)self * 2 - x - 1;
         }
 
-        x = column;
         if (y < 0)
         {
-            row = -y;
+            y = -y;
         }
-        else
+        else if (y >= *(int*)((nint)self + 4))
         {
-            int mirroredY;
-            if (y >= *(int*)((nint)self + 4))
-            {
-                mirroredY = *(int*)((nint)self + 4) * 2 - y - 1;
-            }
-            else
-            {
-                mirroredY = y;
-            }
-
-            row = mirroredY;
+            y = *(int*)((nint)self + 4) * 2 - y - 1;
         }
 
-        y = row;
         return (float*)(*(int*)((nint)self + 8) + y * *(int*)self * 4 + x * 4);
     }
 
@@ -1216,23 +1168,12 @@ unsafe partial class Module1
     /// </summary>
     internal static unsafe int NotEof(int* _Meta)
     {
-        int value;
         if (*_Meta != NegativeOne())
         {
-            value = *_Meta;
-        }
-        else
-        {
-            int substitute;
-            if (NegativeOne() == 0)
-                substitute = 1;
-            else
-                substitute = 0;
-
-            value = substitute;
+            return *_Meta;
         }
 
-        return value;
+        return NegativeOne() == 0 ? 1 : 0;
     }
 
     internal static unsafe void DestroySentry(basic_istream.sentry* self)
