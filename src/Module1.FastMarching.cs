@@ -226,24 +226,40 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// A frozen pixel takes the label of the known 4-neighbour that the front reached first, so that
-    /// each pixel carries the label of the boundary pixel it is nearest to.
+    /// A frozen pixel carries the label along the front's direction, as its arrival is solved from
+    /// the upwind x and y neighbours: of the labelled known neighbours nearest upwind on each axis,
+    /// the first is the one the front reached first. When the other arrived before the pixel and
+    /// their labels lie within 4 round the boundary, the label is blended between the two by their
+    /// arrivals; otherwise it is the first's, so that labels are never averaged across a skeleton.
     /// </summary>
     internal static void CarryLabel(ModifiedFastMarchingMethod* self, int x, int y)
     {
         FastMarchingMethod* method = (FastMarchingMethod*) self;
         int* step = stackalloc int[] { 1, 0, -1, 0, 0, 1, 0, -1 };
-        float first = float.MaxValue;
+        // The upwind arrival and label on the x axis, then on the y axis.
+        float* upwind = stackalloc float[] { float.MaxValue, 0.0f, float.MaxValue, 0.0f };
         for (int k = 0; k < 8; k += 2)
         {
             int nx = x + step[k];
             int ny = y + step[k + 1];
-            if (InImage(method, nx, ny) && IsKnownState(*StateAt(method, nx, ny)) && *LabelAt(self, nx, ny) >= 0.0f && *ArrivalAt(method, nx, ny) < first)
+            float* axis = upwind + k / 4 * 2;
+            if (InImage(method, nx, ny) && IsKnownState(*StateAt(method, nx, ny)) && *LabelAt(self, nx, ny) >= 0.0f && *ArrivalAt(method, nx, ny) < *axis)
             {
-                first = *ArrivalAt(method, nx, ny);
-                *LabelAt(self, x, y) = *LabelAt(self, nx, ny);
+                *axis = *ArrivalAt(method, nx, ny);
+                axis[1] = *LabelAt(self, nx, ny);
             }
         }
+        float* first = upwind[2] < upwind[0] ? upwind + 2 : upwind;
+        float* second = first == upwind ? upwind + 2 : upwind;
+        if (*first == float.MaxValue)
+            return;
+        float t = *ArrivalAt(method, x, y);
+        float total = *(float*) ((byte*) self + 92);
+        float difference = (second[1] - first[1] + 1.5f * total) % total - total / 2.0f;
+        float label = first[1];
+        if (*second < t && Math.Abs(difference) <= 4.0f)
+            label = (label + difference * (t - *second) / ((t - *first) + (t - *second)) + total) % total;
+        *LabelAt(self, x, y) = label;
     }
 
     /// <summary>

@@ -46,6 +46,19 @@ public unsafe class SkeletonTests
     }
 
     [Fact]
+    public void TheSkeletonOfADiscIsItsCentre()
+    {
+        Module1.image = MarchingTests.Shape(61, 61, (x, y) => (x - 30) * (x - 30) + (y - 30) * (y - 30) <= 625);
+        Module1.level = 10f;
+        Module1.twoRuns = false;
+        Module1.ComputeFields();
+        for (int y = 0; y < 60; y++)
+            for (int x = 0; x < 60; x++)
+                if (*Module1.Pixel(Module1.skeleton, x, y) == 1f)
+                    Assert.InRange((x - 30) * (x - 30) + (y - 30) * (y - 30), 0, 25);
+    }
+
+    [Fact]
     public void TheTwoRunSkeletonHasNoBranchAtEitherSeam()
     {
         Rectangle(2f, true);
@@ -87,6 +100,6 @@ public unsafe class SkeletonTests
         Assert.Equal(17f, *Module1.Pixel(labels, 13, 2));
         for (int y = 0; y < 12; y++)
             for (int x = 0; x < 24; x++)
-                Assert.Equal((*Module1.Pixel(labels, x, y) + 35f) % 40f, *Module1.Pixel(shifted, x, y));
+                Assert.Equal((*Module1.Pixel(labels, x, y) + 35f) % 40f, *Module1.Pixel(shifted, x, y), 0.0001f);
     }
 }
