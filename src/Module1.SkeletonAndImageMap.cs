@@ -33,8 +33,9 @@ internal static void* DeleteFlags(FLAGS* mask, uint flags)
 }
 
 /// <summary>
-/// forig is not read here. Each pixel gets the smaller forward-difference magnitude of the two
-/// contour maps, or 0 once either exceeds half of length.
+/// Each pixel inside the mask forig gets the smaller forward-difference magnitude of the two
+/// contour maps, or 0 when both exceed half of length (a jump that large is that run's seam); pixels
+/// outside the mask are 0.
 /// </summary>
 internal static void comp_grad2(FLAGS* forig, Image* cnt1, Image* cnt2, Image* grad)
 {
@@ -53,7 +54,7 @@ internal static void comp_grad2(FLAGS* forig, Image* cnt1, Image* cnt2, Image* g
             float m2 = Math.Max(Math.Abs(dx2), Math.Abs(dy2));
             float value;
             // A NaN magnitude fails the comparison and so is treated as not above the threshold.
-            if (!(m1 > threshold) && !(m2 > threshold))
+            if (InShape(forig, j, i) && (!(m1 > threshold) || !(m2 > threshold)))
             value = Math.Min(m1, m2);
             else
             value = 0.0f;

@@ -59,13 +59,22 @@ public unsafe class SkeletonTests
     }
 
     [Fact]
-    public void TheTwoRunSkeletonHasNoBranchAtEitherSeam()
+    public void TheTwoRunSkeletonKeepsTheBranchesAtEitherSeamAndStaysInTheShape()
     {
         Rectangle(2f, true);
         // The first run starts at the top left corner, the second half-way round at the bottom right.
         Assert.Equal(0f, *Module1.Pixel(Module1.labels1, 10, 10));
         Assert.Equal(0f, *Module1.Pixel(Module1.labels2, 50, 30));
-        Assert.Equal(new[] { 0, 1, 1, 0 }, Diagonals());
+        for (int x = 22; x <= 38; x++)
+            Assert.True(SkeletonNear(x, 20, 1));
+        Assert.Equal(new[] { 1, 1, 1, 1 }, Diagonals());
+        Func<int, int, bool> inL = (x, y) => x >= 8 && y <= 42 && (x <= 20 && y >= 8 || x <= 42 && y >= 30);
+        Module1.image = MarchingTests.Shape(50, 50, inL);
+        Module1.level = 3f;
+        Module1.ComputeFields();
+        for (int y = 0; y < 49; y++)
+            for (int x = 0; x < 49; x++)
+                Assert.True(inL(x, y) || *Module1.Pixel(Module1.skeleton, x, y) != 1f);
     }
 
     [Fact]
